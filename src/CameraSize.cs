@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class CameraSize : MonoBehaviour
+{
+    private Camera _camera;
+
+    private float currentRatio;
+
+    private float originalRatio = CommonConfig.ORIGINAL_RATIO;
+    private float clipRatio = CommonConfig.CLIP_RATIO;
+
+    void Awake()
+	{
+		// Height over width, e.g. 1920x1080 gives about 1.78, then clamped between CLIP_RATIO and
+		// ORIGINAL_RATIO.
+		currentRatio = (float)Screen.height / (float)Screen.width;
+        
+		if (currentRatio > originalRatio)
+		{
+			currentRatio = originalRatio;
+		}
+		else if (currentRatio < clipRatio)
+		{
+			currentRatio = clipRatio;
+		}
+
+        // Both the viewport offset and the size grow linearly with the clamped ratio, so a taller
+        // screen shows more of the board.
+        float YCoefficient = 0.135f * currentRatio + 0.82f;
+        float yPos = 0.135f * currentRatio - 0.24f;
+
+        float size = YCoefficient * (1.075f * GamePlay.size + 0.375f);
+        _camera = GetComponent<Camera>();
+        _camera.rect = new Rect(0, yPos, 1, 1);
+        _camera.orthographicSize = size;
+    }
+}

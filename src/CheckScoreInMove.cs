@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class CheckScoreInMove : Criteria {
+
+	protected override void setCriteriaName()
+	{
+		criteriaName = "CheckScoreInMove";
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Compares the highest score with the target in parameter[0].
+		lbCriteria.Text = GamePlay.highestScore + "/"+parameter[0];
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CloseButtonDestory : MonoBehaviour {
+	public GameObject go;
+	/// <summary>
+	/// Destroys go when the tween ends.
+	/// </summary>
+	public void OnTweenCompleted() {
+		Destroy(go);
+	}
+}

@@ -1,0 +1,235 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using SmartLocalization;
+
+/// <summary>
+/// Start hides the result panels and counts finished runs for modes 1 and 2. run() fills in the
+/// scores, plays sounds and schedules the bonus, level-up and review popups.
+/// </summary>
+public class GameOver : MonoBehaviour
+{
+    private GamePlay gamePlay;
+    private HighScorePanel[] highScorePanelList;
+    private CurrentScorePanel currentScorePanel;
+    private RankUpPanel rankUpPanel;
+    private LevelBonusPanel levelBonusPanel;
+
+    private DateTime currentTime;
+    private DateTime timeDay;
+
+    private float delayLv;
+    private float delayReview;
+
+	public GameOver () {}
+
+	public void Awake () {
+		highScorePanelList = GetComponentsInChildren<HighScorePanel>();
+		currentScorePanel = GetComponentInChildren<CurrentScorePanel>();
+		rankUpPanel = GetComponentInChildren<RankUpPanel>();
+        levelBonusPanel = GetComponentInChildren<LevelBonusPanel>();
+        // The scene must contain an object named "GamePlay" with a GamePlay component, or Awake
+        // throws.
+        gamePlay = GameObject.Find("GamePlay").GetComponent<GamePlay>();
+    }
+    public void Start()
+    {
+       
+		rankUpPanel.setVisible(false);
+        levelBonusPanel.setVisible(false);
+        foreach (HighScorePanel highScorePanel in highScorePanelList) {
+			highScorePanel.setVisible(false,true);
+		}
+        if (GamePlay.mode == 1)
+        {
+            // The count becomes 1 on the first finish and increments after that.
+            PlayerPrefs.SetInt("Endless finishedcount", !PlayerPrefs.HasKey("Endless finishedcount") ? 1 : PlayerPrefs.GetInt("Endless finishedcount") + 1);
+            PlayerPrefs.Save();
+            Singleton<TrackController>.instance.sendEvent("Endless finished", "Number of times", PlayerPrefs.GetInt("Endless finishedcount").ToString(), "Score", gamePlay.scoreManager.Score);
+        }
+        else if (GamePlay.mode == 2)
+        {
+            PlayerPrefs.SetInt("Survival finishedcount", !PlayerPrefs.HasKey("Survival finishedcount") ? 1 : PlayerPrefs.GetInt("Survival finishedcount") + 1);
+            PlayerPrefs.Save();
+            Singleton<TrackController>.instance.sendEvent("Survival finished", "Number of times", PlayerPrefs.GetInt("Survival finishedcount").ToString(), "Score", gamePlay.scoreManager.Score);
+        }
+		
+    }
+	
+    public void run()
+    {
+        LvBarEvents.updateLevel = true;
+        currentScorePanel.Score = gamePlay.scoreManager.Score;
+
+        TrackController.checkAds = int.Parse("2");
+
+        foreach (HighScorePanel highScorePanel in highScorePanelList)
+        {
+			highScorePanel.Score = gamePlay.scoreManager.BestScore;
+		}
+		if (gamePlay.scoreManager.isTieBestScore()) {
+			currentScorePanel.IsHighScore = true;
+            levelBonusPanel.IsHighScore = true;
+            foreach (HighScorePanel highScorePanel in highScorePanelList)
+            {
+				highScorePanel.setVisible(true,false);
+			}
+			
+			// check rankup
+			if(FB.IsLoggedIn) {
+				// A missing previous rank counts as 100. Rank-up shows only for a new rank better
+				// than the previous one and under 100; previous null and new 42 shows 100 → 42.
+				int previousRank = gamePlay.scoreManager.PreviousRank ?? 100;
+				
+				if (gamePlay.scoreManager.NewRank != null && gamePlay.scoreManager.NewRank < previousRank && gamePlay.scoreManager.NewRank < 100)
+        		{
+					
+					rankUpPanel.PreviousRank = previousRank;
+					rankUpPanel.NewBestRank = (int)gamePlay.scoreManager.NewRank;
+					rankUpPanel.setVisible(true);
+				}
+				else {
+					rankUpPanel.setVisible(false);
+				}
+			}
+
+		} else {
+			currentScorePanel.IsHighScore = false;
+            levelBonusPanel.IsHighScore = false;
+            foreach (HighScorePanel highScorePanel in highScorePanelList)
+            {
+				highScorePanel.setVisible(false,false);
+			}
+			rankUpPanel.setVisible(false);
+		}
+        if (Singleton<PlayerInfo>.instance.LevelInfo.ContainsKey("bonus"))
+        {
+            levelBonusPanel.setValue(Singleton<PlayerInfo>.instance.LevelInfo["bonus"]);
+            levelBonusPanel.setVisible(true);
+        }
+        else
+        {
+            levelBonusPanel.setVisible(false);
+        }
+        if (FB.IsLoggedIn)
+        {
+            // A null NewRank also differs from 0, so the popup opens in that case too when
+            // ANIMATION_LEVEL is 3 or more.
+            if (gamePlay.scoreManager.NewRank != 0 && CommonConfig.ANIMATION_LEVEL >= 3)
+            {
+                Instantiate(BundleManager.LoadPrefab("Popup_FriendRanking_Prefab", "CommonPopup"));
+            }
+        }
+
+        // A zero out-of-move value plays the game-over sound, any other value the high-score
+        // sound.
+        if (gamePlay.outOfMoveAction.Value == 0)
+        {
+            AudioClip sound2 = BundleManager.LoadAudioClip("gameover", "SFX");
+
+            GameObject tempSound2 = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
+            GameSound gs2 = tempSound2.GetComponent<GameSound>();
+            gs2.SoundClip = sound2;
+            gs2.SoundVolume = CommonConfig.SOUND_VOLUME;
+            gs2.SoundType = CommonConfig.FX_MODE;
+            gs2.SoundDestroy = true;
+            gs2.Play = true;
+        }
+        else
+        {
+            AudioClip sound3 = BundleManager.LoadAudioClip("highscore", "SFX");
+            GameObject tempSound3 = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
+            GameSound gs3 = tempSound3.GetComponent<GameSound>();
+            gs3.SoundClip = sound3;
+            gs3.SoundVolume = CommonConfig.SOUND_VOLUME;
+            gs3.SoundType = CommonConfig.FX_MODE;
+            gs3.SoundDestroy = true;
+            gs3.Play = true;
+        }
+		AudioClip sound4 = BundleManager.LoadAudioClip ("score", "SFX");
+		GameObject tempSound4 = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
+		GameSound gs4 = tempSound4.GetComponent<GameSound>();
+        gs4.SoundClip = sound4;
+        // The score sound plays 0.2 below the configured volume.
+        gs4.SoundVolume = CommonConfig.SOUND_VOLUME-0.2f;
+        gs4.SoundType = CommonConfig.FX_MODE;
+        gs4.Play = true;
+        
+        GamePlay.state = 6;
+        // Update Level 
+
+        if (PlayerInfo.IsLoggedIn)
+        {
+            // The bonus waits for the score count animation plus half a second.
+            float delay = ScoreLabel.animationTime + 0.5f;
+            //bonus
+            if (gamePlay.scoreManager.Bonus > 0)
+            {
+                StartCoroutine(Bonus(delay));
+            }
+
+            // level up
+            LevelReward levelUp = Singleton<PlayerInfo>.instance.LevelUp;
+            if (levelUp != null)
+            {
+                if (gamePlay.scoreManager.Bonus > 0)
+                {
+                    // delayLv accumulates and is never reset. The level-up popup follows the bonus
+                    // when there is one and opens at once otherwise; a second run() adds the delay
+                    // again.
+                    delayLv += delay;
+                }
+                StartCoroutine(LevelUp(levelUp));
+            }
+        }
+        //  review game
+        if (PlayerPrefs.GetInt("REVIEW_DONE") == 0)
+        {
+            currentTime = new DateTime(DateTime.Now.Ticks);
+            // Ticks pass through a float, so the stored moment is rounded to steps of roughly two
+            // hours at current tick values.
+            timeDay = new DateTime((long)PlayerPrefs.GetFloat("REVIEW_TIME_DAY"));
+            // The review prompt needs REVIEW_DONE at 0, REVIEW_CHECK_FIRST_TIME nonzero and the
+            // saved time reached.
+            if (PlayerPrefs.GetInt("REVIEW_CHECK_FIRST_TIME") != 0)
+            {
+                if (currentTime.Ticks >= timeDay.Ticks)
+                {
+                    // One extra second keeps the review popup after the level-up popup.
+                    delayReview++;
+                    StartCoroutine(PopupReviewShow());
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// currentTime is set only inside run() when REVIEW_DONE is 0. Otherwise it is the default
+    /// DateTime, and the saved day counts from year 1.
+    /// </summary>
+    public void ReviewSaveDay(int day)
+    {
+        timeDay = currentTime.AddDays((double)day);
+        PlayerPrefs.SetFloat("REVIEW_TIME_DAY", (float)timeDay.Ticks);
+        PlayerPrefs.Save();
+    }
+    private IEnumerator Bonus(float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        currentScorePanel.Bonus = gamePlay.scoreManager.Bonus;
+    }
+    private IEnumerator LevelUp(LevelReward levelUp)
+    {
+        yield return new WaitForSeconds(delayLv);
+        gamePlay.actuator.instantiatePopupLevelUp(levelUp);
+    }
+    private IEnumerator PopupReviewShow()
+    {
+        yield return new WaitForSeconds(delayLv + delayReview);
+        Instantiate(BundleManager.LoadPrefab("Popup_Review_Prefab", "CommonPopup"));
+    }
+    private void OnDestroy()
+    {
+        // Pending bonus and popup coroutines must not fire after this screen is gone.
+        StopAllCoroutines();
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows "Loading..." while the tagged Engine's RankingEngine is loading; it needs an object tagged
+/// "Engine".
+/// </summary>
+public class Loading : MonoBehaviour {
+    private dfLabel _label;
+	private RankingEngine _ranking;
+
+	private string text;
+
+    private void Awake() {
+		_label = GetComponent<dfLabel>();
+		_ranking = GameObject.FindGameObjectWithTag("Engine").GetComponent<RankingEngine>();
+
+		_label.Text = "Loading...";
+    }
+
+    private void Update() {
+		if(_ranking.loading) {
+			_label.IsVisible = true;
+		} else {
+			_label.IsVisible = false;
+		}
+    }
+
+}

@@ -1,0 +1,174 @@
+using UnityEngine;
+
+/// <summary>
+/// Decides on the first frame where the out-of-move result is ready whether to offer a paid
+/// continue or let play continue.
+/// </summary>
+public class OutOfMove : MonoBehaviour {
+
+    public delegate void PopupEventHandler();
+
+    private DifferentScorePanel differentScorePanel;
+    private EqualScorePanel equalScorePanel;
+    private HighScorePanel highScorePanel;
+    private FriendHighScorePanel friendHighScorePanel;
+    private btnBuyItem buyItemBtn;
+    private ReverseIcon[] reverseIconList;
+    private ExtraTimeIcon[] extraTimeIconList;
+    private GamePlay gamePlay;
+
+    public GameObject popUpBar;
+    private bool isPlay;
+    private bool isInit;
+
+    private PopupEventHandler ms;
+    public event PopupEventHandler ContinueEvent
+    {
+        add { ms += value; }
+        remove { ms -= value; }
+    }
+
+    private PopupEventHandler mt;
+    public event PopupEventHandler OutOfMoveEvent
+    {
+        add { mt += value; }
+        remove { mt -= value; }
+    }
+
+	private void Awake () {
+        this.differentScorePanel = GetComponentInChildren<DifferentScorePanel>();
+        this.equalScorePanel = GetComponentInChildren<EqualScorePanel>();
+        this.highScorePanel = GetComponentInChildren<HighScorePanel>();
+        this.friendHighScorePanel = GetComponentInChildren<FriendHighScorePanel>();
+        this.buyItemBtn = GetComponentInChildren<btnBuyItem>();
+        this.reverseIconList = GetComponentsInChildren<ReverseIcon>();
+        this.extraTimeIconList = GetComponentsInChildren<ExtraTimeIcon>();
+        if (PlayerInfo.IsLoggedIn)
+        {
+            this.popUpBar = Instantiate(BundleManager.LoadPrefab("Popup_Bar_Prefab", "CommonPopup")) as GameObject;
+        }
+
+        this.gamePlay = GameObject.Find("GamePlay").GetComponent<GamePlay>();
+        this.isPlay = false;
+        this.isInit = false;
+	}
+
+    private void Start()
+    {
+        // Runs after Awake, so buyItemBtn is already assigned; mode 1 sells a revive and mode 2
+        // sells extra time.
+        this.buyItemBtn.useItemAfterBought = true;
+        if (PlayerInfo.IsLoggedIn)
+        {
+            if (GamePlay.mode == 1)
+            {
+                this.buyItemBtn.buyItemName = "revive";
+            }
+            else if (GamePlay.mode == 2)
+            {
+                this.buyItemBtn.buyItemName = "extra_time";
+            }
+            this.buyItemBtn.updateButtonDisplay();
+        }
+    }
+
+	// Update is called once per frame
+	void Update () {
+        // isInit makes this block run only once; logged-in players also wait until the new rank is
+        // known, because the friend branch reads ranking data.
+        if (!isInit && gamePlay.outOfMoveAction != null)
+        {
+            if (!PlayerInfo.IsLoggedIn || gamePlay.scoreManager.NewRank != null)
+            {
+                int value = (int)gamePlay.outOfMoveAction;
+
+                // Set before raising either event so a handler cannot cause a second pass.
+                this.isInit = true;
+                // A value of 0, or a player who is not logged in, skips the popup content and
+                // raises ContinueEvent instead.
+                if (value != 0 && PlayerInfo.IsLoggedIn)
+                {
+                    this.isPlay = true;
+                    if (GamePlay.mode == 1)
+                    {
+                        foreach (ReverseIcon item in reverseIconList)
+                        {
+                            item.setVisible(true);
+                        }
+                    }
+                    else if (GamePlay.mode == 2)
+                    {
+                        foreach (ExtraTimeIcon item in extraTimeIconList)
+                        {
+                            item.setVisible(true);
+                        }
+                    }
+
+                    // 画面の表示
+                    if (value == 2 || value == 1)
+                    {
+                        this.highScorePanel.Score = gamePlay.scoreManager.BestScore;
+                        this.highScorePanel.setVisible(true);
+                        this.friendHighScorePanel.setVisible(false);
+                        // The gap counts the current score plus bonus, so with best 5000, score
+                        // 4200 and bonus 300 it shows 500.
+                        this.differentScorePanel.Score = gamePlay.scoreManager.BestScore - (gamePlay.scoreManager.Score + gamePlay.scoreManager.Bonus);
+                    }
+                    else if (value == 4 || value == 3)
+                    {
+                        this.friendHighScorePanel.FriendRanking = gamePlay.scoreManager.NextNearestFriendRanking;
+                        this.friendHighScorePanel.setVisible(true);
+                        this.highScorePanel.setVisible(false);
+                        this.differentScorePanel.Score = gamePlay.scoreManager.NextNearestFriendRanking.score - (gamePlay.scoreManager.Score + gamePlay.scoreManager.Bonus);
+                    }
+
+                    // Values 2 and 4 show the score gap; 1 and 3 show the equal-score panel.
+                    if (value == 2 || value == 4)
+                    {
+                        // ベストのときと順位更新したとき
+                        this.differentScorePanel.setVisible(true);
+                        this.equalScorePanel.setVisible(false);
+                    }
+                    else
+                    {
+                        this.differentScorePanel.setVisible(false);
+                        this.equalScorePanel.setVisible(true);
+                    }
+
+                    // Throws if no handler is subscribed to OutOfMoveEvent, just as ms() does for
+                    // ContinueEvent.
+                    mt();
+                }
+                else
+                {
+                    ms();
+                }
+
+                LoadingManager.HideLoading();
+            }
+        }
+	}
+
+    // Out of Moveダイヤログの効果音を再生
+    public void SoundPlay()
+    {
+        AudioClip audio = BundleManager.LoadAudioClip("out_of_move", "SFX");
+        GameObject name = Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
+        GameSound sound = name.GetComponent<GameSound>();
+        sound.SoundClip = audio;
+        sound.SoundVolume = CommonConfig.SOUND_VOLUME;
+        sound.SoundType = CommonConfig.FX_MODE;
+        sound.SoundDestroy = true;
+        // The effect sound plays only when the popup content was shown.
+        sound.Play = isPlay;
+    }
+
+    private void OnDestroy()
+    {
+        // The bar was created only for logged-in players, so it may be null here.
+        if (popUpBar != null)
+        {
+            Destroy(popUpBar);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ScrollPanelEvents : MonoBehaviour {
+
+	
+	/// <summary>
+	/// Intentionally empty handler.
+	/// </summary>
+	public void OnControlAdded(dfControl container, dfControl child) {
+	
+	}
+}

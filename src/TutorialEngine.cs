@@ -1,0 +1,108 @@
+using System.Collections.Generic;
+using SimpleJSON;
+using UnityEngine;
+
+public class TutorialEngine : Singleton<TutorialEngine> {
+
+	/// <summary>
+	/// The hints are cleared before the request, so they stay empty until the reply is parsed.
+	/// </summary>
+	public void addTutorial() { // get tutorial data for tutorial modes
+        BundleManager.descriptionHints.Clear();
+		WWWForm form = new WWWForm();
+        var url = CommonConfig.API_URL + "route=game/tutorial/getTutorial";
+        StartCoroutine(ServerEngine.ForcePostData(url, form, AddTutorialCallbackMethod));
+	}
+
+    /// <summary>
+    /// Mode 0 appends every tutorial description to descriptionHints. Mode 1 fills
+    /// TUTORIAL_STAGE_INFO and the unlock item lists. Any other mode is ignored.
+    /// </summary>
+    public void AddTutorialCallbackMethod(JSONNode data) {
+        if (data != null) {
+            JSONArray results = data["results"].AsArray;
+            foreach (JSONNode result in results) {
+                int mode = result["mode"].AsInt;
+                JSONArray stages = result["stages"].AsArray;
+
+                foreach (JSONNode stage in stages) {
+                    int stage_id = stage["stage_id"].AsInt;
+                    JSONArray tutorials = stage["tutorials"].AsArray;
+                    List<string> list = new List<string>();
+                    List<string> list2 = new List<string>();
+                    List<string> list3 = new List<string>();
+
+                    if (mode == 0) {
+                        foreach (JSONNode tutorial in tutorials) {
+                            BundleManager.descriptionHints.Add((string)tutorial["description"]);
+                        }
+                    }
+
+                    if (mode == 1) {
+                        // i counts every tutorial, including itemonly ones, so TUTORIAL_STAGE_INFO
+                        // keys can have gaps. For example, step, itemonly, step stores keys 0 and
+                        // 2.
+                        int i = 0;
+
+                        foreach (JSONNode tutorial in tutorials) {
+                            // itemonly entries add only their keystep to the item list and get no
+                            // TutorialInfo.
+                            if (!"itemonly".Equals((string)tutorial["type"])) {
+                                if (CommonConfig.TUTORIAL_STAGE_INFO.ContainsKey(stage_id) == false) {
+                                    CommonConfig.TUTORIAL_STAGE_INFO[stage_id] = new Dictionary<int, TutorialInfo>();
+                                }
+                                TutorialInfo info = new TutorialInfo();
+                                info.type = (string)tutorial["type"];
+                                if (info.type == null) {
+                                    info.type = string.Empty;
+                                }
+                                JSONArray optionalItemArray = tutorial["optional"].AsArray;
+                                if ("item".Equals((string)tutorial["type"])) {
+                                    list3.Add((string)tutorial["keystep"]);
+                                    if (optionalItemArray.Count > 0) {
+                                        List<string> optionalItemList = new List<string>();
+                                        foreach (JSONNode optional in optionalItemArray) {
+                                            optionalItemList.Add((string)optional);
+                                        }
+
+                                        if (optionalItemList.Count > 0) {
+                                            info.optional = optionalItemList.ToArray();
+                                        }
+                                    }
+                                }
+
+                                // An empty or missing keystep leaves info.keystep unset.
+                                if (tutorial["keystep"] != string.Empty && tutorial["keystep"] != null) {
+                                    list.Add((string)tutorial["keystep"]);
+                                    info.keystep = (string)tutorial["keystep"];
+                                }
+                                list2.Add((string)tutorial["description"]);
+                                info.description = (string)tutorial["description"];
+                                CommonConfig.TUTORIAL_STAGE_INFO[stage_id][i] = info;
+                            } else {
+                                list3.Add((string)tutorial["keystep"]);
+                            }
+                            i++;
+                        }
+                        // Each distinct keystep is added once per stage, in first-seen order.
+                        // Later copies are removed, and j-- rechecks the index the removal shifted
+                        // into. ["a","b","a"] gives ["a","b"].
+                        if (list3.Count > 0) {
+                            for (int i2 = 0; i2 < list3.Count; i2++) {
+                                string unlockItem = list3[i2];
+                                CommonConfig.UNLOCK_ITEM_LIST.Add(unlockItem);
+                                for (int j = i2 + 1; j < list3.Count; j++) {
+                                    if (unlockItem.Equals(list3[j])) {
+                                        list3.RemoveAt(j);
+                                        j--;
+                                    }
+                                }
+                            }
+                            CommonConfig.TUTORIAL_STAGE_ITEM[stage_id] = list3.ToArray();
+                        }
+                    }
+                }
+            }
+        }
+    }
+}

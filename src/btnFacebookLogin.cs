@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class btnFacebookLogin : MonoBehaviour {
+
+	static FBConnect.SuccessCallback loginCallback;
+
+	public void Start () {
+	}
+	
+	/// <summary>
+	/// Does nothing when already logged in; everything below runs only in the login success
+	/// callback.
+	/// </summary>
+	public void OnClick(dfControl control, dfMouseEventArgs mouseEvent){
+		if (!FB.IsLoggedIn) {
+				FBConnect.CallFBLogin(()=>{
+				//Send event Track login with facebook
+
+				//First time login with facebook
+				if(TrackController.IS_FUSEBOX_START_SESSION)
+				{
+					// Stored keys keep each of these events to once per install.
+					if(!PlayerPrefs.HasKey("First login")){
+						Singleton<TrackController>.instance.sendEvent("First login", "Login", "Facebook", null, 0f);
+						PlayerPrefs.SetInt("First login", 1);
+						PlayerPrefs.Save();
+					}	
+
+					if(!PlayerPrefs.HasKey("First session06. Login (facebook or guest)") && Singleton<TrackController>.instance.getSessionCount() == 1){			
+						Singleton<TrackController>.instance.sendEvent("First session", "Steps", "06. Login (facebook)", "Time spent",  (float)(Singleton<TrackController>.instance.getTimeStampNow() - Singleton<TrackController>.instance.timeStampAtFirstTime));
+						PlayerPrefs.SetInt("First session06. Login (facebook or guest)", 1);
+						PlayerPrefs.Save();
+					}
+				}
+
+				// Mode is set to GUEST after a social login, and the first story zone is only set
+				// if none is stored.
+				GamePlay.mode = CommonConfig.GAMEPLAY_MODE.GUEST;
+				if(!PlayerPrefs.HasKey(CommonConfig.STORY_ZONE_KEY))
+				{
+					PlayerPrefs.SetInt(CommonConfig.STORY_ZONE_KEY, 1);
+					PlayerPrefs.Save();
+				}
+			});
+		}
+	}
+}

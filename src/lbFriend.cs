@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class lbFriend : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
