@@ -50,7 +50,7 @@ public class BlackBG : MonoBehaviour {
 	/*
 	* 淡出
 	*/
-	public void fadeOut(bool instantaneous, PopupEventHandler fadeCompletedCallback) {
+	public void fadeOut(bool instantaneous, PopupEventHandler fadeCompletedCallback = null) {
 		// Stored before anything else so the completion handler sees it.
 		this.fadeCompletedCallback = fadeCompletedCallback;
 		if (fadeOutStarted != null) {

@@ -99,9 +99,9 @@ public class BundleManager : Singleton<BundleManager>
             PlayerPrefs.Save();
         }
         #region Task
-        if (!PlayerPrefs.HasKey("01. Game launched - download started") && Config.QUABEFEN_EVENT && Singleton<TrackController>.instance.getSessionCount() == 1)
+        if (!PlayerPrefs.HasKey("01. Game launched - download started") && Config.FUSEBOXX_EVENT && Singleton<TrackController>.instance.getSessionCount() == 1)
         {
-            int time = Singleton<TrackController>.instance.getTimeStampNow() - Singleton<TrackController>.instance.timeStampAtFirstTime;
+            int time = (int)(Singleton<TrackController>.instance.getTimeStampNow() - Singleton<TrackController>.instance.timeStampAtFirstTime);
             Singleton<TrackController>.instance.sendEvent("First session", "Steps", "01. Game launched - download started", "Time spent", time);
             PlayerPrefs.SetInt("01. Game launched - download started", 1);
             PlayerPrefs.Save();
@@ -222,9 +222,9 @@ public class BundleManager : Singleton<BundleManager>
         LogManager.Log("LoadMainLevel MainScreen");
 
         #region Task
-        if (!PlayerPrefs.HasKey("02. Download of assets finished") && Config.QUABEFEN_EVENT && Singleton<TrackController>.instance.getSessionCount() == 1)
+        if (!PlayerPrefs.HasKey("02. Download of assets finished") && Config.FUSEBOXX_EVENT && Singleton<TrackController>.instance.getSessionCount() == 1)
         {
-            int time = Singleton<TrackController>.instance.getTimeStampNow() - Singleton<TrackController>.instance.timeStampAtFirstTime;
+            int time = (int)(Singleton<TrackController>.instance.getTimeStampNow() - Singleton<TrackController>.instance.timeStampAtFirstTime);
             Singleton<TrackController>.instance.sendEvent("First session", "Steps", "02. Download of assets finished", "Time spent", time);
             PlayerPrefs.SetInt("02. Download of assets finished", 1);
             PlayerPrefs.Save();

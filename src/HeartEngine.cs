@@ -63,7 +63,7 @@ public class HeartEngine : Singleton<HeartEngine>
 		WWWForm wwwf = new WWWForm ();
 		wwwf.AddField ("item_name", "heart");
 		removeCallback = callback; 
-		string url = CommonConfig.API_URL + "route=game/item/useitem";
+		string url = CommonConfig.API_URL + "route=game/item/useItem";
 		StartCoroutine (ServerEngine.PostData (url, wwwf, RetrieveRemoveCallbackMethod));
 	}
 

@@ -222,5 +222,5 @@ public class Item
         }
     }
 
-    public enum ItemClass { A = 1, B = 2, C = 3 };
+    public enum ItemClass { A = 1, B = 2, C = 3, Special = 4 };
 }

@@ -159,6 +159,15 @@ public class ItemEngine : Singleton<ItemEngine>
 		}
 	}
 
+	/// <summary>
+	/// As the two-argument form, and callback also gets each converted item with its price.
+	/// </summary>
+	public void retrieveItemConversion (string itemName, Callback callback, CallbackComplete callbackAll)
+	{
+		retrieveItemConversionCallback = callback;
+		retrieveItemConversion (itemName, callbackAll);
+	}
+
 	void RetrieveItemConversionCallbackMethod (JSONNode data)
 	{
 		if (data != null) {
@@ -170,6 +179,8 @@ public class ItemEngine : Singleton<ItemEngine>
 					// Prices are merged into the static table, so names missing from this reply
 					// keep their older price.
 					itemPrice [item_name] = item_price;
+					if (retrieveItemConversionCallback != null)
+						retrieveItemConversionCallback (item_name, item_price);
 				}
 				// PlayerInfo is handed the same dictionary instance, so later merges show through
 				// it too.

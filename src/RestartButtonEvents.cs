@@ -9,9 +9,9 @@ public class RestartButtonEvents : MonoBehaviour {
     public void OnClick(dfControl control, dfMouseEventArgs mouseEvent)
     {
         TrackController.CheckAdsEvent();
-        // In ItemBox mode a replay goes through the popular-item popup. Other modes use the item
+        // In saga mode a replay goes through the popular-item popup. Other modes use the item
         // popup.
-        if (GamePlay.mode == (int) GameMode.ItemBox)
+        if (GamePlay.mode == (int) GamePlay.Mode.SAGA)
         {
             GameObject.Instantiate(BundleManager.LoadPrefab("Popup_PopularItem_Prefab", "CommonPopup"));
             

@@ -477,6 +477,22 @@ public class SpinWheelContainer : MonoBehaviour
     }
 
 
+    /// <summary>
+    /// The wheel sprite's tween has ended: a spin still running lands where it is, as Update lands
+    /// it.
+    /// </summary>
+    public void spinComplete()
+    {
+        if (!gameFinish)
+        {
+            speed = 0;
+            firstPlay = false;
+            gameFinish = true;
+            isStartCooldown = false;
+            StartCoroutine("WaitDelay");
+        }
+    }
+
     IEnumerator WaitDelay()
     {
         

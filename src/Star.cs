@@ -1,5 +1,4 @@
 using UnityEngine;
-using Actuator.Gameplay.Runtime.CakeElement;
 
 public class Star : MonoBehaviour
 {

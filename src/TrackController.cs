@@ -442,7 +442,7 @@ public class TrackController : Singleton<TrackController> {
 			// The swipe key is the stage number followed by the direction digit, e.g. stage 1 with
 			// direction 3 gives "13". Direction must be a single digit, or "1"+"10" and "11"+"0"
 			// give the same key.
-			if (GamePlay.mode == GamePlay.Mode.SAGA && Singleton<TrackController>.instance.eventSwipeDictionary.ContainsKey(string.Empty + StageEngine.stage.Value + direction)
+			if (GamePlay.mode == (int)GamePlay.Mode.SAGA && Singleton<TrackController>.instance.eventSwipeDictionary.ContainsKey(string.Empty + StageEngine.stage.Value + direction)
 			    && !PlayerPrefs.HasKey(Singleton<TrackController>.instance.eventSwipeDictionary[string.Empty + StageEngine.stage.Value + direction])) {
 				Singleton<TrackController>.instance.sendEvent (TrackController.EVENT_FIRST_SESSION, TrackController.PARAM_STEP, 
 				                                               Singleton<TrackController>.instance.eventSwipeDictionary[string.Empty + StageEngine.stage.Value + direction], 
@@ -500,7 +500,7 @@ public class TrackController : Singleton<TrackController> {
 	}
 	
 	public void SendEventUseItem(string itemName){
-		if (IS_FUSEBOX_START_SESSION && GamePlay.mode == GamePlay.Mode.SAGA) {
+		if (IS_FUSEBOX_START_SESSION && GamePlay.mode == (int)GamePlay.Mode.SAGA) {
 			// The two tutorial booster steps are reported only in the first session and at most
 			// once each, keyed by their event names in PlayerPrefs.
 			if (Singleton<TrackController>.instance.getSessionCount () == 1) {
@@ -558,7 +558,7 @@ public class TrackController : Singleton<TrackController> {
 				                                               Singleton<TrackController>.instance.convertIDFormat (
 				                                               StageEngine.stage.Value.ToString ()), TrackController.VAR_FAILED_OR_NOT, 0);
 			}
-		} else if (IS_FUSEBOX_START_SESSION && GamePlay.mode == GamePlay.Mode.SURVIVAL) {
+		} else if (IS_FUSEBOX_START_SESSION && GamePlay.mode == (int)GamePlay.Mode.SURVIVAL) {
 			PlayerPrefs.SetInt (TrackController.EVENT_SURVIVAL_FINISHED + "count" + itemName + TrackController.EVENT_USED,
 			                    PlayerPrefs.HasKey (TrackController.EVENT_SURVIVAL_FINISHED + "count" + itemName +
 			                                        TrackController.EVENT_USED) ? PlayerPrefs.GetInt (TrackController.EVENT_SURVIVAL_FINISHED + 
@@ -571,7 +571,7 @@ public class TrackController : Singleton<TrackController> {
 			                                               TrackController.EVENT_USED,
 			                                               PlayerPrefs.GetInt (TrackController.EVENT_SURVIVAL_FINISHED + "count" + 
 			                                                                   itemName + TrackController.EVENT_USED));
-		} else if (IS_FUSEBOX_START_SESSION && GamePlay.mode == GamePlay.Mode.ENDLESS) {
+		} else if (IS_FUSEBOX_START_SESSION && GamePlay.mode == (int)GamePlay.Mode.ENDLESS) {
 			PlayerPrefs.SetInt (TrackController.EVENT_ENDLESS_FINISHED + "count" + 
 			                    itemName + TrackController.EVENT_USED, 
 			                    PlayerPrefs.HasKey (TrackController.EVENT_ENDLESS_FINISHED + "count" + itemName + 
@@ -600,15 +600,15 @@ public class TrackController : Singleton<TrackController> {
 					.AddParam("itemName", itemName.ToUpper())
 					.AddParam("action", "USED")
 					.AddParam("itemID", itemName)
-					.AddParam("missionID", GamePlay.mode == GamePlay.Mode.SAGA?Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.Value.ToString()):
-						(GamePlay.mode == GamePlay.Mode.ENDLESS? Enum.GetName(typeof(GamePlay.Mode), GamePlay.Mode.ENDLESS) : Enum.GetName(typeof(GamePlay.Mode), GamePlay.Mode.SURVIVAL)));
+					.AddParam("missionID", GamePlay.mode == (int)GamePlay.Mode.SAGA?Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.Value.ToString()):
+						(GamePlay.mode == (int)GamePlay.Mode.ENDLESS? Enum.GetName(typeof(GamePlay.Mode), GamePlay.Mode.ENDLESS) : Enum.GetName(typeof(GamePlay.Mode), GamePlay.Mode.SURVIVAL)));
 			Singleton<TrackController>.instance.deltaDANSendEventNameAndeParam("itemActioned", eventParams);
 		}
 	}
 	
 	public void SendEventGameStart(){
 		
-		if (IS_FUSEBOX_START_SESSION && GamePlay.mode == GamePlay.Mode.SAGA && StageEngine.stage.HasValue) {
+		if (IS_FUSEBOX_START_SESSION && GamePlay.mode == (int)GamePlay.Mode.SAGA && StageEngine.stage.HasValue) {
 			
 			// Remote settings override the countdown for stages 3 and 7 only when getParams has
 			// stored those keys; float.Parse throws if the stored text is not a number.
@@ -697,7 +697,7 @@ public class TrackController : Singleton<TrackController> {
 				
 			}
 			
-		}else if (GamePlay.mode == GamePlay.Mode.SURVIVAL ) {
+		}else if (GamePlay.mode == (int)GamePlay.Mode.SURVIVAL ) {
 			// Survival always starts from the fixed config countdown, replacing any saga stage
 			// override still set.
 			GamePlay.initialCountdown = CommonConfig.initialCountdown_survival;
@@ -732,7 +732,7 @@ public class TrackController : Singleton<TrackController> {
 				
 				
 			}
-		}else if(GamePlay.mode == GamePlay.Mode.ENDLESS) {
+		}else if(GamePlay.mode == (int)GamePlay.Mode.ENDLESS) {
 			if (Config.DELTA_DNA_EVENT) {
 				
 				int userLevel = 0;

@@ -1,0 +1,253 @@
+// The start: does Unity's part. It starts the game-server stand-in on 127.0.0.1, points the game at it
+// through GAME_API_URL, builds the scenes from Scenes.cs and runs the typed commands of the README.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public class GameHost
+{
+	public GameServer.Server Server { get; private set; }
+	readonly StringBuilder output = new StringBuilder();
+
+	/// <summary>Starts the server stand-in and the boot scene; dataDir overrides GAME_DATA_DIR.</summary>
+	public GameHost(string dataDir = null)
+	{
+		if (dataDir != null)
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+		Server = new GameServer.Server();
+		Environment.SetEnvironmentVariable("GAME_API_URL", Server.Start());
+		EngineHost.Print = s => output.AppendLine(s);
+		EngineHost.SceneBuilder = Scenes.Build;
+		EngineHost.SceneExists = Scenes.Exists;
+		EngineHost.PrefabBuilder = Scenes.Prefab;
+		EngineHost.Reset();
+		Application.LoadLevel(Scenes.Boot);
+		EngineHost.Wait(1f);
+	}
+
+	public void Stop() { Server.Stop(); }
+
+	/// <summary>Runs one command line and gives back what it printed and what it changed.</summary>
+	public string Run(string line)
+	{
+		var words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return "";
+		var before = Snapshot();
+		try { Execute(words); }
+		catch (Exception e) { output.AppendLine("error: " + e.Message); }
+		if (words[0] != "show") Changes(before, Snapshot());
+		var text = output.ToString();
+		output.Clear();
+		return text;
+	}
+
+	void Execute(string[] w)
+	{
+		string arg = w.Length > 1 ? string.Join(" ", w.Skip(1)) : "";
+		switch (w[0])
+		{
+			case "scene": Application.LoadLevel(arg); EngineHost.Wait(0.5f); break;
+			case "wait": EngineHost.Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "frames": EngineHost.Frames(int.Parse(arg)); break;
+			case "tap": Tap(arg); EngineHost.Wait(0.5f); break;
+			case "swipe": Swipe(arg); EngineHost.Wait(0.5f); break;
+			case "tile": TapTile(int.Parse(w[1]), int.Parse(w[2])); EngineHost.Wait(0.5f); break;
+			case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); EngineHost.Wait(0.5f); break;
+			case "dialog":
+				if (AndroidDialog.Current == null) { output.AppendLine("no dialog is open"); break; }
+				AndroidDialog.Answer(arg == "yes" ? AndroidDialogResult.YES : AndroidDialogResult.NO);
+				EngineHost.Wait(0.5f);
+				break;
+			case "show": Show(); break;
+			case "quit": EngineHost.QuitRequested = true; break;
+			default: output.AppendLine("unknown command: " + w[0]); break;
+		}
+	}
+
+	/// <summary>The object of that name, or path Parent/Child, last made first.</summary>
+	public static GameObject Find(string name)
+	{
+		var parts = name.Split('/');
+		foreach (var go in EngineHost.Objects.Reverse())
+		{
+			if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
+			var t = go.transform;
+			bool match = true;
+			for (int i = parts.Length - 2; i >= 0 && match; i--)
+			{
+				t = t.parent;
+				match = t != null && t.name == parts[i];
+			}
+			if (match) return go;
+		}
+		return null;
+	}
+
+	void Tap(string name)
+	{
+		var go = Find(name);
+		if (go == null) { output.AppendLine("nothing named " + name); return; }
+		var control = go.GetComponent<dfControl>();
+		if (control != null) { control.DoClick(); return; }
+		go.SendMessage("OnMouseDown");
+		go.SendMessage("OnMouseUp");
+		go.SendMessage("OnClick");
+	}
+
+	void Swipe(string direction)
+	{
+		var key = direction == "up" ? KeyCode.UpArrow : direction == "down" ? KeyCode.DownArrow
+			: direction == "left" ? KeyCode.LeftArrow : direction == "right" ? KeyCode.RightArrow : KeyCode.None;
+		if (key == KeyCode.None) { output.AppendLine("swipe up|down|left|right"); return; }
+		var centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+		var offset = key == KeyCode.UpArrow ? new Vector3(0, 200) : key == KeyCode.DownArrow ? new Vector3(0, -200)
+			: key == KeyCode.LeftArrow ? new Vector3(-200, 0) : new Vector3(200, 0);
+		EngineHost.SetMouse(true, centre);
+		EngineHost.Frame();
+		EngineHost.SetMouse(true, centre + offset);
+		EngineHost.Frame();
+		EngineHost.SetMouse(false, centre + offset);
+	}
+
+	void TapTile(int x, int y)
+	{
+		var tile = BoardTiles().FirstOrDefault(t => t.x == x && t.y == y);
+		var camera = Camera.main;
+		if (camera == null) { output.AppendLine("no camera"); return; }
+		Vector3 world;
+		if (tile != null) world = tile.transform.position;
+		else
+		{
+			// An empty cell: between the tiles' positions on the board's grid.
+			var gamePlay = GamePlayObject();
+			world = gamePlay == null ? Vector3.zero : CellPosition(gamePlay, x, y);
+		}
+		float unit = camera.orthographicSize * 2f / Screen.height;
+		var c = camera.transform.position;
+		var screen = new Vector3((world.x - c.x) / unit + Screen.width / 2f, (world.y - c.y) / unit + Screen.height / 2f, 0);
+		EngineHost.SetMouse(true, screen);
+		EngineHost.Frame();
+		EngineHost.SetMouse(false, screen);
+	}
+
+	static Vector3 CellPosition(GamePlay gamePlay, int x, int y)
+	{
+		var m = typeof(Actuator).GetMethod("getPosition", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance, null, new[] { typeof(int), typeof(int) }, null);
+		if (m != null) return (Vector3)m.Invoke(m.IsStatic ? null : gamePlay.actuator, new object[] { x, y });
+		var any = BoardTiles().FirstOrDefault();
+		return any == null ? Vector3.zero : any.transform.position + new Vector3((x - any.x) * GamePlay.gridSpace, (any.y - y) * GamePlay.gridSpace, 0);
+	}
+
+	static GamePlay GamePlayObject()
+	{
+		var go = GameObject.Find("GamePlay");
+		return go == null ? null : go.GetComponent<GamePlay>();
+	}
+
+	static IEnumerable<Tile> BoardTiles()
+	{
+		var gamePlay = GamePlayObject();
+		var grid = gamePlay == null ? null : typeof(GamePlay).GetField("grid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gamePlay) as Grid;
+		if (grid == null) yield break;
+		foreach (var tile in grid.cells)
+			if (tile != null) yield return tile;
+	}
+
+	/// <summary>The board: a row a line, each cell its value (. empty), with a letter for a special tile.</summary>
+	public static string Board()
+	{
+		var gamePlay = GamePlayObject();
+		var grid = gamePlay == null ? null : typeof(GamePlay).GetField("grid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gamePlay) as Grid;
+		if (grid == null) return null;
+		var sb = new StringBuilder();
+		int w = grid.cells.GetLength(0), h = grid.cells.GetLength(1);
+		for (int y = 0; y < h; y++)
+		{
+			for (int x = 0; x < w; x++)
+			{
+				var t = grid.cells[x, y];
+				string cell = t == null ? "." : t.value.ToString() + (t.IsStar ? "*" : t.IsLock ? "L" : !t.IsMovable ? "#" : !t.IsMergable ? "u" : "");
+				sb.Append(cell.PadLeft(6));
+			}
+			sb.AppendLine();
+		}
+		sb.AppendLine("score " + (int)gamePlay.score + "  best " + (int)GamePlay.highestScore + "  moves " + GamePlay.moveCount
+			+ "  moves left " + GamePlay.moveCountdown + "  time " + GamePlay.countdown.ToString("0.0") + "  mode " + GamePlay.mode
+			+ (gamePlay.isGameTerminated() ? "  (ended)" : ""));
+		return sb.ToString();
+	}
+
+	static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	/// <summary>Each visible control with its text or sprite, by path.</summary>
+	static Dictionary<string, string> Controls()
+	{
+		var d = new Dictionary<string, string>();
+		foreach (var go in EngineHost.Objects)
+		{
+			if (!go.activeInHierarchy) continue;
+			var c = go.GetComponent<dfControl>();
+			if (c == null || !c.IsVisible) continue;
+			string key = PathOf(go.transform);
+			for (int i = 2; d.ContainsKey(key); i++) key = PathOf(go.transform) + "#" + i;
+			d[key] = Describe(c);
+		}
+		return d;
+	}
+
+	static string Describe(dfControl c)
+	{
+		var label = c as dfLabel;
+		if (label != null) return "\"" + label.Text + "\"";
+		var button = c as dfButton;
+		if (button != null) return "[" + button.Text + "]" + (button.IsEnabled ? "" : " (disabled)");
+		var sprite = c as dfSprite;
+		if (sprite != null) return "sprite " + sprite.SpriteName;
+		var bar = c as dfProgressBar;
+		if (bar != null) return "bar " + bar.Value;
+		var rich = c as dfRichTextLabel;
+		if (rich != null) return "\"" + rich.Text + "\"";
+		return c.GetType().Name;
+	}
+
+	class State { public string Scene, Board; public Dictionary<string, string> Controls; public string Dialog; }
+
+	State Snapshot()
+	{
+		return new State {
+			Scene = Application.loadedLevelName, Board = Board(), Controls = Controls(),
+			Dialog = AndroidDialog.Current == null ? null : AndroidDialog.Current.title + ": " + AndroidDialog.Current.message
+		};
+	}
+
+	void Changes(State a, State b)
+	{
+		if (a.Scene != b.Scene) output.AppendLine("scene " + b.Scene);
+		if (b.Board != null && a.Board != b.Board) output.Append(b.Board);
+		foreach (var kv in b.Controls)
+		{
+			string old;
+			if (!a.Controls.TryGetValue(kv.Key, out old)) output.AppendLine("+ " + kv.Key + " " + kv.Value);
+			else if (old != kv.Value) output.AppendLine("~ " + kv.Key + " " + kv.Value);
+		}
+		foreach (var key in a.Controls.Keys)
+			if (!b.Controls.ContainsKey(key)) output.AppendLine("- " + key);
+		if (a.Dialog != b.Dialog && b.Dialog != null) output.AppendLine("dialog " + b.Dialog);
+		if (EngineHost.QuitRequested) output.AppendLine("quit");
+	}
+
+	void Show()
+	{
+		output.AppendLine("scene " + Application.loadedLevelName);
+		var board = Board();
+		if (board != null) output.Append(board);
+		foreach (var kv in Controls()) output.AppendLine("  " + kv.Key + " " + kv.Value);
+		if (AndroidDialog.Current != null) output.AppendLine("dialog " + AndroidDialog.Current.title + ": " + AndroidDialog.Current.message);
+	}
+}

@@ -1,0 +1,29 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements): every zone is ready, a shown video is kept in Shown
+// and reports that it was watched to the end (ShowResult.Finished).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Advertisements
+{
+	public enum ShowResult { Failed, Skipped, Finished }
+
+	public class ShowOptions
+	{
+		public bool pause;
+		public Action<ShowResult> resultCallback;
+	}
+
+	public static class Advertisement
+	{
+		public static readonly List<string> Shown = new List<string>();
+
+		public static void Initialize(string appId, bool testMode) { }
+		public static bool isReady(string zoneId) { return true; }
+
+		public static void Show(string zoneId, ShowOptions options)
+		{
+			Shown.Add(zoneId);
+			if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+		}
+	}
+}
