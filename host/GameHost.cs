@@ -50,7 +50,7 @@ public class GameHost
 		switch (w[0])
 		{
 			case "scene": Application.LoadLevel(arg); EngineHost.Wait(0.5f); break;
-			case "wait": EngineHost.Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "frames": EngineHost.Frames(int.Parse(arg)); break;
 			case "tap": Tap(arg); EngineHost.Wait(0.5f); break;
 			case "swipe": Swipe(arg); EngineHost.Wait(0.5f); break;
@@ -67,10 +67,21 @@ public class GameHost
 		}
 	}
 
+	/// <summary>Game time passes, and the server's clock with it a second at a time (hearts refill, cooldowns end).</summary>
+	void Wait(float seconds)
+	{
+		for (float left = seconds; left > 0; left -= 1f)
+		{
+			Server.Now = Server.Now.AddSeconds(Math.Min(1f, left));
+			EngineHost.Wait(Math.Min(1f, left));
+		}
+	}
+
 	/// <summary>The object of that name, or path Parent/Child, last made first.</summary>
 	public static GameObject Find(string name)
 	{
 		var parts = name.Split('/');
+		GameObject hidden = null;
 		foreach (var go in EngineHost.Objects.Reverse())
 		{
 			if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
@@ -81,20 +92,44 @@ public class GameHost
 				t = t.parent;
 				match = t != null && t.name == parts[i];
 			}
-			if (match) return go;
+			// A hidden control (its GameObject stays active) counts only when no visible one matches.
+			var control = go.GetComponents<dfControl>().FirstOrDefault();
+			if (match && (control == null || control.IsVisible)) return go;
+			if (match && hidden == null) hidden = go;
 		}
-		return null;
+		return hidden;
 	}
 
 	void Tap(string name)
 	{
-		var go = Find(name);
+		var go = Find(name) ?? Labelled(name);
+		if (go == null && EngineHost.GuiButtons.Contains(name)) { EngineHost.PressGuiButton(name); return; }
 		if (go == null) { output.AppendLine("nothing named " + name); return; }
 		var control = go.GetComponent<dfControl>();
 		if (control != null) { control.DoClick(); return; }
-		go.SendMessage("OnMouseDown");
-		go.SendMessage("OnMouseUp");
-		go.SendMessage("OnClick");
+		go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>A visible button whose text is name, or the first button beside a label of that text (else the label's parent).</summary>
+	static GameObject Labelled(string name)
+	{
+		GameObject under = null;
+		foreach (var go in EngineHost.Objects.Reverse())
+		{
+			var c = go.activeInHierarchy ? go.GetComponents<dfControl>().FirstOrDefault() : null;
+			if (c == null || !c.IsVisible) continue;
+			if (c is dfButton && ((dfButton)c).Text == name) return go;
+			if (c is dfLabel && ((dfLabel)c).Text == name && go.transform.parent != null)
+			{
+				var button = go.transform.parent.GetComponentsInChildren<dfButton>().FirstOrDefault();
+				if (button != null) return button.gameObject;
+				// Else the control the label sits on (a list cell, say), if no button matches.
+				if (under == null) under = go.transform.parent.gameObject;
+			}
+		}
+		return under;
 	}
 
 	void Swipe(string direction)
@@ -135,8 +170,8 @@ public class GameHost
 
 	static Vector3 CellPosition(GamePlay gamePlay, int x, int y)
 	{
-		var m = typeof(Actuator).GetMethod("getPosition", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance, null, new[] { typeof(int), typeof(int) }, null);
-		if (m != null) return (Vector3)m.Invoke(m.IsStatic ? null : gamePlay.actuator, new object[] { x, y });
+		var m = typeof(Actuator).GetMethod("getPosition", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance, null, new[] { typeof(Position) }, null);
+		if (m != null) return (Vector3)m.Invoke(m.IsStatic ? null : gamePlay.actuator, new object[] { new Position(x, y) });
 		var any = BoardTiles().FirstOrDefault();
 		return any == null ? Vector3.zero : any.transform.position + new Vector3((x - any.x) * GamePlay.gridSpace, (any.y - y) * GamePlay.gridSpace, 0);
 	}
@@ -174,8 +209,8 @@ public class GameHost
 			}
 			sb.AppendLine();
 		}
-		sb.AppendLine("score " + (int)gamePlay.score + "  best " + (int)GamePlay.highestScore + "  moves " + GamePlay.moveCount
-			+ "  moves left " + GamePlay.moveCountdown + "  time " + GamePlay.countdown.ToString("0.0") + "  mode " + GamePlay.mode
+		sb.AppendLine("score " + (int)gamePlay.score + "  best " + gamePlay.scoreManager.BestScore + "  moves " + GamePlay.moveCount
+			+ (GamePlay.mode == 3 ? "  moves left " + GamePlay.moveCountdown : "") + "  time " + GamePlay.countdown.ToString("0.0") + "  mode " + GamePlay.mode
 			+ (gamePlay.isGameTerminated() ? "  (ended)" : ""));
 		return sb.ToString();
 	}
@@ -185,18 +220,27 @@ public class GameHost
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	/// <summary>Each visible control with its text or sprite, by path.</summary>
+	/// <summary>Each visible control with its text or sprite, by path (also uGUI texts and images with a sprite, and playing sounds).</summary>
 	static Dictionary<string, string> Controls()
 	{
 		var d = new Dictionary<string, string>();
 		foreach (var go in EngineHost.Objects)
 		{
 			if (!go.activeInHierarchy) continue;
-			var c = go.GetComponent<dfControl>();
-			if (c == null || !c.IsVisible) continue;
+			var c = go.GetComponents<dfControl>().FirstOrDefault();
+			var ui = c == null ? go.GetComponents<UnityEngine.UI.Graphic>().FirstOrDefault(g => g.enabled) : null;
+			string text = c != null ? (c.IsVisible ? Describe(c) : null) : ui is UnityEngine.UI.Text ? "\"" + ((UnityEngine.UI.Text)ui).text + "\""
+				: ui is UnityEngine.UI.Image && ((UnityEngine.UI.Image)ui).sprite != null ? "image " + ((UnityEngine.UI.Image)ui).sprite.name : null;
+			// A text mesh (a rank drawn outside the GUI) shows while it has text, its renderer is on and its control visible.
+			var mesh = c == null ? go.GetComponents<TextMesh>().FirstOrDefault() : null;
+			var owner = go.transform.parent == null ? null : go.transform.parent.gameObject.GetComponents<dfControl>().FirstOrDefault();
+			if (text == null && mesh != null && mesh.text != "" && go.GetComponents<Renderer>().All(r => r.enabled) && (owner == null || owner.IsVisible)) text = "\"" + mesh.text + "\"";
+			var sound = go.GetComponents<AudioSource>().FirstOrDefault();
+			if (text == null && sound != null && sound.isPlaying) text = "sound " + (sound.clip == null ? "" : sound.clip.name) + (sound.mute ? " (muted)" : "");
+			if (text == null) continue;
 			string key = PathOf(go.transform);
 			for (int i = 2; d.ContainsKey(key); i++) key = PathOf(go.transform) + "#" + i;
-			d[key] = Describe(c);
+			d[key] = text;
 		}
 		return d;
 	}
@@ -206,9 +250,11 @@ public class GameHost
 		var label = c as dfLabel;
 		if (label != null) return "\"" + label.Text + "\"";
 		var button = c as dfButton;
-		if (button != null) return "[" + button.Text + "]" + (button.IsEnabled ? "" : " (disabled)");
+		if (button != null) return "[" + button.Text + "]" + (button.IsEnabled && button.IsInteractive && button.State != dfButton.ButtonState.Disabled ? "" : " (disabled)");
+		var web = c as dfWebSprite;
+		if (web != null) return "web " + web.URL;
 		var sprite = c as dfSprite;
-		if (sprite != null) return "sprite " + sprite.SpriteName;
+		if (sprite != null) return "sprite " + sprite.SpriteName + (sprite.Color.r + sprite.Color.g + sprite.Color.b == 0 ? " (dark)" : "");
 		var bar = c as dfProgressBar;
 		if (bar != null) return "bar " + bar.Value;
 		var rich = c as dfRichTextLabel;
@@ -248,6 +294,10 @@ public class GameHost
 		var board = Board();
 		if (board != null) output.Append(board);
 		foreach (var kv in Controls()) output.AppendLine("  " + kv.Key + " " + kv.Value);
+		foreach (var b in EngineHost.GuiButtons) output.AppendLine("  gui [" + b + "]");
 		if (AndroidDialog.Current != null) output.AppendLine("dialog " + AndroidDialog.Current.title + ": " + AndroidDialog.Current.message);
+		// What the server stand-in holds for the players signed in (gems spent, items used).
+		foreach (var p in Server.Players.Where(p => !p.Npc))
+			output.AppendLine("server: player " + p.Id + " " + string.Join(" ", p.Items.Where(kv => kv.Value != 0).Select(kv => kv.Key + " " + kv.Value)));
 	}
 }

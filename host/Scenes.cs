@@ -6,37 +6,67 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public const string Boot = "Boot";
 
-	static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action> {
-		{ Boot, () => {
+	static readonly Dictionary<string, List<Action>> scenes = new Dictionary<string, List<Action>>();
+	static readonly Dictionary<string, List<Action<GameObject>>> prefabs = new Dictionary<string, List<Action<GameObject>>>();
+
+	// Each part of the game adds its scenes' objects and its prefabs in a file of its own.
+	static partial void Launch();
+	static partial void Play();
+	static partial void Boosters();
+	static partial void Saga();
+	static partial void Hearts();
+	static partial void Wheel();
+	static partial void Fruits();
+	static partial void Social();
+	static partial void Store();
+	static partial void Settings();
+
+	static Scenes()
+	{
+		Scene(Boot, () => {
 			Camera();
 			Obj("InitBase", null, typeof(InitBase));
 			Obj("injectionScreen", null, typeof(injectionScreen));
-		} },
-	};
+		});
+		Launch(); Play(); Boosters(); Saga(); Hearts(); Wheel(); Fruits(); Social(); Store(); Settings();
+	}
 
-	static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>> {
-	};
+	/// <summary>Adds objects to a scene; a scene's parts are built in the order they were added.</summary>
+	static void Scene(string name, Action build)
+	{
+		List<Action> list;
+		if (!scenes.TryGetValue(name, out list)) scenes[name] = list = new List<Action>();
+		list.Add(build);
+	}
+
+	/// <summary>Adds children to a prefab's template; the root is named after the prefab.</summary>
+	static void Prefab(string name, Action<GameObject> fill)
+	{
+		List<Action<GameObject>> list;
+		if (!prefabs.TryGetValue(name, out list)) prefabs[name] = list = new List<Action<GameObject>>();
+		list.Add(fill);
+	}
 
 	public static bool Exists(string name) { return scenes.ContainsKey(name); }
 
 	public static void Build(string name)
 	{
-		Action build;
-		if (scenes.TryGetValue(name, out build)) build();
+		List<Action> parts;
+		if (scenes.TryGetValue(name, out parts)) foreach (var build in parts) build();
 	}
 
 	/// <summary>The template for a prefab path whose last part the list knows, else null (a placeholder).</summary>
 	public static GameObject Prefab(string path)
 	{
 		string name = path.Substring(path.LastIndexOf('/') + 1);
-		Action<GameObject> fill;
-		if (!prefabs.TryGetValue(name, out fill)) return null;
+		List<Action<GameObject>> parts;
+		if (!prefabs.TryGetValue(name, out parts)) return null;
 		var root = new GameObject(name);
-		fill(root);
+		foreach (var fill in parts) fill(root);
 		return root;
 	}
 

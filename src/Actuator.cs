@@ -662,17 +662,6 @@ public class Actuator : MonoBehaviour
 
         int rewardAmount = 0;
 
-		// Level-up events are sent in two places within this method, so each level up records them
-		// twice.
-		if (Singleton<PlayerInfo>.instance.LevelInfo.ContainsKey("level"))
-		{
-			Singleton<TrackController>.instance.RegisterLevel(Singleton<PlayerInfo>.instance.LevelInfo["level"]);
-			// Friend count comes from stageList at stage minus one, since stage numbers start at
-			// 1; with no stage it sends 0.
-			Singleton<TrackController>.instance.sendEvent("Level up","Level",Singleton<PlayerInfo>.instance.LevelInfo["level"].ToString(),"Friends",StageEngine.stage.HasValue ? StageEngine.stageList[StageEngine.stage.Value - 1].friends.Count :0);
-			Singleton<TrackController>.instance.sendEvent("Level up", "Level", Singleton<PlayerInfo>.instance.LevelInfo["level"].ToString(), "Highest stage", StageEngine.currentStage);
-		}
-
         if (levelReward.bonus > 0)
         {
             containerLevelUpEvents.setLevelBonus(PlayerEngine.convertLevelBonus(levelReward.bonus) + "%");
@@ -696,6 +685,8 @@ public class Actuator : MonoBehaviour
 		if (Singleton<PlayerInfo>.instance.LevelInfo.ContainsKey("level"))
 		{
 			Singleton<TrackController>.instance.RegisterLevel(Singleton<PlayerInfo>.instance.LevelInfo["level"]);
+			// Friend count comes from stageList at stage minus one, since stage numbers start at
+			// 1; with no stage it sends 0.
 			Singleton<TrackController>.instance.sendEvent("Level up", "Level", Singleton<PlayerInfo>.instance.LevelInfo["level"].ToString(), "Friends", StageEngine.stage.HasValue ? StageEngine.stageList[StageEngine.stage.Value - 1].friends.Count : 0);
 			Singleton<TrackController>.instance.sendEvent("Level up", "Level", Singleton<PlayerInfo>.instance.LevelInfo["level"].ToString(), "Highest stage", StageEngine.currentStage);
 

@@ -16,7 +16,7 @@ public class AndroidPaymentEngine {
 			Singletone<AndroidInAppPurchaseManager>.instance.addEventListener("on_product_purchased", OnProductPurchased);
 			Singletone<AndroidInAppPurchaseManager>.instance.addEventListener("on_product_consumed", OnProductConsumed);
 			Singletone<AndroidInAppPurchaseManager>.instance.addEventListener("on_billing_setup_finished", OnBillingConnected);
-			
+			AndroidConnect.init();
 			_isInited = true;
 		}
 	}

@@ -20,8 +20,8 @@ public class BgHeart1Events: MonoBehaviour {
 	}
 
 	private void getItemListComplete(Dictionary<string, int> itemAll) {
-		// If "heart" is absent, price keeps its default of zero and the button text is unchanged.
-		if (itemAll.TryGetValue ("heart", out price)) {
+		// If the item is absent, price keeps its default of zero and the button text is unchanged.
+		if (itemAll.TryGetValue (itemName, out price)) {
 			buttonPrice.Text = price.ToString ();
 		}
 		LoadingManager.HideLoading();

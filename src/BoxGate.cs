@@ -60,6 +60,10 @@ public class BoxGate: MonoBehaviour {
 		//on unlock or on click
 		public void OnClick()
 		{
+			// Only the gate of the next island to unlock opens the popup.
+			if (hasUnlock) {
+				return;
+			}
 			// The loading overlay covers the gem conversion request and is hidden in
 			// getItemListComplete.
 			LoadingManager.ShowLoading(false);
@@ -121,6 +125,7 @@ public class BoxGate: MonoBehaviour {
 
 		public void setUnlock()
 		{
+			buttonImage.sprite = GetComponentInParent<ContainerMapSagaEvents>().zoneGateActive;
 		}
 	
 		public void setCanClick(bool canClick){

@@ -90,7 +90,7 @@ public class BundleManager : Singleton<BundleManager>
     void startDownloadingAsset()
     {
         int groupVersion = int.Parse(CommonConfig.GROUP_VERSION);
-        int currentGroupVersion = int.Parse(PlayerPrefs.GetString("CURRENT_GROUP_VERSION"));
+        int currentGroupVersion = int.Parse(PlayerPrefs.GetString("CURRENT_GROUP_VERSION", "0"));
         if (Config.TEST_MODE && Config.CLEAR_ASSET_BUNDLE || groupVersion > currentGroupVersion)
         {
             LogManager.Log("Clear cache");
@@ -251,8 +251,8 @@ public class BundleManager : Singleton<BundleManager>
         if (gameObject != null)
             return gameObject;
 
-        AssetBundle bundle = bundleList[bundleKey];
-        if (bundle == null)
+        AssetBundle bundle;
+        if (!bundleList.TryGetValue(bundleKey, out bundle) || bundle == null)
         {
             LogManager.Log("asset bundle is null");
             return null;
@@ -282,11 +282,11 @@ public class BundleManager : Singleton<BundleManager>
         }
         else
         {
-            AssetBundle bundle = bundleList[bundleKey];
-            if (bundle == null)
+            AssetBundle bundle;
+            if (!bundleList.TryGetValue(bundleKey, out bundle) || bundle == null)
             {
                 LogManager.Log("asset bundle is null");
-                yield return null;
+                yield break;
             }
             AssetBundleRequest request = bundle.LoadAsync(prefabName, typeof(GameObject));
             yield return request;
@@ -306,8 +306,8 @@ public class BundleManager : Singleton<BundleManager>
         if (audioClip != null)
             return audioClip;
 
-        AssetBundle bundle = bundleList["Sound"];
-        if (bundle == null)
+        AssetBundle bundle;
+        if (!bundleList.TryGetValue("Sound", out bundle) || bundle == null)
         {
             LogManager.Log("asset bundle is null");
             return null;

@@ -32,12 +32,13 @@ public class ChooseGiftPanelEvents : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Hides the box whose giftID matches the tapped slot.
+	/// Hides the box whose giftID matches the tapped slot; no other box opens in this draw.
 	/// </summary>
 	public void setHiddenGiftAtIndex(int index)
 	{
 		foreach(giftEvents g in giftList)
 		{
+			g.GetComponent<dfButton>().IsInteractive = false;
 			if(g.giftID == index)
 			{
 				g.setShow(false);

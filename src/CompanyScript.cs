@@ -41,7 +41,7 @@ public class CompanyScript : MonoBehaviour {
     {
         // Waits for end of frame so listeners attached this frame are ready.
         yield return new WaitForEndOfFrame();
-        // Throws if nobody subscribed.
+        // injectionScreen, in the same scene, subscribes in its Awake.
         PlayEvent();
     }
 

@@ -209,12 +209,17 @@ public class ContainerMapSagaEvents : MonoBehaviour
 						}
 					}
 				}
-            // When a stage will auto-start, the loading screen is left shown for that flow to
-            // hide.
-            if(!StageEngine.isNeedAutoStart)
+            // After Next on a won stage, that stage opens by itself under the loading screen, if
+            // the map has it open.
+            if(!StageEngine.isNeedAutoStart || StageEngine.stage > ScrollMapSagaPanelEvents.currentStage)
             {
                 LoadingManager.HideLoading();
             }
+            else
+            {
+                StageButton.openStage(StageEngine.stage.Value);
+            }
+            StageEngine.isNeedAutoStart = false;
 		}
 
 		// Update is called once per frame

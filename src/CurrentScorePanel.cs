@@ -50,11 +50,12 @@ public class CurrentScorePanel: MonoBehaviour {
 	public int Bonus
 	{
 		set {
-			// Adds to the score already displayed, so each set adds again. BonusStarted needs a
-			// subscriber first; invoking it with none throws.
+			// Adds to the score already displayed, so each set adds again.
 			Score = currentScore.Score + value;
 			bonusLabel.Bonus = value;
-			BonusStarted();
+			if (BonusStarted != null) {
+				BonusStarted();
+			}
 		}
 	}
 }

@@ -58,6 +58,8 @@ public class DailyBonusContainer : MonoBehaviour {
 	private IEnumerator setSelectWithAnimation (DailyBonusItem dailyBonusItem) {
 		dailyBonusItem.getButton().Enable();
 		dailyBonusItem.setCheckIcon(false);
+		// The day's item can be picked until it is checked.
+		dailyBonusItem.setCanClick(true);
 		Singleton<ItemEngine>.instance.addItem (CommonConfig.DAILYBONUS_ITEM_LIST[dailyBonusItem.itemNumber - 1], CommonConfig.DAILYBONUS_ITEM_NUMBER[dailyBonusItem.itemNumber - 1], null, string.Empty, string.Empty, string.Empty);
 		yield return new WaitForSeconds(2.0f);
 		dailyBonusItem.getButton().Disable();

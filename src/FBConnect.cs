@@ -184,7 +184,7 @@ public class FBConnect
 				callback(response.Text);
 			};
 
-			FB.AppRequest(msg,friend_list,null,null,null,string.Empty,string.Empty,dele);
+			FB.AppRequest(msg,friend_list,null,null,null,string.Empty,title,dele);
 		} catch (System.Exception e) {
 			LogManager.Log(e);
 			

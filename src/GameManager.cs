@@ -41,7 +41,7 @@ public class GameManager : Singleton<GameManager>
                 LogManager.Log("Go MainMenu");
             }
             // Modes 1 and 2 share the main-screen flag with the Map scene.
-            if (!isBackToMainScreenAlertShowing && Application.loadedLevelName.Equals("GamePlay"))
+            if (!isBackToMainScreenAlertShowing && Application.loadedLevelName.Equals("Gameplay"))
             {
                 if (GamePlay.mode == 2 || GamePlay.mode == 1)
                 {
@@ -51,8 +51,8 @@ public class GameManager : Singleton<GameManager>
                     LogManager.Log("Go MainMenu");
                 }
             }
-            // Mode 3 in GamePlay goes back to the saga map instead.
-            if (!isBackToSagaMapAlertShowing && Application.loadedLevelName.Equals("GamePlay"))
+            // Mode 3 in Gameplay goes back to the saga map instead.
+            if (!isBackToSagaMapAlertShowing && Application.loadedLevelName.Equals("Gameplay"))
             {
                 if (GamePlay.mode == 3)
                 {

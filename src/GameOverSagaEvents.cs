@@ -49,18 +49,17 @@ public class GameOverSagaEvents : MonoBehaviour {
 
 			PopupLose.gameObject.SetActive(false);
 		} else {
+            TrackController.checkAds = int.Parse(TrackController.SAGA_FAIL);
             if (TrackController.IS_FUSEBOX_START_SESSION)
             {
                 if (Singleton<TrackController>.instance.getSessionCount() == 1)
                 {
                     // The "First session" step is written to PlayerPrefs after sending, so it is
                     // reported at most once per device.
-                    if (Singleton<TrackController>.instance.eventFinishDictionary.ContainsKey((int)StageEngine.stage) && !PlayerPrefs.HasKey(Singleton<TrackController>.instance.eventFinishDictionary[(int)StageEngine.stage]))
+                    if (Singleton<TrackController>.instance.eventFailDictionary.ContainsKey((int)StageEngine.stage) && !PlayerPrefs.HasKey(Singleton<TrackController>.instance.eventFailDictionary[(int)StageEngine.stage]))
                     {
-                        // The lose path reads eventFailDictionary with a key checked only against
-                        // eventFinishDictionary, so both must hold the same stages.
                         Singleton<TrackController>.instance.sendEvent("First session", "Steps", Singleton<TrackController>.instance.eventFailDictionary[(int)StageEngine.stage], "Time spent", (float)(Singleton<TrackController>.instance.getTimeStampNow() - Singleton<TrackController>.instance.timeStampAtFirstTime));
-                        PlayerPrefs.SetInt(Singleton<TrackController>.instance.eventFinishDictionary[(int)StageEngine.stage], 1);
+                        PlayerPrefs.SetInt(Singleton<TrackController>.instance.eventFailDictionary[(int)StageEngine.stage], 1);
                         PlayerPrefs.Save();
                     }
                 }

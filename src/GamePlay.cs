@@ -450,6 +450,8 @@ public class GamePlay : MonoBehaviour {
     }
 	public static void initItemList() {
 		itemList = new int[5];
+		// Empty slots reserve no gems.
+		Item.GemsAmount = 0;
 	}
 	
 	public static void removeSelectTileEvent() {
@@ -550,7 +552,9 @@ public class GamePlay : MonoBehaviour {
 				isTileSelected = true;
 			}
 			else {
-				SelectedTileDidMistakeHandle();
+				if (SelectedTileDidMistakeHandle != null) {
+					SelectedTileDidMistakeHandle();
+				}
 				isTileSelected = false;
 			}
 		}
@@ -746,7 +750,9 @@ public class GamePlay : MonoBehaviour {
 	public void postUseItem(string itemName) {
 		actuator.playItemSound(itemName);
 		leaveUseItemState();
-		ItemUsed();
+		if (ItemUsed != null) {
+			ItemUsed();
+		}
 		usedItemList.Add(itemName);
 		Singleton<TrackController>.instance.SendEventUseItem(itemName);
 	}
@@ -1157,9 +1163,7 @@ public class GamePlay : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Collects up to four neighbours. Both lower-side checks use position.x against size, so for
-	/// y+1 the check uses x, and a neighbour outside the board can be returned; callers use
-	/// cellContent on them.
+	/// Collects the up to four neighbours that lie on the board.
 	/// </summary>
 	public List<Position> GetVicinityPositions(Position position) {
 		List<Position> result = new List<Position>();
@@ -1171,7 +1175,7 @@ public class GamePlay : MonoBehaviour {
         #endregion
 		
         #region Down&Right
-		if (position.x < size) {
+		if (position.x < size - 1) {
 			result.Add(new Position(position.x + 1, position.y));
 		}
         #endregion
@@ -1183,7 +1187,7 @@ public class GamePlay : MonoBehaviour {
         #endregion
 
         #region Right&Up
-		if (position.x < size) {
+		if (position.y < size - 1) {
 			result.Add(new Position(position.x, position.y + 1));
 		}
         #endregion
@@ -1362,6 +1366,8 @@ public class GamePlay : MonoBehaviour {
 		generation = 0;
 		countup = 0;
 		extraTimeCount = 0;
+		extraMoveCount = 0;
+		doubleScoreTurn = 0;
 		simultaneousMergeCount = 0;
 		simultaneousTileCount = 0;
 		continuousMergeCount = 0;

@@ -313,9 +313,8 @@ public class InitBase : MonoBehaviour
         CommonConfig.ANIMALS_DICTIONARY[15] = "chalawan";        
         CommonConfig.ANIMALS_DICTIONARY[16] = "rainbowfrog";        
         CommonConfig.ANIMALS_DICTIONARY[17] = "grimjaw";
-        // Entries 18 to 20 are the keys used in the tables above, except 18, which has an
-        // underscore here but none in those keys.
-        CommonConfig.ANIMALS_DICTIONARY[18] = "beatsy_betzy";
+        // Entries 18 to 20 are the keys used in the tables above.
+        CommonConfig.ANIMALS_DICTIONARY[18] = "beatsybetzy";
         CommonConfig.ANIMALS_DICTIONARY[19] = "efrian";
         CommonConfig.ANIMALS_DICTIONARY[20] = "gemsbok";
 
@@ -328,10 +327,11 @@ public class InitBase : MonoBehaviour
         CommonConfig.EXP_COEFF[CommonConfig.GAMEPLAY_MODE.LEVEL] = (float)1.2;
         CommonConfig.EXP_COEFF[CommonConfig.GAMEPLAY_MODE.SURVIVAL] = 5;
         // The two tables above are filled before GameManager.Init below runs.
-        CommonConfig.SPAWN_COUNT[CommonConfig.ANIMAL_WITH_STATUS.GEMSBOK] = (int)2;
-        CommonConfig.SPAWN_COUNT[CommonConfig.ANIMAL_WITH_STATUS.KANKAO] = (int)2;
-        CommonConfig.SPAWN_COUNT[CommonConfig.ANIMAL_WITH_STATUS.EFRIAN] = (int)3;
-        CommonConfig.SPAWN_COUNT[CommonConfig.ANIMAL_WITH_STATUS.BETZYBEATSY] = (int)3;
+        // Tiles spawned per move, by board size.
+        CommonConfig.SPAWN_COUNT[5] = (int)2;
+        CommonConfig.SPAWN_COUNT[6] = (int)2;
+        CommonConfig.SPAWN_COUNT[7] = (int)3;
+        CommonConfig.SPAWN_COUNT[8] = (int)3;
         Application.targetFrameRate = CommonConfig.DEFAULT_FRAME_RATE;
         if (Config.TEST_MODE)
         {
@@ -346,6 +346,9 @@ public class InitBase : MonoBehaviour
         // The loading overlay is built before GameManager.Init runs.
         LoadingManager.init();
         Singleton<GameManager>.instance.Init();
+        // Analytics start before their first event below.
+        Singleton<TrackController>.instance.RegisterDeltaDNA();
+        Singleton<TrackController>.instance.RegisterSession();
         Singleton<TrackController>.instance.EngageDeltaDNAGameStart();//event game open
 		AdvertiseEngine.instance.RetrieveAds();
         AppTrackerAdapter.startSession();
@@ -422,7 +425,7 @@ public class InitBase : MonoBehaviour
 
         if (!PlayerPrefs.HasKey("REVIEW_TIME_DAY"))
         {
-            PlayerPrefs.SetInt("REVIEW_TIME_DAY", 0);
+            PlayerPrefs.SetFloat("REVIEW_TIME_DAY", 0f);
         }
 
 

@@ -35,6 +35,7 @@ public class InviteButtonEvents : MonoBehaviour
     {
         LoadingManager.ShowLoading(false);
         Instantiate(BundleManager.LoadPrefab("Popup_Invite_Prefab", "CommonPopup"), transform.position, transform.rotation);
+        Singleton<FBEngine>.instance.retrieveFriendList(InviteHit.CheckFriends);
         // The invite popup replaces the object held in go.
         Destroy(go);
     }

@@ -29,5 +29,16 @@ public class InviteHit : MonoBehaviour {
 	private void LoadPopupInvite() {
 		LoadingManager.ShowLoading(false);
 		Instantiate(BundleManager.LoadPrefab("Popup_Invite_Prefab","CommonPopup"), transform.position, transform.rotation);
+		Singleton<FBEngine>.instance.retrieveFriendList(CheckFriends);
+	}
+
+	/// <summary>
+	/// The friends fetched for the invite popup start ticked; the loading overlay closes with them.
+	/// </summary>
+	public static void CheckFriends() {
+		foreach (Friend friend in FBEngine.friendList) {
+			friend.isChecked = true;
+		}
+		LoadingManager.HideLoading();
 	}
 }

@@ -190,8 +190,7 @@ public class Item
         foreach (GameObject slot in PopupItem.instance.Slot)
         {
 
-            ItemSlot itemSkillSlot = slot.GetComponentInChildren<ItemSlot>();
-            if (itemSkillSlot != null)
+            foreach (ItemSlot itemSkillSlot in slot.GetComponentsInChildren<ItemSlot>())
             {
                 // The ItemSlot sits in a child of the spawned item, so its parent is the object to
                 // destroy.

@@ -50,8 +50,9 @@ public class ItemDialog : MonoBehaviour {
 	private void retrivePopularItem(List< ItemPopular> _itemPopularList) {
 
 		base.GetComponentInChildren<HeartPanel> ().setHeart ();
-		this.itemPopularList = _itemPopularList;
-		PopularCheckList = _itemPopularList;
+		// A reply without a list leaves the saga slots locked.
+		this.itemPopularList = _itemPopularList ?? new List<ItemPopular>();
+		PopularCheckList = this.itemPopularList;
 		setSelectItem ();
 
 		if (ItemDialog.allowDiscountBundle && StageEngine.stage != null) {
@@ -98,11 +99,12 @@ public class ItemDialog : MonoBehaviour {
 		foreach (SelectItem selectItem in slotsItem) {
 			// Slots beyond the number of popular items are locked.
 			if(itemPopularList.Count > itemPopIndex){
-				selectItem.setLockItem(false);
 				ItemPopular item = itemPopularList[itemPopIndex];
 				selectItem.item_id = int.Parse(item.itemPopularId);
 				selectItem.item_name = item.name;
+				selectItem.setLockItem(false);
 				selectItem.item_class = System.Enum.GetName(typeof(Item.ItemClass),item.itemType);
+				selectItem.itemPopularType = item.type;
 				selectItem.setUILayout();
 				selectItem.setInitUI();
 			} else {

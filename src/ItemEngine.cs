@@ -496,10 +496,12 @@ public class ItemEngine : Singleton<ItemEngine>
 		string error = data ["error"].Value;
 		if (useItemCallback != null) {
 			JSONClass jsonObject = data ["result"].AsObject;
-			// Runs only when a callback was set, so without one the local count is not updated.
-			int amount = jsonObject ["amount"].AsInt;
-			string name = jsonObject ["name"].Value;
-			Singleton<PlayerInfo>.instance.PlayerItem [name] = amount;
+			// Runs only when a callback was set, so without one the local count is not updated; a
+			// reply without a result (an error) leaves it as it was.
+			int amount = jsonObject == null ? 0 : jsonObject ["amount"].AsInt;
+			string name = jsonObject == null ? string.Empty : jsonObject ["name"].Value;
+			if (jsonObject != null)
+				Singleton<PlayerInfo>.instance.PlayerItem [name] = amount;
 			useItemCallback (name, amount, error);
 
 			// Gameplay effects fire only on a successful use of an item registered in

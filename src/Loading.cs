@@ -18,11 +18,9 @@ public class Loading : MonoBehaviour {
     }
 
     private void Update() {
-		if(_ranking.loading) {
-			_label.IsVisible = true;
-		} else {
-			_label.IsVisible = false;
-		}
+		// A load that came back empty or failed shows "No result" until the next load.
+		_label.Text = RankingEngine.noResult ? "No result" : "Loading...";
+		_label.IsVisible = _ranking.loading || RankingEngine.noResult;
     }
 
 }

@@ -32,7 +32,7 @@ public class LvBarEvents : MonoBehaviour
         {
             if (updateLevel)
             {
-                if (Singleton<PlayerInfo>.instance.ToLevelInfo.ContainsKey("level") || Singleton<PlayerInfo>.instance.ToLevelInfo.ContainsKey("percentage"))
+                if (Singleton<PlayerInfo>.instance.ToLevelInfo.ContainsKey("level") && Singleton<PlayerInfo>.instance.ToLevelInfo.ContainsKey("percentage"))
                 {
                     if (Singleton<PlayerInfo>.instance.ToLevelInfo["level"] > Singleton<PlayerInfo>.instance.LevelInfo["level"])
                     {

@@ -95,11 +95,11 @@ public class MapSagaEvents : MonoBehaviour
 								if (stage.friends.Count > 0) {	
 										//less than 3 avatar (always hard code)                          
 										if (stage.friends.Count <= MAX_FRIENDS_SHOW) {
-												MAX_FRIENDS_SHOW = stage.friends.Count - 1;
+												MAX_FRIENDS_SHOW = stage.friends.Count;
 										}
 					
 										//create layer (right first)
-										for (int j = MAX_FRIENDS_SHOW; j >= 0; j--) {
+										for (int j = MAX_FRIENDS_SHOW - 1; j >= 0; j--) {
 												stageController.setFriendStagePosition (stage.friends [j], j);                    
 										}
 								}

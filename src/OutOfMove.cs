@@ -51,6 +51,18 @@ public class OutOfMove : MonoBehaviour {
         this.gamePlay = GameObject.Find("GamePlay").GetComponent<GamePlay>();
         this.isPlay = false;
         this.isInit = false;
+        // A plain end shows the result; an offer also shows the continue button with its sound.
+        // A lost saga stage has no result to count up: its panel keeps the continue button.
+        OutOfMoveEvent += buyItemBtn.GetComponent<dfControl>().Show;
+        OutOfMoveEvent += SoundPlay;
+        if (GamePlay.mode == CommonConfig.SAGA_MODE)
+        {
+            ContinueEvent += buyItemBtn.GetComponent<dfControl>().Show;
+            return;
+        }
+        GameOver gameOver = GetComponentInChildren<GameOver>();
+        ContinueEvent += gameOver.run;
+        OutOfMoveEvent += gameOver.run;
 	}
 
     private void Start()
@@ -135,8 +147,6 @@ public class OutOfMove : MonoBehaviour {
                         this.equalScorePanel.setVisible(true);
                     }
 
-                    // Throws if no handler is subscribed to OutOfMoveEvent, just as ms() does for
-                    // ContinueEvent.
                     mt();
                 }
                 else

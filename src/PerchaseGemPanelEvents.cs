@@ -22,6 +22,7 @@ public class PerchaseGemPanelEvents : MonoBehaviour {
         _thisPanel = GetComponent<dfPanel>();
         // A PaymentEngine must be on the same object.
         payment = GetComponent<PaymentEngine>();
+        MoveOut.TweenCompleted += tween => moveOutDone();
     }
 
     public void OnClick(dfControl control, dfMouseEventArgs mouseEvent) {

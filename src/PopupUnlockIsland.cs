@@ -10,7 +10,7 @@ using System.Collections.Generic;
 public class PopupUnlockIsland : MonoBehaviour {
 
 	/// <summary>
-	/// The highest zone number the map holds; a zone above it cannot be unlocked.
+	/// The highest zone number the map holds.
 	/// </summary>
 	public static int MaxZone;
 
@@ -33,8 +33,8 @@ public class PopupUnlockIsland : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// One line per condition, e.g. "[x] Stage 12 3/3"; message and achievement conditions also
-	/// fill the boxes, as MapSagaEvents does for the gates.
+	/// One line per condition, e.g. "[ ] star 5/9", the gem one aside (its price shows); message
+	/// and achievement conditions also fill the boxes, as MapSagaEvents does for the gates.
 	/// </summary>
 	public void setCondition(List<UnLockConditionGroup> unLockConditions) {
 		List<string> lines = new List<string>();
@@ -44,6 +44,9 @@ public class PopupUnlockIsland : MonoBehaviour {
 			foreach (UnLockConditionGroup group in unLockConditions) {
 				foreach (UnLockCondition condition in group.data) {
 					foreach (Unlock unlock in condition.unlocks) {
+						if (unlock.type.Equals("item")) {
+							continue;
+						}
 						lines.Add((condition.isComplete ? "[x] " : "[ ] ") + unlock.name + (unlock.ofStar > 0 ? " " + unlock.star + "/" + unlock.ofStar : string.Empty));
 						if (!unlock.type.Equals("item") && !unlock.type.Equals("stage")) {
 							boxUnlocks.Add(unlock);
@@ -71,9 +74,6 @@ public class PopupUnlockIsland : MonoBehaviour {
 	}
 
 	public void OnClick(dfControl control, dfMouseEventArgs mouseEvent) {
-		if (zoneId > MaxZone) {
-			return;
-		}
 		int gem = 0;
 		Singleton<PlayerInfo>.instance.PlayerItem.TryGetValue("gem", out gem);
 		if (gem >= price) {

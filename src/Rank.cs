@@ -4,6 +4,7 @@ public class Rank : MonoBehaviour {
 
     private TextMesh text;
     private bool? isLost;
+    private int rank;
     public static int rankSortOrder = 100;
     
     private void Awake() {
@@ -14,12 +15,12 @@ public class Rank : MonoBehaviour {
 
     public int Value {
         get {
-            // Throws on "99+" or on digits with a thousands separator.
-            return int.Parse(text.text);
+            return rank;
         }
 
         set {
 			// if number is big than 99 show 99+
+			rank = value;
 			text.text = value <= 99 ? value.ToString("n0") : "99+";
         }
     }

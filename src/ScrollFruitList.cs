@@ -83,9 +83,9 @@ public class ScrollFruitList : MonoBehaviour {
 
 	public void SetFlowPadding(float multiplier) {
 
-		// Padding is scaled by the truncated multiplier; 0.8 becomes 0.
-		_scrollPanel.FlowPadding.right *= (int)multiplier;
-		_scrollPanel.FlowPadding.bottom *= (int)multiplier;
+		// Padding is scaled with the cells, then rounded down to whole pixels.
+		_scrollPanel.FlowPadding.right = (int)(_scrollPanel.FlowPadding.right * multiplier);
+		_scrollPanel.FlowPadding.bottom = (int)(_scrollPanel.FlowPadding.bottom * multiplier);
 	}
 
 	public void OnControlAdded(dfControl container, dfControl child) {

@@ -136,10 +136,10 @@ public class SpinButton : MonoBehaviour
 
         if (wheelContainer.canPlay)
         {
-            // bonus 1 maps to the x2 item and bonus 2 to x3. For any other value itemBonus and
-            // product keep their last values.
-            if (wheelContainer.bonus == 1)
+            // bonus 0 and 1 map to the x2 item (the offer the wheel labels), bonus 2 to x3.
+            if (wheelContainer.bonus <= 1)
             {
+                wheelContainer.bonus = 1;
                 itemBonus = "spin_bonus_2";
                 product = ProductEngine.getProduct("spin_bonus_2");
             }

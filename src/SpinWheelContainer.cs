@@ -646,7 +646,7 @@ public class SpinWheelContainer : MonoBehaviour
                 
                 perchaseGemPanelEvents.itemName = "gem_20";
                 perchaseGemPanelEvents.gemCount.Text = "20";
-                perchaseGemPanelEvents.gemDetail.Text = priceLabel.Text = (ProductEngine.getLocalPriceFromModel("gem_20") == null) ?
+                perchaseGemPanelEvents.gemDetail.Text = (ProductEngine.getLocalPriceFromModel("gem_20") == null) ?
                     "$1.99" : ProductEngine.getLocalPriceFromModel("gem_20");
             }
         }

@@ -206,8 +206,8 @@ public class StageEngine : Singleton<StageEngine> {
             starConditionList = new List<StarCondition>();
 
             // Each stage_reward element must itself be a JSON array. It holds "achievement"
-            // entries and a "stage" entry that carries the stage id and an optional star
-            // condition.
+            // entries and "stage" entries that carry the stage id and an optional star
+            // condition with the stars it earns.
             foreach (JSONArray starDataArray in stageRewardNode) {
                 JSONArray achievementArray = new JSONArray();
                 int? stage_id = null;
@@ -226,7 +226,7 @@ public class StageEngine : Singleton<StageEngine> {
                             int direction = condition["direction"].AsInt;
                             bool inclusive = condition["inclusive"].AsBool;
                             if (stage_id.HasValue) {
-                                starConditionList.Add(new StarCondition(stage_id.Value, type, value, direction, inclusive));
+                                starConditionList.Add(new StarCondition(condition["star"].AsInt, type, value, direction, inclusive));
                             }
                         }
                     }

@@ -336,11 +336,12 @@ public class Tile : MonoBehaviour {
     }
 
     /// <summary>
-    /// Shakes while more than one turn is left, and plays the open animation once age is 1.
+    /// Shakes while more than one turn is left, and plays the open animation once age is 1. An
+    /// obstacle made from a fruit (ObstacleManager) has no treasure to animate.
     /// </summary>
     public void playAnimationTreasure()
     {
-        Animator anim = block.GetComponent<Animator>();
+        Animator anim = isTreasure ? block.GetComponent<Animator>() : null;
         if (anim != null)
         {
             if (age != 1)

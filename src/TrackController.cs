@@ -291,6 +291,10 @@ public class TrackController : Singleton<TrackController> {
 		if (IS_FUSEBOX_START_SESSION) {
 		}
 		if (Config.DELTA_DNA_EVENT) {
+			EventBuilder eventParams = new EventBuilder();
+			if (paramName != null) eventParams.AddParam(paramName, paramValue);
+			if (variableName != null) eventParams.AddParam(variableName, value);
+			deltaDANSendEventNameAndeParam(eventName, eventParams);
 		}
 	}
 	

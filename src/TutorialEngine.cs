@@ -39,9 +39,9 @@ public class TutorialEngine : Singleton<TutorialEngine> {
                     }
 
                     if (mode == 1) {
-                        // i counts every tutorial, including itemonly ones, so TUTORIAL_STAGE_INFO
-                        // keys can have gaps. For example, step, itemonly, step stores keys 0 and
-                        // 2.
+                        // i counts the steps, not the itemonly entries, so TUTORIAL_STAGE_INFO
+                        // keys run 0..Count-1 as TUTORIAL_STEP reads them. For example, step,
+                        // itemonly, step stores keys 0 and 1.
                         int i = 0;
 
                         foreach (JSONNode tutorial in tutorials) {
@@ -79,10 +79,10 @@ public class TutorialEngine : Singleton<TutorialEngine> {
                                 list2.Add((string)tutorial["description"]);
                                 info.description = (string)tutorial["description"];
                                 CommonConfig.TUTORIAL_STAGE_INFO[stage_id][i] = info;
+                                i++;
                             } else {
                                 list3.Add((string)tutorial["keystep"]);
                             }
-                            i++;
                         }
                         // Each distinct keystep is added once per stage, in first-seen order.
                         // Later copies are removed, and j-- rechecks the index the removal shifted

@@ -44,6 +44,8 @@ public class WinSagaEvent : MonoBehaviour {
 			
 		clearStage.SetActive(true);
 		StartCoroutine(StageClear());
+		// Once the clear animation and the stars are in, the result counts up.
+		WinEvent += run;
 
         isInit = false;
     }

@@ -45,7 +45,7 @@ public class btnBuyItem : MonoBehaviour {
                 Singleton<ItemEngine>.instance.addItem(buyItemName, 1, addItemComplete, ItemEngine.ReceiveType.VIDEO.ToString(), ItemEngine.TransactionName.CONTINUE.ToString(), ItemEngine.ProductOrigin.INMISSION.ToString());
             };
             Advertisement.Show(zoneId, options);
-        } else if (Singleton<PlayerInfo>.instance.PlayerItem [buyItemName] == 0) {
+        } else if (Singleton<PlayerInfo>.instance.PlayerItem.ContainsKey(buyItemName) && Singleton<PlayerInfo>.instance.PlayerItem [buyItemName] == 0) {
             Singleton<ItemEngine>.instance.convertItem("gem", buyItemName, useItem, ItemEngine.TransactionName.CONTINUE.ToString(), ItemEngine.ProductOrigin.INMISSION.ToString());
         }else {
             useItem ();
@@ -87,8 +87,7 @@ public class btnBuyItem : MonoBehaviour {
 
                 string uniqueKey = "Stage finished uniqueRemove last moves used" + stage;
                 if (!PlayerPrefs.HasKey("Check" + uniqueKey)) {
-                    // Writes 1 when the key exists and the previous value plus 1 when it does not.
-                    PlayerPrefs.SetInt(uniqueKey, PlayerPrefs.HasKey(uniqueKey) ? 1 : PlayerPrefs.GetInt(uniqueKey) + 1);
+                    PlayerPrefs.SetInt(uniqueKey, !PlayerPrefs.HasKey(uniqueKey) ? 1 : PlayerPrefs.GetInt(uniqueKey) + 1);
                     PlayerPrefs.Save();
                 }
                 increaseCount("Remove last movescount");

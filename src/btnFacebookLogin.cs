@@ -33,13 +33,14 @@ public class btnFacebookLogin : MonoBehaviour {
 					}
 				}
 
-				// Mode is set to GUEST after a social login, and the first story zone is only set
-				// if none is stored.
+				// Mode is set to GUEST after a social login; the first story zone is only set, and
+				// its cut scene played, if none is stored.
 				GamePlay.mode = CommonConfig.GAMEPLAY_MODE.GUEST;
 				if(!PlayerPrefs.HasKey(CommonConfig.STORY_ZONE_KEY))
 				{
 					PlayerPrefs.SetInt(CommonConfig.STORY_ZONE_KEY, 1);
 					PlayerPrefs.Save();
+					Application.LoadLevel("CutScene");
 				}
 			});
 		}

@@ -12,6 +12,8 @@ public class btnRestart : MonoBehaviour {
     private void Awake() {
         // Needs an object tagged "GamePlay" in the scene, or Awake throws.
         _gameplay = GameObject.FindGameObjectWithTag("GamePlay").GetComponent<GamePlay>();
+        // After a restart the menu closes as after its tween.
+        restartClicked += OnTweenCompleted;
     }
     
     public void OnClick(dfControl control, dfMouseEventArgs mouseEvent) {
@@ -29,7 +31,6 @@ public class btnRestart : MonoBehaviour {
             }
         } else {
             _gameplay.restart();
-            // Throws if nothing has subscribed to restartClicked.
             restartClicked();
         }
     }

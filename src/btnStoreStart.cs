@@ -45,8 +45,9 @@ public class btnStoreStart : MonoBehaviour
             int itemBombCount = Item.GemsAmount; 
             Singleton<PlayerInfo>.instance.useItemList["gem"] = itemBombCount;
         }
-        // While a load is pending every click is ignored, including the shop paths.
-        if (isLoad == false)
+        // While a load or the heart's flight is pending every click is ignored, including the shop
+        // paths.
+        if (isLoad == false && !isClicked)
         {
 			
 			
@@ -69,8 +70,8 @@ public class btnStoreStart : MonoBehaviour
                     PlayerPrefs.SetInt("USE_HEART_COUNT", 1);
                 }
                 PlayerPrefs.Save();
-				// isLoad is not set here; startLoadLevel sets it after the animation, so clicks
-				// during the tween reach showHeartEffect, which ignores them through isClicked.
+				// isLoad is not set here; startLoadLevel sets it after the animation, and isClicked
+				// keeps later clicks out meanwhile.
 				showHeartEffect();
 				return;
 			}

@@ -80,14 +80,28 @@ public class injectionScreen : MonoBehaviour {
 			"document.getElementsByTagName('body')[0].appendChild(footerbanner);";
 		Application.ExternalEval(injectFooterBanner);
 	}
+	/// <summary>
+	/// A logo shown in this scene (CompanyScript, active unless already shown) raises PlayEvent
+	/// when it plays: the first scene loads then, else at Start.
+	/// </summary>
 	void Awake () {
+		CompanyScript logo = (CompanyScript)FindObjectOfType(typeof(CompanyScript));
+		if (logo != null) {
+			logo.PlayEvent += LoadFirstScene;
+		}
+	}
+
+	void Start () {
+		if (FindObjectOfType(typeof(CompanyScript)) == null) {
+			LoadFirstScene();
+		}
 	}
 
 	/// <summary>
 	/// Loads DownloadAsset when Unity reports that scene loadable (in the build and, for streamed
 	/// players, already downloaded); otherwise loads MainScreen.
 	/// </summary>
-	void Start () {
+	void LoadFirstScene () {
 		if(Application.CanStreamedLevelBeLoaded("DownloadAsset"))
 		{
 			Application.LoadLevel("DownloadAsset");

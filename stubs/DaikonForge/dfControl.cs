@@ -53,11 +53,14 @@ public class dfControl : MonoBehaviour
 	public event FocusEventHandler EnterFocus, LeaveFocus;
 	public event ChildControlEventHandler ControlAdded;
 
-	/// <summary>Own flag, the GameObject being active and the parent control being visible.</summary>
+	/// <summary>
+	/// Own flag, the GameObject being active and the parent control being visible. Hiding keeps the
+	/// GameObject active, as the library does: its scripts still update and can show it again.
+	/// </summary>
 	public bool IsVisible
 	{
 		get { return isVisible && gameObject.activeSelf && (Parent == null || Parent.IsVisible); }
-		set { isVisible = value; gameObject.SetActive(value); }
+		set { isVisible = value; }
 	}
 
 	public bool IsEnabled

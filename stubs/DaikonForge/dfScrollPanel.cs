@@ -17,7 +17,8 @@ public class dfScrollPanel : dfControl
 {
 	Vector2 scrollPosition;
 	dfControl prototype;
-	readonly List<dfControl> tiles = new List<dfControl>();
+	// Not readonly, so a clone gets its own list (the engine copies a List field on Instantiate).
+	List<dfControl> tiles = new List<dfControl>();
 
 	public bool AutoLayout;
 	public bool AutoReset = true;

@@ -58,11 +58,12 @@ public partial class Server
 		{
 			var s = Stage(r.Int("stage_id"));
 			if (s == null) return new JsonObject { ["error"] = "unknown stage" };
-			var bucket = new JsonArray(new JsonObject
+			// One "stage" entry a star: the score that earns it.
+			var bucket = new JsonArray(Enumerable.Range(1, 3).Select(n => (JsonNode)new JsonObject
 			{
 				["object_name"] = "stage", ["object_value"] = (int)s["stage_id"],
-				["condition"] = new JsonObject { ["type"] = "score", ["value"] = (int)s["stars"][2], ["direction"] = 1, ["inclusive"] = true },
-			});
+				["condition"] = new JsonObject { ["star"] = n, ["type"] = "score", ["value"] = (int)s["stars"][n - 1], ["direction"] = 1, ["inclusive"] = true },
+			}).ToArray());
 			foreach (var a in s["achievements"].AsArray()) bucket.Add(Achievement(r.P, Str(a), "achievement"));
 			return new JsonObject
 			{
@@ -88,7 +89,7 @@ public partial class Server
 
 		On("game/tutorial/getTutorial", r => new JsonObject { ["results"] = Data["tutorials"].DeepClone() }, needsPlayer: false);
 
-		// type_name "tile": the fruits; "" every achievement. Logged out: none unlocked.
+		// type_name "tile": the fruits, "monster": the animals, "": every achievement. Logged out: none unlocked.
 		On("game/achievement", r => new JsonObject
 		{
 			["results"] = new JsonArray(List("achievements").Where(a => r["type_name"] == "" || Str(a["type"]) == r["type_name"])
@@ -156,7 +157,10 @@ public partial class Server
 			p.Stars[stage] = Math.Max(stars, p.Stars.GetValueOrDefault(stage));
 			var animals = new JsonArray();
 			foreach (var a in s["achievements"].AsArray().Select(Str).Where(p.Achievements.Add)) animals.Add(Achievement(p, a, "achievement"));
-			rewards["stage"] = new JsonObject { ["object_name"] = "stage", ["object_value"] = stars, ["attachment"] = new JsonObject { ["achievement"] = animals } };
+			// The animals only when the clear unlocked some: the end screen shows the unlock popup whenever the key is there.
+			var attachment = new JsonObject();
+			if (animals.Count > 0) attachment["achievement"] = animals;
+			rewards["stage"] = new JsonObject { ["object_name"] = "stage", ["object_value"] = stars, ["attachment"] = attachment };
 			if (first && s["reward"] != null) rewards["item"] = GiveAll(p, s["reward"]);
 		}
 		foreach (var a in List("achievements").Where(a => Str(a["type"]) == "tile" && (int)a["number"] <= r.Int("tile"))) p.Achievements.Add(Str(a["achievement_id"]));

@@ -68,13 +68,13 @@ public partial class Server
 			};
 		});
 
-		// Class A, B and C boosters, most used first; the most used of each class is "popular" (1), the rest "recommend" (2).
+		// Class A, B and C boosters ("class"; getItem's "type" 4 marks the class A ones), most used first; the most used of each class is "popular" (1), the rest "recommend" (2).
 		On("game/item/popular", r =>
 		{
 			var rows = new JsonArray();
 			foreach (var (cls, count) in new[] { (1, 3), (2, 1), (3, 1) })
 			{
-				var top = List("items").Where(i => (int)i["type"] == cls).OrderByDescending(i => used.GetValueOrDefault(Str(i["name"]))).Take(count).ToList();
+				var top = List("items").Where(i => (int?)i["class"] == cls).OrderByDescending(i => used.GetValueOrDefault(Str(i["name"]))).Take(count).ToList();
 				foreach (var i in top)
 					rows.Add(new JsonObject
 					{

@@ -149,6 +149,13 @@ public partial class Server
 	/// </summary>
 	JsonNode Send(Req r, bool help)
 	{
+		// The send_back of a redeem-all names every sender, joined by commas: each gets one.
+		if (r["fb_id"].Contains(','))
+		{
+			JsonNode last = null;
+			foreach (var id in r["fb_id"].Split(',')) { r.Fields["fb_id"] = id; last = Send(r, help); }
+			return last;
+		}
 		var to = Players.FirstOrDefault(p => p.FbId != null && p.FbId == r["fb_id"] && p != r.P);
 		string item = r["item_name"];
 		if (to == null) return new JsonObject { ["result"] = false, ["error"] = "unknown friend" };

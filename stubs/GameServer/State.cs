@@ -79,7 +79,7 @@ public partial class Server
 
 	Player NewPlayer()
 	{
-		var p = new Player { Id = nextId++, Country = Str(Data["config"]["country"]), HeartClock = Now, NextTicket = Now.AddSeconds(Cfg("ticket_every_seconds")) };
+		var p = new Player { Id = nextId++, Country = Str(Data["config"]["country"]), HeartClock = Now, NextTicket = Now };
 		foreach (var kv in Data["config"]["start_items"].AsObject()) p.Items[kv.Key] = (int)kv.Value;
 		foreach (var m in List("messages"))
 			Mail(p, Players.First(f => f.FbId == Str(m["from"])), Str(m["item_name"]), (int)m["amount"], Str(m["message"]), Str(m["detail"]));

@@ -1,7 +1,7 @@
 // Stand-in for the native plug-in's store billing (Google Play: AndroidInAppPurchaseManager, BillingResult,
 // GooglePurchaseTemplate; iOS StoreKit: InAppPurchaseManager and its responses). Billing answers unpaid:
-// a purchase fails as not paid. Only a test's own AndroidInAppPurchaseManager.SetPaidForTest(true) makes it
-// answer paid.
+// a purchase fails as not paid (and fails before loadStore has set billing up). Only a test's own
+// AndroidInAppPurchaseManager.SetPaidForTest(true) makes it answer paid.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -30,6 +30,7 @@ public class AndroidInAppPurchaseManager : Singletone<AndroidInAppPurchaseManage
 {
 	static bool paid;
 	static int orders;
+	bool setUp;
 	readonly List<string> products = new List<string>();
 	readonly Dictionary<string, GooglePurchaseTemplate> owned = new Dictionary<string, GooglePurchaseTemplate>();
 
@@ -37,19 +38,20 @@ public class AndroidInAppPurchaseManager : Singletone<AndroidInAppPurchaseManage
 	public static void SetPaidForTest(bool isPaid) { paid = isPaid; }
 
 	public void addProduct(string SKU) { products.Add(SKU); }
-	public void loadStore(string base64EncodedPublicKey) { dispatch("on_billing_setup_finished", new BillingResult(0, "Setup successful.")); }
+	public void loadStore(string base64EncodedPublicKey) { setUp = true; dispatch("on_billing_setup_finished", new BillingResult(0, "Setup successful.")); }
 	public void retrieveProducDetails() { dispatch("on_retrieve_produc_finished", new BillingResult(0, "Inventory refresh done.")); }
 
 	public void purchase(string SKU)
 	{
-		if (!paid)
+		BillingResult result = !setUp ? new BillingResult(3, "Billing is not set up.") : !paid ? new BillingResult(1, "Purchase not paid.") : null;
+		if (result == null)
 		{
-			dispatch("on_product_purchased", new BillingResult(1, "Purchase not paid."));
-			return;
+			GooglePurchaseTemplate p = new GooglePurchaseTemplate { orderId = "GPA.local." + (++orders), SKU = SKU, state = "PURCHASED" };
+			owned[SKU] = p;
+			result = new BillingResult(0, "Purchase successful.", p);
 		}
-		GooglePurchaseTemplate p = new GooglePurchaseTemplate { orderId = "GPA.local." + (++orders), SKU = SKU, state = "PURCHASED" };
-		owned[SKU] = p;
-		dispatch("on_product_purchased", new BillingResult(0, "Purchase successful.", p));
+		EngineHost.Print("[billing] " + SKU + ": " + result.message);
+		dispatch("on_product_purchased", result);
 	}
 
 	public void consume(string SKU)

@@ -1,5 +1,5 @@
 // Stand-in for the native plug-in's Google Play / Game Center services: sign-in connects as the local player
-// (player_connected on the next frame), achievements reported are kept, push registration gives a local id.
+// (player_connected on the next frame), achievements reported are kept (each unlocks once), push registration gives a local id.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,8 +17,9 @@ public class GooglePlayConnection : Singletone<GooglePlayConnection>
 
 public class GooglePlayManager : Singletone<GooglePlayManager>
 {
+	/// <summary>The achievements unlocked, in order; unlocking one again changes nothing.</summary>
 	public static readonly List<string> Reported = new List<string>();
-	public void reportAchievementById(string achievementId) { Reported.Add(achievementId); }
+	public void reportAchievementById(string achievementId) { if (!Reported.Contains(achievementId)) Reported.Add(achievementId); }
 }
 
 public static class GameCenterManager

@@ -22,6 +22,8 @@ namespace UnityEngine
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
 		public static void Wait(float seconds) { Frames(Math.Max(1, (int)Math.Round(seconds / Step))); }
 		public static void PressKey(KeyCode k) { Input.pendingKeys.Add(k); }
+		public static IList<string> GuiButtons { get { return GUI.buttons; } }
+		public static void PressGuiButton(string text) { GUI.pressed = text; }
 		public static void SetMouse(bool down, Vector3 pos) { Input.pendingMouse = down; Input.mousePosition = pos; }
 		public static void Reset()
 		{
@@ -78,6 +80,10 @@ namespace UnityEngine
 				}
 				foreach (var b in behaviours.ToList())
 					if (Live(b) && b.started && b.enabled && b.go.activeInHierarchy) Call(b, "LateUpdate");
+				GUI.buttons.Clear();
+				foreach (var b in behaviours.ToList())
+					if (Live(b) && b.started && b.enabled && b.go.activeInHierarchy) Call(b, "OnGUI");
+				GUI.pressed = null;
 				foreach (var c in coroutines.ToList())
 					if (!c.done && c.endOfFrame && Ready(c)) Resume(c);
 				foreach (var d in destroyQueue.ToList())
@@ -233,18 +239,25 @@ namespace UnityEngine
 						if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false) || f.IsNotSerialized || f.IsInitOnly) continue;
 						var ft = f.FieldType;
 						var v = f.GetValue(c);
-						if (v != null && !(v is Object o && !o)) continue;
+						// a slot the prefab set, even to a destroyed object (which stands for one it leaves empty), is kept
+						if (v != null) continue;
 						if (ft == typeof(GameObject) || ft == typeof(Transform)) { var child = NewChild(c, f.Name); f.SetValue(c, ft == typeof(GameObject) ? (object)child : child.transform); }
 						else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !filling.Contains(ft) && !ft.IsAssignableFrom(c.GetType()))
 						{
 							var child = NewChild(c, f.Name);
 							f.SetValue(c, AddComponent(child, ft));
 						}
-						else if (ft.IsArray && v == null) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-						else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && v == null) f.SetValue(c, Activator.CreateInstance(ft));
+						else if (ft.IsArray && v == null && Serialized(ft.GetElementType())) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+						else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && v == null && Serialized(ft.GetGenericArguments()[0])) f.SetValue(c, Activator.CreateInstance(ft));
 					}
 			}
 			finally { filling.RemoveAt(filling.Count - 1); }
+		}
+
+		// Unity keeps an array or list only of what it serializes; of other classes the field stays null.
+		static bool Serialized(Type t)
+		{
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || t.Namespace == "UnityEngine" || typeof(Object).IsAssignableFrom(t) || t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		static GameObject NewChild(Component c, string name)
@@ -429,6 +442,7 @@ namespace UnityEngine
 				var v = f.GetValue(c);
 				if (v == null) continue;
 				if (v is Delegate) f.SetValue(c, null);
+				else if (v is RectOffset r) f.SetValue(c, new RectOffset { left = r.left, right = r.right, top = r.top, bottom = r.bottom });
 				else if (v is Object o) { if (map.TryGetValue(o, out var n)) f.SetValue(c, n); }
 				else if (v is Array arr && !f.IsInitOnly)
 				{

@@ -11,7 +11,9 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingOrder { get; set; }
-		public Material material { get; set; }
+		Material mat;
+		/// <summary>As in Unity, the renderer's own material, made on first use.</summary>
+		public Material material { get { return mat ?? (mat = new Material((Shader)null)); } set { mat = value; } }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -111,16 +113,19 @@ namespace UnityEngine
 
 	public class GUIStyle { }
 
-	// Immediate-mode GUI draws nothing: buttons are never pressed, labels show nothing.
+	// Immediate-mode GUI draws nothing: labels show nothing; the buttons drawn in a frame's OnGUI are listed in
+	// EngineHost.GuiButtons, and EngineHost.PressGuiButton(text) makes that button report a click in the next frame.
 	public static class GUI
 	{
+		internal static readonly List<string> buttons = new List<string>();
+		internal static string pressed;
 		public static Color color { get; set; } = Color.white;
 		public static int depth { get; set; }
 		public static bool enabled { get; set; } = true;
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static bool Button(Rect position, string text) { return false; }
-		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+		public static bool Button(Rect position, string text) { buttons.Add(text); return text == pressed; }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
 		public delegate void WindowFunction(int id);
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return clientRect; }
 	}

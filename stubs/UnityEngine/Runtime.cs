@@ -50,8 +50,8 @@ namespace UnityEngine
 		public static void LoadLevel(string name)
 		{
 			if (!CanStreamedLevelBeLoaded(name)) { Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings."); return; }
-			if (Engine.inFrame || Engine.loading || Engine.building) Engine.pendingLoads.Add(new AsyncOperation { level = name });
-			else Engine.LoadLevel(name);
+			// as in Unity, the level loads at the end of the frame, also when called from a host command
+			Engine.pendingLoads.Add(new AsyncOperation { level = name });
 		}
 		public static AsyncOperation LoadLevelAsync(string name)
 		{

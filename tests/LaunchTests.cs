@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The launch: language choice and bundles, guest and Facebook login, the back key, the loading overlay.</summary>
+public class LaunchTests
+{
+	/// <summary>The boot scene of a new process: the game's static login and analytics state starts off.</summary>
+	static GameHost Boot(string dir = null)
+	{
+		typeof(GuestConnect).GetField("isLoggedIn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		TrackController.IS_FUSEBOX_START_SESSION = false;
+		FB.Logout();
+		FBConnect.Token = null;
+		return Harness.Start(dir);
+	}
+
+	[Fact]
+	public void NewUser_ChoosesLanguage_LogsInAsGuest_NextRunSkipsThePopup()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		var host = Boot(dir);
+		try
+		{
+			Assert.Equal("DownloadAsset", Application.loadedLevelName);
+			Assert.True(TrackController.IS_FUSEBOX_START_SESSION);
+			Assert.Contains("scene MainScreen", host.Run("tap 日本語"));
+			Assert.Equal("jp", PlayerPrefs.GetString("DEFAULT_LANGUAGE"));
+			Assert.Contains("LoginGroup/btnGuestLogin [Guest]", host.Run("show"));
+			Assert.DoesNotContain("ModeGroup", host.Run("show"));
+
+			host.Run("tap Guest");
+			int id = host.Server.Players.Single(p => p.Token != null).Id;
+			string show = host.Run("show");
+			Assert.Contains("ModeGroup/btnEndless", show);
+			Assert.Contains("PlayerIdLabel \"Player" + id + "\"", show);
+			Assert.DoesNotContain("LoginGroup", show);
+		}
+		finally { host.Stop(); }
+
+		host = Boot(dir);
+		try
+		{
+			Assert.Equal("MainScreen", Application.loadedLevelName);
+			Assert.Equal("jp", PlayerInfo.CurrentLanguage);
+		}
+		finally { host.Stop(); }
+	}
+
+	[Fact]
+	public void FacebookLogin_ShowsTheProfile_WithTheExchangedToken()
+	{
+		var host = Boot();
+		try
+		{
+			host.Run("tap English");
+			PlayerPrefs.SetInt(CommonConfig.STORY_ZONE_KEY, 1);
+			host.Run("tap Facebook");
+			host.Run("wait 1");
+			Assert.True(FB.IsLoggedIn);
+			Assert.StartsWith("srv-", FBConnect.Token);
+			string show = host.Run("show");
+			Assert.Contains("FacebookProfile/Username \"" + host.Server.Players.Single(p => p.FbId == FB.TestUserId).Name + "\"", show);
+			Assert.Contains("ModeGroup/btnSaga", show);
+		}
+		finally { FB.Logout(); host.Stop(); }
+	}
+
+	[Fact]
+	public void BackKey_AsksFirst_ThenQuitsOrGoesBack()
+	{
+		var host = Boot();
+		try
+		{
+			host.Run("tap English");
+			host.Run("tap Guest");
+			Assert.Contains("dialog Notice: Do you want to quit this application?", host.Run("key escape"));
+			host.Run("dialog no");
+			Assert.False(EngineHost.QuitRequested);
+
+			host.Run("tap Endless");
+			host.Run("tap Start");
+			Assert.Contains("Do you want to go Main Menu?", host.Run("key escape"));
+			Assert.Contains("scene MainScreen", host.Run("dialog yes"));
+
+			host.Run("tap Saga");
+			host.Run("tap Stage1/UIInnerStage(Clone)/StageButton");
+			host.Run("tap Start");
+			Assert.Equal("Gameplay", Application.loadedLevelName);
+			Assert.Contains("Do you want to go Saga Map?", host.Run("key escape"));
+			Assert.Contains("scene Map", host.Run("dialog yes"));
+			Assert.Contains("Do you want to go Main Menu?", host.Run("key escape"));
+			Assert.Contains("scene MainScreen", host.Run("dialog yes"));
+
+			host.Run("key escape");
+			Assert.Contains("quit", host.Run("dialog yes"));
+			Assert.True(EngineHost.QuitRequested);
+		}
+		finally { host.Stop(); }
+	}
+
+	[Fact]
+	public void LoadingOverlay_ShowsAndHides_AcrossScenes()
+	{
+		var host = Boot();
+		try
+		{
+			foreach (string scene in new[] { "DownloadAsset", "MainScreen" })
+			{
+				if (Application.loadedLevelName != scene) host.Run("tap English");
+				LoadingManager.ShowLoading(true);
+				Assert.Contains("Loading_Manager_Prefab(Clone)/BlackBG sprite black2", host.Run("show"));
+				LoadingManager.HideLoading();
+				Assert.DoesNotContain("Loading_Manager_Prefab", host.Run("show"));
+			}
+			LoadingManager.ShowLoading();
+			Assert.Contains("BlackBG sprite brown", host.Run("show"));
+		}
+		finally { host.Stop(); }
+	}
+}
