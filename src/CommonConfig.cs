@@ -63,7 +63,7 @@ public class CommonConfig
 	// Facebook and store.
 	public static string APP_API = "0";
 	public static string APP_SCOPE = "public_profile,email,user_birthday,user_friends,publish_actions";
-	public static string GOOGLE_PLAY_STORE_URL = "https://play.google.com/store/apps/details?id=com.example.fusiontwo";
+	public static string GOOGLE_PLAY_STORE_URL = "https://play.google.com/store/apps/details?id=com.example.game";
 	public static string APP_DOWNLOAD_LINK = GOOGLE_PLAY_STORE_URL;
 	public static string FACEBOOK_SHARE_LINK = GOOGLE_PLAY_STORE_URL;
 	public static string FACEBOOK_LINK_TITLE = "Play with me!";

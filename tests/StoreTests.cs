@@ -39,7 +39,7 @@ public class StoreTests
 			Assert.Contains("gem_55/price \"$4.99\"", shop);
 			Assert.Contains("gem_120/lbGem \"120\"", shop);
 
-			Assert.Contains("[billing] com.example.fusiontwo.gem_20: Purchase not paid.", host.Run("tap gem_20"));
+			Assert.Contains("[billing] store.gem_20: Purchase not paid.", host.Run("tap gem_20"));
 			Assert.Equal(20, Me(host).Item("gem"));
 			Assert.Equal(1, host.Server.Orders[0].Status);
 			Assert.False(Loading());
