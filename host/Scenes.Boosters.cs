@@ -1,4 +1,4 @@
-// The boosters' part: the item buttons of the Gameplay HUD (one per slot of GamePlay.itemList, each
+// The boosters' part: the item buttons of each mode's HUD (one per slot of GamePlay.itemList, each
 // with its icon and count badge), and the continue offer's price, owned count and free random booster
 // on the end screen's btnBuyItem.
 using UnityEngine;
@@ -7,20 +7,22 @@ public static partial class Scenes
 {
 	static partial void Boosters()
 	{
-		// Slots 1-3 hold class A boosters, 4 the class B one, 5 the class C one; tap UseItem1..5.
-		Scene("Gameplay", () => {
-			// Unity gives the board's serialized list of picked tiles as an empty list.
-			GameObject.Find("GamePlay").GetComponent<GamePlay>().selectedTileList = new System.Collections.Generic.List<Tile>();
-			var bar = Obj("ItemBar", null, typeof(dfPanel));
-			for (int n = 1; n <= 5; n++)
-			{
-				var button = Child(bar, "UseItem" + n, typeof(dfButton), typeof(SlotNumber));
-				button.GetComponent<SlotNumber>().slotNumber = n;
-				button.AddComponent<UseItemButton>();
-				Child(Child(button, "bg", typeof(dfSlicedSprite)), "icon", typeof(dfSlicedSprite), typeof(ItemIcon));
-				Child(Child(button, "badge", typeof(dfSlicedSprite)), "count", typeof(dfLabel));
-			}
-		});
+		// Unity gives the board's serialized list of picked tiles as an empty list.
+		Scene("Gameplay", () => GameObject.Find("GamePlay").GetComponent<GamePlay>().selectedTileList = new System.Collections.Generic.List<Tile>());
+		// The item bar is part of each mode's HUD (GamePlay.BackgroundObject, where the stage tutorial
+		// looks for it). Slots 1-3 hold class A boosters, 4 the class B one, 5 the class C one; tap UseItem1..5.
+		foreach (var hud in new[] { "Endless_Prefab", "Survival_Prefab", "Saga_Prefab" })
+			Prefab(hud, root => {
+				var bar = Child(root, "ItemBar", typeof(dfPanel));
+				for (int n = 1; n <= 5; n++)
+				{
+					var button = Child(bar, "UseItem" + n, typeof(dfButton), typeof(SlotNumber));
+					button.GetComponent<SlotNumber>().slotNumber = n;
+					button.AddComponent<UseItemButton>();
+					Child(Child(button, "bg", typeof(dfSlicedSprite)), "icon", typeof(dfSlicedSprite), typeof(ItemIcon));
+					Child(Child(button, "badge", typeof(dfSlicedSprite)), "count", typeof(dfLabel));
+				}
+			});
 
 		// A chosen booster in a slot of the picker (Item.init): a frame with the icon that ItemSlot marks.
 		Prefab("item", root => {

@@ -32,6 +32,7 @@ public static partial class Scenes
 				Child(offer.gameObject, "lbOffer", typeof(dfLabel)).GetComponent<dfLabel>().Text = unlimited ? "Unlimited hearts" : "5 hearts";
 				offer.buttonPrice = Child(offer.gameObject, "buttonPrice", typeof(dfButton)).GetComponent<dfButton>();
 			}
+			Closer(root);
 		});
 
 		// The friends, one row each (the template row the list clones), or the invite panel.
@@ -47,6 +48,7 @@ public static partial class Scenes
 			container.inviteFriendPanel = Child(root, "inviteFriendPanel", typeof(dfPanel)).GetComponent<dfPanel>();
 			container.inviteFriendPanel.IsVisible = false;
 			Button(container.inviteFriendPanel.gameObject, "InviteButtonEvents", "Invite friends", typeof(InviteButtonEvents)).GetComponent<InviteButtonEvents>().go = root;
+			Closer(root);
 		});
 
 		// The dialog sits two levels down, with the six tweens its close plays.

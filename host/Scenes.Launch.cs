@@ -44,6 +44,9 @@ public static partial class Scenes
 		tile.languageLabel1 = Child(tile.gameObject, "Name", typeof(dfLabel)).GetComponent<dfLabel>();
 		tile.language_texture = Child(tile.gameObject, "Flag", typeof(dfSlicedSprite)).GetComponent<dfSlicedSprite>();
 		tile.languageButton = Child(tile.gameObject, "LanguageButtonEvent", typeof(dfButton), typeof(LanguageButtonEvent)).GetComponent<dfButton>();
-		Child(root, "btnCloseCheck", typeof(dfButton), typeof(btnCloseCheck));
+		// Outside the download scene the close button's tween closes the popup.
+		var close = ClickTween(Child(root, "btnCloseCheck", typeof(dfButton), typeof(btnCloseCheck), typeof(CloseButton)));
+		close.GetComponent<dfButton>().Text = "Close";
+		close.GetComponent<CloseButton>().go = root;
 	}
 }

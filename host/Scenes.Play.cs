@@ -70,7 +70,7 @@ public static partial class Scenes
 
 		Prefab("Popup_Pause_Prefab", root => {
 			var panel = Child(root, "PausePanel", typeof(dfPanel));
-			Button(panel, "btnResume", "Resume", typeof(btnResume));
+			ClickTween(Button(panel, "btnResume", "Resume", typeof(btnResume)));
 			Button(panel, "btnRestart", "Restart", typeof(btnRestart));
 			Button(panel, "HomeButtonPause", "Home", typeof(HomeButtonPause));
 		});

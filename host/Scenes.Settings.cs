@@ -17,6 +17,7 @@ public static partial class Scenes
 			SettingsButton(root, "btnFX", "Sound", typeof(btnFX));
 			SettingsButton(root, "LanguageButton", "Language", typeof(LanguageButton));
 			SettingsButton(root, "CreditButton", "Credits", typeof(CreditButton));
+			Closer(root);
 		});
 		Prefab("Popup_Credit_Prefab", root => SettingsButton(root, "CloseButtonCredit", "Close", typeof(CloseButtonCredit)));
 		Prefab("Popup_Tutorial_Prefab", root => {
@@ -38,7 +39,10 @@ public static partial class Scenes
 		Prefab("Popup_GameOver_Saga_Prefab", root => {
 			foreach (var win in root.GetComponentsInChildren<WinSagaEvent>(true)) win.gameObject.tag = "PopupReview";
 		});
-		Prefab("Popup_GemReward_Prefab", root => Child(root, "ContainerRewardEvents", typeof(dfPanel), typeof(ContainerRewardEvents)));
+		Prefab("Popup_GemReward_Prefab", root => {
+			Child(root, "ContainerRewardEvents", typeof(dfPanel), typeof(ContainerRewardEvents));
+			Closer(root);
+		});
 		Prefab("Popup_Advertise_Prefab", root => Child(root, "LoadAdsImage", typeof(dfWebSprite), typeof(LoadAdsImage)));
 		Scene("CutScene", () => {
 			Camera();
@@ -53,5 +57,18 @@ public static partial class Scenes
 		var go = parent == null ? Obj(name, null, typeof(dfButton), script) : Child(parent, name, typeof(dfButton), script);
 		go.GetComponent<dfButton>().Text = text;
 		return go;
+	}
+
+	/// <summary>A button whose tween plays on its Click (the tween's start event).</summary>
+	static GameObject ClickTween(GameObject button)
+	{
+		button.AddComponent<dfTweenVector3>().StartEvent = "Click";
+		return button;
+	}
+
+	/// <summary>A popup's close button, named after its close script, whose tween's end destroys the popup (its go).</summary>
+	static void Closer(GameObject root)
+	{
+		ClickTween(SettingsButton(root, "CloseButton", "Close", typeof(CloseButton))).GetComponent<CloseButton>().go = root;
 	}
 }

@@ -24,7 +24,7 @@ public static partial class Scenes
 			var row = (GameObject)Resources.Load("Prefabs/Ranking");
 			foreach (var field in new[] { "itemControlPrefab", "panel" })
 				typeof(RecycleItem).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(list.GetComponent<RecycleItem>(), field == "panel" ? panel : row.GetComponent<dfControl>());
-			SocialButton(root, "HomeRankingButton", "Close", typeof(HomeRankingButton));
+			ClickTween(SocialButton(root, "HomeRankingButton", "Close", typeof(HomeRankingButton)));
 			Child(root, "Loading", typeof(dfLabel), typeof(Loading));
 			Child(root, "Clock", typeof(dfLabel), typeof(Clock));
 			string[] tabs = { "Friends", "Country", "World", "Me" };
@@ -52,12 +52,16 @@ public static partial class Scenes
 			Child(panel, "FriendRankingScrollPanel", typeof(dfScrollPanel), typeof(RankingEngine), typeof(FriendRankingScrollPanel));
 		});
 
-		Prefab("Popup_Invite_Prefab", root => SocialButton(root, "btnSendRequest", "Send Request", typeof(btnSendRequest)));
+		Prefab("Popup_Invite_Prefab", root => {
+			SocialButton(root, "btnSendRequest", "Send Request", typeof(btnSendRequest));
+			Closer(root);
+		});
 
 		Prefab("Popup_GameOver_Prefab", root => SocialButton(root, "ShareButton", "Share", typeof(ShareButton)));
 		Prefab("Popup_Share_Prefab", root => {
 			SocialButton(root, "SharePhoto", "Share photo", typeof(btnFacebookEvent)).GetComponent<btnFacebookEvent>().action_type = btnFacebookEvent.FACEBOOK_ACTION_POST_PHOTO;
 			SocialButton(root, "ShareStory", "Share score", typeof(btnFacebookEvent)).GetComponent<btnFacebookEvent>().action_type = btnFacebookEvent.FACEBOOK_ACTION_OPEN_GRAPH_STORY;
+			Closer(root);
 		});
 	}
 

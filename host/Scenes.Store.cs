@@ -11,6 +11,7 @@ public static partial class Scenes
 			GemPack(shop, "gem_20", "$1.99");
 			GemPack(shop, "gem_55", "$4.99");
 			GemPack(shop, "gem_120", "$9.99");
+			Closer(root);
 		});
 		foreach (var name in new[] { "Popup_DiscountBundle_Prefab", "Popup_FirstPurchaseBundle_Prefab" })
 			Prefab(name, root => {

@@ -18,7 +18,6 @@ public class HomeRankingButton : MonoBehaviour
         // Stops pending ranking loads first so they do not add rows while the popup is closing.
         container.StopAllCoroutines();        
         container.removeControl();        
-        OnTweenCompleted();
     }
 
     public void OnTweenCompleted() {

@@ -1,13 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Resume clears the pause flag and destroys the popup after its tween; a click ends it the same way.
+/// Resume clears the pause flag and destroys the popup after its tween.
 /// </summary>
 public class btnResume : MonoBehaviour {
-	public void OnClick(dfControl control, dfMouseEventArgs mouseEvent) {
-		OnTweenCompleted();
-	}
-
 	public void OnTweenCompleted() {
 		Pause.isPause = false;
         Destroy(transform.root.gameObject);

@@ -149,6 +149,21 @@ public class SagaTests
 		finally { host.Stop(); }
 	}
 
+	[Fact]
+	public void StageFourTutorialTeachesSmashInThePickerAndOnItsTileOnly()
+	{
+		var host = Login();
+		try
+		{
+			Me(host).Stars[1] = Me(host).Stars[2] = Me(host).Stars[3] = 1;
+			host.Run("tap Saga");
+			System.Console.WriteLine("#### " + host.Run("tap Stage4" + Button));
+			foreach (var c in new[] { "tap ItemDialog/SelectItem2", "tap ItemDialog/SelectItem3", "tap Start", "wait 2", "show", "tap UseItem1", "tile 0 0", "tile 2 2", "wait 3", "swipe left" })
+				System.Console.WriteLine("#### " + c + "\n" + host.Run(c));
+		}
+		finally { host.Stop(); }
+	}
+
 	/// <summary>A logged-in player from the map in a saga stage's game (no boosters, tutorial seen).</summary>
 	static GameHost Stage(int stage)
 	{

@@ -14,6 +14,8 @@ public abstract class dfTweenComponentBase : MonoBehaviour
 	/// <summary>The component and its property or field that the tween drives (inspector values).</summary>
 	public Component Target;
 	public string MemberName;
+	/// <summary>The event of the dfControl on this GameObject (e.g. "Click") that plays the tween; empty for none.</summary>
+	public string StartEvent;
 
 	public bool IsPlaying { get; private set; }
 
@@ -21,8 +23,13 @@ public abstract class dfTweenComponentBase : MonoBehaviour
 
 	void Start()
 	{
+		var control = string.IsNullOrEmpty(StartEvent) ? null : GetComponent<dfControl>();
+		var ev = control == null ? null : control.GetType().GetEvent(StartEvent);
+		if (ev != null) ev.AddEventHandler(control, System.Delegate.CreateDelegate(ev.EventHandlerType, this, typeof(dfTweenComponentBase).GetMethod("OnStartEvent", BindingFlags.NonPublic | BindingFlags.Instance)));
 		if (AutoRun) Play();
 	}
+
+	void OnStartEvent(dfControl control, dfControlEventArgs args) { Play(); }
 
 	/// <summary>
 	/// Sets the end value on the target, then raises TweenCompleted and calls OnTweenCompleted on
