@@ -150,16 +150,21 @@ public class SagaTests
 	}
 
 	[Fact]
-	public void StageFourTutorialTeachesSmashInThePickerAndOnItsTileOnly()
+	public void StageFourTutorialTeachesSmashInThePickerThenOnItsTileOnly()
 	{
 		var host = Login();
 		try
 		{
 			Me(host).Stars[1] = Me(host).Stars[2] = Me(host).Stars[3] = 1;
 			host.Run("tap Saga");
-			System.Console.WriteLine("#### " + host.Run("tap Stage4" + Button));
-			foreach (var c in new[] { "tap ItemDialog/SelectItem2", "tap ItemDialog/SelectItem3", "tap Start", "wait 2", "show", "tap UseItem1", "tile 0 0", "tile 2 2", "wait 3", "swipe left" })
-				System.Console.WriteLine("#### " + c + "\n" + host.Run(c));
+			Assert.Contains("+ Item_Tutorial_Prefab(Clone)", host.Run("tap Stage4" + Button));
+			host.Run("tap ItemDialog/SelectItem2");
+			Assert.Contains("btnStoreStart [Start]\n", host.Run("tap ItemDialog/SelectItem3"));
+			Assert.Contains("+ Game_Tutorial_Prefab(Clone)/pointer", host.Run("tap Start"));
+			Assert.Contains("lbHint \"Smash removes one fruit.\"", host.Run("tap Saga_Prefab(Clone)/ItemBar/UseItem1"));
+			Assert.Contains("Oops!", host.Run("tile 0 0"));
+			Assert.Contains("     2     .     .     .\n     .     .     .     .\n     .     .     .     .\n", host.Run("tile 2 2"));
+			Assert.Contains("- Game_Tutorial_Prefab(Clone)\n", host.Run("wait 3"));
 		}
 		finally { host.Stop(); }
 	}

@@ -41,8 +41,6 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; set; }
-		public Rect rect { get; set; }
 	}
 
 	public class AudioClip : Object
@@ -56,7 +54,6 @@ namespace UnityEngine
 		public TextAsset() { }
 		internal TextAsset(byte[] data) { this.data = data; }
 		public string text { get { return data == null ? "" : System.Text.Encoding.UTF8.GetString(data); } }
-		public byte[] bytes { get { return data ?? new byte[0]; } }
 	}
 
 	public static class Resources
@@ -133,8 +130,6 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
-		public Object mainAsset { get { return Load(name); } }
-		public bool Contains(string name) { return true; }
 		public Object Load(string name) { return Load(name, typeof(Object)); }
 		public Object Load(string name, Type type)
 		{
@@ -147,12 +142,6 @@ namespace UnityEngine
 			return loaded[key] = o;
 		}
 		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { asset = Load(name, type), isDone = true, progress = 1f }; }
-		public void Unload(bool unloadAllLoadedObjects)
-		{
-			if (unloadAllLoadedObjects) foreach (var o in loaded.Values) Engine.DestroyNow(o);
-			loaded.Clear();
-			destroyed = true;
-		}
 	}
 
 	public static class Caching

@@ -28,7 +28,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var g in Engine.objects.ToList()) if (g.transform.parent == null) Engine.DestroyNow(g);
-			Engine.objects.Clear(); Engine.behaviours.Clear(); Engine.coroutines.Clear(); Engine.invokes.Clear();
+			Engine.objects.Clear(); Engine.behaviours.Clear(); Engine.coroutines.Clear();
 			Engine.destroyQueue.Clear(); Engine.pendingLoads.Clear(); Resources.cache.Clear();
 			Time.Reset(); Input.Reset(); Random.Reset(); PlayerPrefs.Load();
 			Application.loadedLevelName = "";
@@ -41,13 +41,10 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<AsyncOperation> pendingLoads = new List<AsyncOperation>();
 		internal static GameObject attaching;
 		internal static bool building, inFrame;
-
-		internal class Invocation { public MonoBehaviour owner; public string method; public float due, rate; }
 
 		internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => g.InScene).ToList(); }
 
@@ -71,13 +68,6 @@ namespace UnityEngine
 					if (Live(b) && b.started && b.enabled && b.go.activeInHierarchy) Call(b, "Update");
 				foreach (var c in coroutines.ToList())
 					if (!c.done && !c.endOfFrame && Ready(c)) Resume(c);
-				foreach (var i in invokes.ToList())
-				{
-					if (!invokes.Contains(i) || Time.time < i.due) continue;
-					if (!Live(i.owner)) { invokes.Remove(i); continue; }
-					if (i.rate < 0) invokes.Remove(i); else i.due += Math.Max(i.rate, 1e-4f);
-					Call(i.owner, i.method);
-				}
 				foreach (var b in behaviours.ToList())
 					if (Live(b) && b.started && b.enabled && b.go.activeInHierarchy) Call(b, "LateUpdate");
 				GUI.buttons.Clear();
@@ -378,7 +368,6 @@ namespace UnityEngine
 			{
 				behaviours.Remove(b);
 				coroutines.RemoveAll(co => co.owner == b && co.Stop());
-				invokes.RemoveAll(i => i.owner == b);
 			}
 		}
 

@@ -25,7 +25,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5f;
-		public float depth { get; set; }
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 		public static Camera main
 		{
@@ -46,17 +45,11 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-		public float speed { get; set; } = 1f;
 		string currentState;
 		public void Play(string stateName) { currentState = stateName; }
 		public void Play(int stateNameHash) { currentState = stateNameHash.ToString(); }
 		public static int StringToHash(string name) { int h = 17; foreach (char ch in name) h = h * 31 + ch; return h; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { length = 1f, normalizedTime = 1f }; }
-		public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
-		public void SetTrigger(string name) { parameters[name] = true; }
-		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
 	}
 
 	public struct AnimatorStateInfo
@@ -80,9 +73,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return clip != null && end >= 0f && (loop || Time.time < end); } }
 		public void Play() { end = Time.time + (clip == null ? 0f : clip.length); }
 		public void PlayDelayed(float delay) { end = Time.time + delay + (clip == null ? 0f : clip.length); }
-		public void Stop() { end = -1f; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public class ParticleSystem : Component
@@ -90,7 +80,6 @@ namespace UnityEngine
 		public float startDelay { get; set; }
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class ParticleSystemRenderer : Renderer { }
@@ -120,12 +109,8 @@ namespace UnityEngine
 		internal static readonly List<string> buttons = new List<string>();
 		internal static string pressed;
 		public static Color color { get; set; } = Color.white;
-		public static int depth { get; set; }
-		public static bool enabled { get; set; } = true;
 		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
 		public static bool Button(Rect position, string text) { buttons.Add(text); return text == pressed; }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
 		public delegate void WindowFunction(int id);
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return clientRect; }
 	}
@@ -148,7 +133,6 @@ namespace UnityEngine
 	{
 		public Vector2 size { get; set; } = Vector2.one;
 		public Vector2 center { get; set; }
-		public Vector2 offset { get { return center; } set { center = value; } }
 		internal override bool Contains(Vector2 p)
 		{
 			var s = transform.lossyScale;
@@ -162,7 +146,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider { get; internal set; }
 		public Vector2 point { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
@@ -171,7 +154,6 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = -5;
 		// Finds the enabled 2D collider of an active object that holds the origin (a zero-length ray onto a point).
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			foreach (var g in Engine.SceneObjects().Reverse())

@@ -33,7 +33,6 @@ namespace UnityEngine
 		AssetBundle bundle;
 		public string url { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
 		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
@@ -71,12 +70,10 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
 		public string text { get { return data == null ? "" : Encoding.UTF8.GetString(data); } }
-		public byte[] bytes { get { return data ?? new byte[0]; } }
 		public Texture2D texture
 		{
 			get { var t = new Texture2D(1, 1) { name = Path.GetFileName(url) }; t.LoadImage(data); return t; }
 		}
-		public AudioClip audioClip { get { return new AudioClip { name = Path.GetFileName(url) }; } }
 		public AssetBundle assetBundle
 		{
 			get { if (error == null && bundle == null) bundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath) }; return bundle; }

@@ -22,13 +22,9 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { }
-		public static void Log(object message, Object context) { }
 		public static void LogWarning(object message) { }
-		public static void LogWarning(object message, Object context) { }
 		public static void LogError(object message) { EngineHost.Print?.Invoke("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { EngineHost.Print?.Invoke(exception.GetType().Name + ": " + exception.Message + "\n" + exception.StackTrace); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
 	}
 
 
@@ -45,7 +41,6 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int targetFrameRate { get; set; } = -1;
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static string persistentDataPath { get { var d = PlayerPrefs.Dir; Directory.CreateDirectory(d); return d; } }
 
 		public static void LoadLevel(string name)
 		{

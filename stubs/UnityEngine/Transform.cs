@@ -25,8 +25,6 @@ namespace UnityEngine
 			Engine.ActivationChanged(go, was);
 		}
 		public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 		public Transform Find(string name)
 		{
