@@ -8,7 +8,8 @@ using System.Collections.Generic;
 /// </summary>
 public class ScrollMapSagaPanelEvents : MonoBehaviour
 {
-		public static int currentStage;
+		// The current stage is StageEngine's, read by the map's scripts under this name.
+		public static int currentStage { get { return StageEngine.currentStage; } }
 		public static Player player;
 		public static int? maxZoneId;
 		public static GameObject currentPanel;
@@ -30,17 +31,16 @@ public class ScrollMapSagaPanelEvents : MonoBehaviour
 						}
 				}
 
-				currentStage = 0;
+				StageEngine.currentStage = 0;
 				foreach (Stage stage in stageList) {
 						if (zoneOpen.ContainsKey (stage.zone_id) && !zoneOpen [stage.zone_id]) {
 								continue;
 						}
-						currentStage = stage.stage_id;
+						StageEngine.currentStage = stage.stage_id;
 						if (!stage.hasStage) {
 								break;
 						}
 				}
-				StageEngine.currentStage = currentStage;
 				player = PlayerInfo.player;
 
 				currentPanel = null;

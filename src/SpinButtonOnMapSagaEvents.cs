@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The map's spin button (the object named "SpinButton"): shows the ticket count and opens the
-/// wheel as LetSpinButton does.
+/// The map's spin button (the object named "SpinButton"): shows the ticket count; a click opens the
+/// wheel, as LetSpinButton's does.
 /// </summary>
-public class SpinButtonOnMapSagaEvents : MonoBehaviour {
+public class SpinButtonOnMapSagaEvents : LetSpinButton {
 
 	public dfLabel badgeLabel;
 
@@ -14,13 +14,5 @@ public class SpinButtonOnMapSagaEvents : MonoBehaviour {
 	public void setBadge(int ticketCount) {
 		badgeLabel.Text = ticketCount.ToString();
 		badgeLabel.IsVisible = ticketCount > 0;
-	}
-
-	public void OnClick(dfControl control, dfMouseEventArgs mouseEvent) {
-
-		GameObject spinWheelClone = Instantiate(BundleManager.LoadPrefab("SpinWheel_Prefab","CommonPopup")) as GameObject;
-		SpinWheelContainer popup = spinWheelClone.GetComponentInChildren<SpinWheelContainer>();
-		popup.ticketCount = (Singleton<PlayerInfo>.instance.PlayerItem.ContainsKey(CommonConfig.ITEM_TICKET_NAME)) ? Singleton<PlayerInfo>.instance.PlayerItem[CommonConfig.ITEM_TICKET_NAME] : 0;
-		popup.setReadyToPlay();
 	}
 }

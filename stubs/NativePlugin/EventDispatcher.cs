@@ -20,7 +20,6 @@ public class EventDispatcher : MonoBehaviour
 
 	public void addEventListener(string eventName, EventHandlerFunction handler) { Listen(eventName, handler); }
 	public void addEventListener(string eventName, DataEventHandlerFunction handler) { Listen(eventName, handler); }
-	public void removeEventListener(string eventName, EventHandlerFunction handler) { Unlisten(eventName, handler); }
 	public void removeEventListener(string eventName, DataEventHandlerFunction handler) { Unlisten(eventName, handler); }
 
 	void Listen(string eventName, System.Delegate handler)

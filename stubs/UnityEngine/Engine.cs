@@ -478,17 +478,5 @@ namespace UnityEngine
 			for (int i = 0; i < list.Count; i++) arr.SetValue(list[i], i);
 			return arr;
 		}
-
-		internal static Type FindType(string name)
-		{
-			foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type[] types;
-				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-				var t = types.FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
-				if (t != null) return t;
-			}
-			return null;
-		}
 	}
 }
