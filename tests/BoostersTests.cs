@@ -11,8 +11,6 @@ public class BoostersTests
 	/// <summary>A new guest (given these server items) at the picker of the mode.</summary>
 	static GameHost Open(string mode, Action<GameServer.Player> give = null)
 	{
-		typeof(GuestConnect).GetField("isLoggedIn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		FB.Logout();
 		var host = Harness.Start();
 		host.Run("tap English");
 		host.Run("tap Guest");

@@ -1,28 +1,17 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The launch: language choice and bundles, guest and Facebook login, the back key, the loading overlay.</summary>
 public class LaunchTests
 {
-	/// <summary>The boot scene of a new process: the game's static login and analytics state starts off.</summary>
-	static GameHost Boot(string dir = null)
-	{
-		typeof(GuestConnect).GetField("isLoggedIn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		TrackController.IS_FUSEBOX_START_SESSION = false;
-		FB.Logout();
-		FBConnect.Token = null;
-		return Harness.Start(dir);
-	}
-
 	[Fact]
 	public void NewUser_ChoosesLanguage_LogsInAsGuest_NextRunSkipsThePopup()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		var host = Boot(dir);
+		var host = Harness.Start(dir);
 		try
 		{
 			Assert.Equal("DownloadAsset", Application.loadedLevelName);
@@ -41,7 +30,7 @@ public class LaunchTests
 		}
 		finally { host.Stop(); }
 
-		host = Boot(dir);
+		host = Harness.Start(dir);
 		try
 		{
 			Assert.Equal("MainScreen", Application.loadedLevelName);
@@ -53,7 +42,7 @@ public class LaunchTests
 	[Fact]
 	public void FacebookLogin_ShowsTheProfile_WithTheExchangedToken()
 	{
-		var host = Boot();
+		var host = Harness.Start();
 		try
 		{
 			host.Run("tap English");
@@ -66,13 +55,13 @@ public class LaunchTests
 			Assert.Contains("FacebookProfile/Username \"" + host.Server.Players.Single(p => p.FbId == FB.TestUserId).Name + "\"", show);
 			Assert.Contains("ModeGroup/btnSaga", show);
 		}
-		finally { FB.Logout(); host.Stop(); }
+		finally { host.Stop(); }
 	}
 
 	[Fact]
 	public void BackKey_AsksFirst_ThenQuitsOrGoesBack()
 	{
-		var host = Boot();
+		var host = Harness.Start();
 		try
 		{
 			host.Run("tap English");
@@ -105,7 +94,7 @@ public class LaunchTests
 	[Fact]
 	public void LoadingOverlay_ShowsAndHides_AcrossScenes()
 	{
-		var host = Boot();
+		var host = Harness.Start();
 		try
 		{
 			foreach (string scene in new[] { "DownloadAsset", "MainScreen" })

@@ -9,8 +9,6 @@ public class PlayTests
 	static GameHost Start(string mode)
 	{
 		// A new player in a new process: the game's static login state starts off.
-		typeof(GuestConnect).GetField("isLoggedIn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		FB.Logout();
 		var host = Harness.Start();
 		string log = "";
 		foreach (var line in new[] { "tap English", "tap Guest", "tap " + mode, "tap Start" }) log += host.Run(line);

@@ -1,25 +1,16 @@
 using System.Linq;
-using System.Reflection;
 using DeltaDNA;
 using UnityEngine;
 using Xunit;
 
 public class SettingsTests
 {
-	/// <summary>A new user at boot: the static login state of an earlier test in this process is off.</summary>
-	static GameHost Start()
-	{
-		typeof(GuestConnect).GetField("isLoggedIn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		FB.Logout();
-		return Harness.Start();
-	}
-
 	// A guest switches to Japanese in the settings, loses a survival game with the review due, writes
 	// the review and gets its reward once; the push id reached the server at login.
 	[Fact]
 	public void ReviewInJapaneseIsRewardedOnce()
 	{
-		var host = Start();
+		var host = Harness.Start();
 		try
 		{
 			host.Run("tap English");
@@ -53,7 +44,7 @@ public class SettingsTests
 	[Fact]
 	public void SettingsMuteGameSound()
 	{
-		var host = Start();
+		var host = Harness.Start();
 		try
 		{
 			host.Run("tap English");
@@ -90,7 +81,7 @@ public class SettingsTests
 	[Fact]
 	public void FirstFacebookLoginPlaysCutSceneToMap()
 	{
-		var host = Start();
+		var host = Harness.Start();
 		try
 		{
 			host.Run("tap English");
@@ -101,6 +92,6 @@ public class SettingsTests
 			Assert.Contains("07. Video started", steps);
 			Assert.Contains("08. Video finished", steps);
 		}
-		finally { FB.Logout(); host.Stop(); }
+		finally { host.Stop(); }
 	}
 }

@@ -7,7 +7,6 @@ public class SocialTests
 	/// <summary>A new player past the language choice whose first tap on Ranking logs in with Facebook.</summary>
 	static GameHost Ranking(out string popup)
 	{
-		FB.Logout();
 		var host = Harness.Start();
 		host.Run("tap English");
 		host.Run("wait 3");
@@ -106,7 +105,6 @@ public class SocialTests
 	[Fact]
 	public void InviteRewardsFreshFriendsOnce()
 	{
-		FB.Logout();
 		var host = Harness.Start();
 		try
 		{
