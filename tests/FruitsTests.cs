@@ -10,12 +10,7 @@ public class FruitsTests
 		var host = Harness.Start();
 		host.Run("tap English");
 		host.Run("wait 3");
-		// The guest session is static: after an earlier test in this process it is still on, so log it in again.
-		if (!host.Run("tap Guest").Contains("Player"))
-		{
-			Singleton<GuestConnect>.instance.Login(null);
-			host.Run("wait 1");
-		}
+		host.Run("tap Guest");
 		return host;
 	}
 

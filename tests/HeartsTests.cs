@@ -7,11 +7,11 @@ public class HeartsTests
 {
 	const string Panel = "Popup_PopularItem_Prefab(Clone)/ItemDialog/HeartPanel/";
 
-	/// <summary>A new guest on the saga map.</summary>
-	static GameHost Map()
+	/// <summary>A new guest on the saga map, or a new Facebook player past the story.</summary>
+	static GameHost Map(bool facebook = false)
 	{
 		var host = Harness.Start();
-		foreach (var line in new[] { "wait 2", "tap English", "tap Guest", "tap Saga", "wait 3" }) host.Run(line);
+		foreach (var line in new[] { "wait 2", "tap English", facebook ? "tap Facebook" : "tap Guest", facebook ? "tap Skip" : "tap Saga", "wait 3" }) host.Run(line);
 		return host;
 	}
 
@@ -77,7 +77,7 @@ public class HeartsTests
 	[Fact]
 	public void SendingAHeart_StartsTheCooldown_TheProfileShowsIt()
 	{
-		var host = Map();
+		var host = Map(true);
 		try
 		{
 			host.Run("tap Send hearts");
@@ -100,7 +100,7 @@ public class HeartsTests
 	[Fact]
 	public void InboxMessage_IsRedeemedOnce()
 	{
-		var host = Map();
+		var host = Map(true);
 		try
 		{
 			Assert.Contains("MailBoxHit/MessageBadgeEvents sprite badge", host.Run("show"));
@@ -125,6 +125,21 @@ public class HeartsTests
 			Assert.Equal(7, Me(host).Item("heart"));
 			Assert.Contains("- Popup_MessageHeart_Prefab(Clone)", host.Run("tap Send back"));
 			Assert.Equal(new[] { "100000000000103:heart" }, Me(host).Sent.Keys);
+		}
+		finally { host.Stop(); }
+	}
+
+	[Fact]
+	public void AGuestHasNoFriends_SendHeartsOffersTheInvite()
+	{
+		var host = Map();
+		try
+		{
+			Assert.DoesNotContain("MessageBadgeEvents", host.Run("show"));
+			string send = host.Run("tap Send hearts");
+			Assert.Contains("inviteFriendPanel/InviteButtonEvents [Invite friends]", send);
+			Assert.DoesNotContain("StageRankingEvents(Clone)", send);
+			Assert.Empty(Me(host).Inbox);
 		}
 		finally { host.Stop(); }
 	}

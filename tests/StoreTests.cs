@@ -10,6 +10,8 @@ public class StoreTests
 		var host = Harness.Start();
 		host.Run("tap English");
 		host.Run("wait 2");
+		// Prices the prefabs' defaults don't hold: the labels show them only from the server's product list.
+		foreach (var product in host.Server.Data["products"].AsArray()) product["price"] = (double)product["price"] + 1;
 		host.Run("tap Guest");
 		host.Run("wait 1");
 		return host;
@@ -35,8 +37,8 @@ public class StoreTests
 			foreach (var line in new[] { "tap Saga", "wait 2", "tap Stage1/UIInnerStage(Clone)/StageButton", "wait 1", "tap btnBuyHeart" }) host.Run(line);
 			// Unlimited hearts cost 30 gems; a new player has 20.
 			string shop = host.Run("tap BgHeart2Events");
-			Assert.Contains("gem_20/price \"$1.99\"", shop);
-			Assert.Contains("gem_55/price \"$4.99\"", shop);
+			Assert.Contains("gem_20/price \"$2.99\"", shop);
+			Assert.Contains("gem_55/price \"$5.99\"", shop);
 			Assert.Contains("gem_120/lbGem \"120\"", shop);
 
 			Assert.Contains("[billing] store.gem_20: Purchase not paid.", host.Run("tap gem_20"));
@@ -63,7 +65,7 @@ public class StoreTests
 		{
 			string popup = Open(host, "Popup_DiscountBundle_Prefab");
 			Assert.Contains("itemNameLabel \"Undo + Smash + Swap + X2 + Expx2\"", popup);
-			Assert.Contains("DiscountPrice \"$2.99\"", popup);
+			Assert.Contains("DiscountPrice \"$3.99\"", popup);
 
 			host.Run("tap ButtonBuyDiscount");
 			Assert.Equal(1, Me(host).Item("undo"));

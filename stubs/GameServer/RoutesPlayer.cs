@@ -52,6 +52,7 @@ public partial class Server
 			if (guest != null && guest != fb && guest.FbId == null && fresh)
 			{
 				(guest.FbId, guest.First, guest.Last, guest.Country) = (fb.FbId, fb.First, fb.Last, fb.Country);
+				guest.Inbox.AddRange(fb.Inbox);
 				foreach (var t in tokens.Where(kv => kv.Value == fb).Select(kv => kv.Key).ToList()) tokens[t] = guest;
 				Players.Remove(fb);
 			}

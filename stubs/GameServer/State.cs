@@ -69,19 +69,19 @@ public partial class Server
 		if (tokens.TryGetValue(token, out var known)) return known;
 		var account = Find("fb_users", "access_token", token);
 		string fbId = account == null ? (100000000000000L + nextId).ToString() : Str(account["id"]);
-		var p = Players.FirstOrDefault(x => x.FbId == fbId) ?? NewPlayer();
-		p.FbId = fbId;
+		var p = Players.FirstOrDefault(x => x.FbId == fbId) ?? NewPlayer(fbId);
 		p.First = account == null ? "Facebook" : Str(account["first_name"]);
 		p.Last = account == null ? "User " + p.Id : Str(account["last_name"]);
 		if (account != null) p.Country = Str(account["locale"])[^2..];
 		return tokens[token] = p;
 	}
 
-	Player NewPlayer()
+	/// <summary>A new player; a Facebook player gets its friends' messages, a guest has no friends.</summary>
+	Player NewPlayer(string fbId = null)
 	{
-		var p = new Player { Id = nextId++, Country = Str(Data["config"]["country"]), HeartClock = Now, NextTicket = Now };
+		var p = new Player { Id = nextId++, FbId = fbId, Country = Str(Data["config"]["country"]), HeartClock = Now, NextTicket = Now };
 		foreach (var kv in Data["config"]["start_items"].AsObject()) p.Items[kv.Key] = (int)kv.Value;
-		foreach (var m in List("messages"))
+		foreach (var m in fbId == null ? Enumerable.Empty<JsonObject>() : List("messages"))
 			Mail(p, Players.First(f => f.FbId == Str(m["from"])), Str(m["item_name"]), (int)m["amount"], Str(m["message"]), Str(m["detail"]));
 		Players.Add(p);
 		return p;
@@ -105,7 +105,7 @@ public partial class Server
 		}
 	}
 
-	IEnumerable<Player> Friends(Player p) => Players.Where(o => o != p && o.FbId != null);
+	IEnumerable<Player> Friends(Player p) => Players.Where(o => p.FbId != null && o != p && o.FbId != null);
 
 	string Avatar(Player p) => p?.FbId == null ? "" : Image("avatar_" + p.FbId);
 
