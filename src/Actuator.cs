@@ -640,7 +640,7 @@ public class Actuator : MonoBehaviour
 		}
 	}
 
-    public void instantiatePopupLevelUp(LevelReward levelReward)
+    public GameObject instantiatePopupLevelUp(LevelReward levelReward)
     {
         AudioClip itemsound = BundleManager.LoadAudioClip("levelup", "Voice");
 
@@ -706,6 +706,7 @@ public class Actuator : MonoBehaviour
 			
 			Singleton<TrackController>.instance.deltaDANSendEventNameAndeParam("levelUp",builder);
 		}
+		return popUpMessageBox;
     }
 
     public bool isAllTilesStable()

@@ -20,6 +20,7 @@ public class GameOver : MonoBehaviour
 
     private float delayLv;
     private float delayReview;
+    private GameObject popupLevelUp;
 
 	public GameOver () {}
 
@@ -220,7 +221,7 @@ public class GameOver : MonoBehaviour
     private IEnumerator LevelUp(LevelReward levelUp)
     {
         yield return new WaitForSeconds(delayLv);
-        gamePlay.actuator.instantiatePopupLevelUp(levelUp);
+        popupLevelUp = gamePlay.actuator.instantiatePopupLevelUp(levelUp);
     }
     private IEnumerator PopupReviewShow()
     {
@@ -229,7 +230,12 @@ public class GameOver : MonoBehaviour
     }
     private void OnDestroy()
     {
-        // Pending bonus and popup coroutines must not fire after this screen is gone.
+        // Pending bonus and popup coroutines must not fire after this screen is gone, and the
+        // level-up popup it opened goes with it (a continue leaves only the board).
         StopAllCoroutines();
+        if (popupLevelUp != null)
+        {
+            Destroy(popupLevelUp);
+        }
     }
 }

@@ -67,8 +67,8 @@ public class OutOfMove : MonoBehaviour {
 
     private void Start()
     {
-        // Runs after Awake, so buyItemBtn is already assigned; mode 1 sells a revive and mode 2
-        // sells extra time.
+        // Runs after Awake, so buyItemBtn is already assigned; mode 1 sells a revive, mode 2 and
+        // a saga stage with a countdown sell extra time, other saga stages keep the extra move.
         this.buyItemBtn.useItemAfterBought = true;
         if (PlayerInfo.IsLoggedIn)
         {
@@ -76,7 +76,7 @@ public class OutOfMove : MonoBehaviour {
             {
                 this.buyItemBtn.buyItemName = "revive";
             }
-            else if (GamePlay.mode == 2)
+            else if (GamePlay.mode == 2 || (GamePlay.mode == 3 && GamePlay.initialCountdown > 0))
             {
                 this.buyItemBtn.buyItemName = "extra_time";
             }

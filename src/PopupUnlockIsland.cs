@@ -95,7 +95,9 @@ public class PopupUnlockIsland : MonoBehaviour {
 		if (string.IsNullOrEmpty(error)) {
 			Singleton<StageEngine>.instance.unlockZone(zoneId, onUnlockComplete);
 		} else {
+			// The server refuses when it holds fewer gems than the client's count showed.
 			LoadingManager.HideLoading();
+			Instantiate(BundleManager.LoadPrefab("Popup_GemError_Prefab", "CommonPopup"));
 		}
 	}
 

@@ -208,9 +208,11 @@ public class BoostersTests
 			Assert.True(GameHost.Find("btnBuyItem").GetComponent<dfControl>().IsVisible);
 			Assert.Equal("10", Price);
 			int gems = Player(host).Item("gem"), tiles = Tiles().Count;
+			Assert.NotNull(GameObject.Find("Popup_LevelUp_Prefab(Clone)"));
 
 			host.Run("tap btnBuyItem");
 			host.Run("wait 3");
+			Assert.DoesNotContain("Popup_", host.Run("show"));
 			Assert.Equal(gems - 10, Player(host).Item("gem"));
 			Assert.Equal(0, Player(host).Item("revive"));
 			Assert.Null(GameObject.Find("Popup_GameOver_Prefab(Clone)"));

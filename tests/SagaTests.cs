@@ -79,6 +79,28 @@ public class SagaTests
 		finally { host.Stop(); }
 	}
 
+	[Fact]
+	public void ContinueOnATimedStageBuysExtraTimeAndPlayGoesOn()
+	{
+		var host = Login();
+		try
+		{
+			Me(host).Stars[1] = Me(host).Stars[2] = 1;
+			host.Run("tap Saga");
+			host.Run("tap Stage3" + Button);
+			host.Run("tap Start");
+			host.Run("wait 91");
+			int gems = Me(host).Items["gem"];
+			host.Run("tap Continue");
+			host.Run("wait 2");
+			Assert.Equal(gems - 8, Me(host).Items["gem"]);
+			Assert.True(GamePlay.countdown > 10);
+			Assert.Null(GameObject.Find("Popup_GameOver_Saga_Prefab(Clone)"));
+			Assert.DoesNotContain("(ended)", host.Run("swipe left") + host.Run("swipe down"));
+		}
+		finally { host.Stop(); }
+	}
+
 	// Each case: a stage, then steps "x,y,value[*] ...|direction" (the board before a swipe, * a star
 	// tile) or "moves N"; the stage is won only by its last step.
 	[Theory]
@@ -135,7 +157,7 @@ public class SagaTests
 			Assert.Contains("priceLabel \"20\"", popup);
 			Assert.Contains("[ ] star 0/9", popup);
 			Me(host).Items["gem"] = 5;
-			host.Run("tap Unlock");
+			Assert.Contains("+ Popup_GemError_Prefab(Clone)", host.Run("tap Unlock"));
 			Assert.DoesNotContain(2, Me(host).Zones);
 			Assert.Equal(5, Me(host).Items["gem"]);
 
