@@ -22,6 +22,7 @@ public class GameHost
 		EngineHost.Print = s => output.AppendLine(s);
 		EngineHost.SceneBuilder = Scenes.Build;
 		EngineHost.SceneExists = Scenes.Exists;
+		EngineHost.PrefabExists = Scenes.PrefabExists;
 		EngineHost.PrefabBuilder = Scenes.Prefab;
 		EngineHost.Reset();
 		Application.LoadLevel(Scenes.Boot);

@@ -54,7 +54,9 @@ public static partial class Scenes
 			root.tag = "Tile";
 			root.AddComponent<BoxCollider2D>();
 			root.AddComponent<Tile>();
+			Child(root, "Star", typeof(SpriteRenderer), typeof(Star));
 		});
+		Prefab("Cage", root => { root.AddComponent<Cage>(); root.AddComponent<Animator>(); });
 		Prefab("TileOverlay", root => {
 			root.tag = "TileOverlay";
 			root.AddComponent<TileOverlay>();

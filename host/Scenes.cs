@@ -1,7 +1,8 @@
 // The scene list: Unity's scene and prefab data in its plainest form, for the host and the tests.
 // Each scene names the objects the code finds or a user taps, with the scripts on them and the
 // inspector values the code needs; each prefab names the children that carry the game's scripts.
-// The engine stand-in's placeholder rule fills the rest.
+// The engine stand-in's placeholder rule fills the rest, save a script with a listed prefab of its
+// own name (a Cage comes only from the Cage prefab).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -52,6 +53,7 @@ public static partial class Scenes
 	}
 
 	public static bool Exists(string name) { return scenes.ContainsKey(name); }
+	public static bool PrefabExists(string name) { return prefabs.ContainsKey(name); }
 
 	public static void Build(string name)
 	{

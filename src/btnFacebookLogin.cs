@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class btnFacebookLogin : MonoBehaviour {
 
@@ -40,9 +41,18 @@ public class btnFacebookLogin : MonoBehaviour {
 				{
 					PlayerPrefs.SetInt(CommonConfig.STORY_ZONE_KEY, 1);
 					PlayerPrefs.Save();
-					Application.LoadLevel("CutScene");
+					StartCoroutine(LoadCutScene());
 				}
 			});
 		}
+	}
+
+	/// <summary>
+	/// The cut scene loads once the token prefab has exchanged the token, as the scene change
+	/// destroys it.
+	/// </summary>
+	IEnumerator LoadCutScene(){
+		while (FindObjectOfType(typeof(FBToken)) != null) yield return null;
+		Application.LoadLevel("CutScene");
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using DeltaDNA;
 using UnityEngine;
 using Xunit;
 
@@ -21,7 +22,9 @@ public class LaunchTests
 			Assert.Contains("LoginGroup/btnGuestLogin [Guest]", host.Run("show"));
 			Assert.DoesNotContain("ModeGroup", host.Run("show"));
 
+			int before = SDK.Events.Count;
 			host.Run("tap Guest");
+			Assert.Contains(SDK.Events.Skip(before), e => e.Key == "First login" && TrackController.PARAM_GUEST.Equals(e.Value.Params["Login"]));
 			int id = host.Server.Players.Single(p => p.Token != null).Id;
 			string show = host.Run("show");
 			Assert.Contains("ModeGroup/btnEndless", show);

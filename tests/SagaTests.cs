@@ -124,6 +124,22 @@ public class SagaTests
 	}
 
 	[Fact]
+	public void StageFiveCageOpensAtAgeZero_TheFruitStaysAndMovesOn()
+	{
+		var host = Stage(5);
+		try
+		{
+			Object.FindObjectsOfType<Tile>().Single(t => t.Type == (int) Tile.TileType.UNMOVABLE).age = 1;
+			var gamePlay = GameObject.Find("GamePlay").GetComponent<GamePlay>();
+			Board(gamePlay).insertTile(gamePlay.actuator.instantiateTile(new Position(3, 1), 2, 1, false));
+			Assert.Contains("     .    2#     .     2\n", host.Run("show"));
+			Assert.Contains("     .     4     .     .\n", host.Run("swipe left"));
+			Assert.Contains("     8     4", host.Run("swipe down"));
+		}
+		finally { host.Stop(); }
+	}
+
+	[Fact]
 	public void GemsUnlockTheNextIslandOnlyWhenTheServerHasThem()
 	{
 		var host = Login();
@@ -181,6 +197,8 @@ public class SagaTests
 		return host;
 	}
 
+	static Grid Board(GamePlay gamePlay) { return (Grid) typeof(GamePlay).GetField("grid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gamePlay); }
+
 	static ScoreManager Score() { return GameObject.Find("GamePlay").GetComponent<ScoreManager>(); }
 
 	/// <summary>Lays out the board (treasures stay) and swipes, or sets the moves made so far.</summary>
@@ -188,7 +206,7 @@ public class SagaTests
 	{
 		if (step.StartsWith("moves ")) { GamePlay.moveCount = int.Parse(step.Substring(6)); return; }
 		var gamePlay = GameObject.Find("GamePlay").GetComponent<GamePlay>();
-		var grid = (Grid) typeof(GamePlay).GetField("grid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gamePlay);
+		var grid = Board(gamePlay);
 		foreach (var tile in grid.cells.Cast<Tile>().Where(t => t != null && !GamePlay.blockTileList.Contains(t)).ToList())
 		{
 			grid.removeTile(tile);

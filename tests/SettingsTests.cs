@@ -77,7 +77,8 @@ public class SettingsTests
 		return source.mute;
 	}
 
-	// The first Facebook login plays the story, which reports its start and end, then opens the map.
+	// The first Facebook login plays the story, which reports its start and end, then opens the map;
+	// the token exchanged at the login is kept.
 	[Fact]
 	public void FirstFacebookLoginPlaysCutSceneToMap()
 	{
@@ -91,6 +92,7 @@ public class SettingsTests
 			var steps = SDK.Events.Skip(before).Select(e => e.Value.Params.TryGetValue("Steps", out var s) ? s : null).ToList();
 			Assert.Contains("07. Video started", steps);
 			Assert.Contains("08. Video finished", steps);
+			Assert.StartsWith("srv-", FBConnect.Token);
 		}
 		finally { host.Stop(); }
 	}

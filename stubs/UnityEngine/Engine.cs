@@ -11,7 +11,7 @@ namespace UnityEngine
 	public static class EngineHost
 	{
 		public static Action<string> SceneBuilder;
-		public static Func<string, bool> SceneExists;
+		public static Func<string, bool> SceneExists, PrefabExists;
 		public static Func<string, GameObject> PrefabBuilder;
 		public static Action<string> Print = Console.WriteLine;
 		public static bool QuitRequested;
@@ -214,6 +214,8 @@ namespace UnityEngine
 		internal static Component AddPlaceholderComponent(GameObject g, Type type)
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || filling.Contains(type) || filling.Count > 3) return null;
+			// a script with a listed prefab of its own name comes only from that prefab, as the code instantiates it
+			if (EngineHost.PrefabExists != null && EngineHost.PrefabExists(type.Name)) return null;
 			return AddComponent(g, type);
 		}
 
