@@ -26,7 +26,10 @@ public static partial class Scenes
 			scroll.GetComponent<dfScrollPanel>().Size = new Vector2(600, 800);
 			scroll.GetComponent<dfScrollPanel>().FlowPadding = new RectOffset { right = 20, bottom = 20 };
 			scroll.GetComponent<ScrollFruitList>().maxCellInRoll = 4;
-			Child(dialog, "LockEffect", typeof(dfSlicedSprite), typeof(dfTweenVector3)).tag = "LockEffect";
+			// The claim-gem tutorial's pointer, shown on its cell by FruitCell.
+			var pointer = Child(dialog, "LockEffect", typeof(dfSlicedSprite), typeof(dfTweenVector3));
+			pointer.tag = "LockEffect";
+			pointer.GetComponent<dfSlicedSprite>().IsVisible = false;
 		});
 		Prefab("FruitCell_Prefab", root => {
 			root.tag = "FruitItem";

@@ -40,6 +40,8 @@ public static partial class Scenes
 			for (int i = 0; i < 5; i++)
 				hearts.heartArray[i] = Child(hearts.subHeartPanel.gameObject, "heart" + (i + 1), typeof(dfSlicedSprite)).GetComponent<dfSlicedSprite>();
 			Button(dialog, "btnStoreStart", "Start", typeof(btnStoreStart)).GetComponent<btnStoreStart>().heartPanelObject = hearts.GetComponent<dfPanel>();
+			ClickTween(Button(dialog, "btnItemCloseEvents", "Close", typeof(btnItemCloseEvents))).GetComponent<btnItemCloseEvents>().go = root;
+			Button(dialog, "btnStoreHome", "Home", typeof(btnStoreHome));
 		});
 
 		Scene("Gameplay", () => {
@@ -97,7 +99,7 @@ public static partial class Scenes
 			Child(Child(rankUp, "PreviousRank", typeof(PreviousRank)), "Rank", typeof(TextMesh), typeof(Rank));
 			Child(Child(rankUp, "NewBestRank", typeof(NewBestRank)), "Rank", typeof(TextMesh), typeof(Rank));
 			Child(Child(result, "LevelBonusPanel", typeof(dfPanel), typeof(LevelBonusPanel)), "BonusLabel", typeof(dfLabel));
-			Button(root, "RestartButtonEvents", "Play again", typeof(RestartButtonEvents)).GetComponent<RestartButtonEvents>().parentGameObject = root;
+			ClickTween(Button(root, "RestartButtonEvents", "Play again", typeof(RestartButtonEvents))).GetComponent<RestartButtonEvents>().parentGameObject = root;
 			Button(root, "HomeButton", "Home", typeof(HomeButton));
 		});
 

@@ -63,6 +63,8 @@ public static partial class Scenes
 			var start = Button(dialog, "btnStoreStart", "Start", typeof(btnStoreStart));
 			start.GetComponent<btnStoreStart>().heartPanelObject = hearts.GetComponent<dfPanel>();
 			mode.startButton = start;
+			ClickTween(Button(dialog, "btnItemCloseEvents", "Close", typeof(btnItemCloseEvents))).GetComponent<btnItemCloseEvents>().go = root;
+			Button(dialog, "btnStoreHome", "Home", typeof(btnStoreHome));
 		});
 		// The picker's tutorial: the hand goes to the stage's item, then to Start.
 		Prefab("Item_Tutorial_Prefab", root => {
@@ -94,15 +96,15 @@ public static partial class Scenes
 			var end = root.AddComponent<GameOverSagaEvents>();
 			end.PopupWin = Child(root, "PopupWin", typeof(dfSlicedSprite), typeof(WinSagaEvent)).GetComponent<dfSlicedSprite>();
 			Button(end.PopupWin.gameObject, "nextButtonEvents", "Next", typeof(nextButtonEvents));
-			Button(end.PopupWin.gameObject, "RestartButtonEvents", "Replay", typeof(RestartButtonEvents)).GetComponent<RestartButtonEvents>().parentGameObject = root;
-			Button(end.PopupWin.gameObject, "btnMap", "Map", typeof(btnMap));
+			ClickTween(Button(end.PopupWin.gameObject, "RestartButtonEvents", "Replay", typeof(RestartButtonEvents))).GetComponent<RestartButtonEvents>().parentGameObject = root;
+			ClickTween(Button(end.PopupWin.gameObject, "btnMap", "Map", typeof(btnMap)));
 			end.PopupLose = Child(root, "PopupLose", typeof(dfSlicedSprite), typeof(OutOfMove)).GetComponent<dfSlicedSprite>();
 			Button(end.PopupLose.gameObject, "btnBuyItem", "Continue", typeof(btnBuyItem)).GetComponent<btnBuyItem>().buyItemName = "extra_move";
-			Button(end.PopupLose.gameObject, "RestartButtonEvents", "Retry", typeof(RestartButtonEvents)).GetComponent<RestartButtonEvents>().parentGameObject = root;
-			Button(end.PopupLose.gameObject, "btnMap", "Map", typeof(btnMap));
+			ClickTween(Button(end.PopupLose.gameObject, "RestartButtonEvents", "Retry", typeof(RestartButtonEvents))).GetComponent<RestartButtonEvents>().parentGameObject = root;
+			ClickTween(Button(end.PopupLose.gameObject, "btnMap", "Map", typeof(btnMap)));
 		});
 		Prefab("FXstargame", root => { root.AddComponent<dfSlicedSprite>().SpriteName = "star"; root.AddComponent<Animator>(); });
-		Prefab("Popup_Pause_Prefab", root => Button((root.transform.Find("PausePanel") ?? root.transform).gameObject, "btnMap", "Map", typeof(btnMap)));
+		Prefab("Popup_Pause_Prefab", root => ClickTween(Button((root.transform.Find("PausePanel") ?? root.transform).gameObject, "btnMap", "Map", typeof(btnMap))));
 
 		// A stage's tutorial: the hint, an arrow per swipe, the pointer at an item, and the skip button.
 		Prefab("Game_Tutorial_Prefab", root => {

@@ -43,7 +43,10 @@ public static partial class Scenes
 			Child(root, "ContainerRewardEvents", typeof(dfPanel), typeof(ContainerRewardEvents));
 			Closer(root);
 		});
-		Prefab("Popup_Advertise_Prefab", root => Child(root, "LoadAdsImage", typeof(dfWebSprite), typeof(LoadAdsImage)));
+		Prefab("Popup_Advertise_Prefab", root => {
+			Child(root, "LoadAdsImage", typeof(dfWebSprite), typeof(LoadAdsImage));
+			Closer(root);
+		});
 		Scene("CutScene", () => {
 			Camera();
 			Obj("CutScene", null, typeof(CutScene));

@@ -19,4 +19,25 @@ public class CloseTests
 		}
 		finally { host.Stop(); }
 	}
+
+	// The picker's advert and the picker close through their tweens; Home and the pause menu's Map
+	// leave the picker or the game (Map lifting the pause).
+	[Fact]
+	public void ThePickerItsAdvertAndThePauseMenuAreLeft()
+	{
+		var host = Harness.Start();
+		try
+		{
+			foreach (var line in new[] { "tap English", "tap Guest", "tap Endless" }) host.Run(line);
+			Assert.Contains("- Popup_Advertise_Prefab(Clone)/CloseButton", host.Run("tap Close"));
+			Assert.Contains("- Popup_Item_Prefab(Clone)/ItemDialog/btnStoreStart", host.Run("tap Close"));
+			host.Run("tap Endless");
+			Assert.Contains("- Popup_Item_Prefab(Clone)/ItemDialog/btnStoreStart", host.Run("tap Home"));
+			Assert.Equal("MainScreen", Application.loadedLevelName);
+			foreach (var line in new[] { "tap Saga", "tap Stage1/UIInnerStage(Clone)/StageButton", "tap Start", "tap Skip", "tap btnPause" }) host.Run(line);
+			Assert.Contains("scene Map", host.Run("tap Map"));
+			Assert.False(Pause.isPause);
+		}
+		finally { host.Stop(); }
+	}
 }

@@ -27,7 +27,9 @@ public class FruitsTests
 		var host = Guest();
 		try
 		{
-			Assert.Contains("sprite Monne (dark)", host.Run("tap Fruits"));
+			var plain = host.Run("tap Fruits");
+			Assert.Contains("sprite Monne (dark)", plain);
+			Assert.DoesNotContain("LockEffect", plain);
 			host.Run("tap CloseButtonFruitList");
 			host.Run("tap Endless");
 			host.Run("tap Start");
@@ -69,6 +71,7 @@ public class FruitsTests
 
 			var list = host.Run("tap Fruits");
 			Assert.Contains("CloseButtonFruitList [] (disabled)", list);
+			Assert.Contains("LockEffect sprite", list);
 			Assert.DoesNotContain("Popup_FruitDetail", host.Run("tap Monne"));
 			var detail = host.Run("tap A-Corn");
 			Assert.Contains("CloseButtonDialog [] (disabled)", detail);

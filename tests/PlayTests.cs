@@ -70,6 +70,7 @@ public class PlayTests
 			Assert.NotNull(Game.scoreManager.NewRank);
 
 			host.Run("tap Play again");
+			Assert.Null(GameObject.Find("Popup_GameOver_Prefab(Clone)"));
 			host.Run("tap Start");
 			int second = PlayOut(host, "down", "left", "right", "up");
 			// The second game counts with the level bonus the first one brought.
