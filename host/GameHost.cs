@@ -253,6 +253,8 @@ public class GameHost
 		if (button != null) return "[" + button.Text + "]" + (button.IsEnabled && button.IsInteractive && button.State != dfButton.ButtonState.Disabled ? "" : " (disabled)");
 		var web = c as dfWebSprite;
 		if (web != null) return "web " + web.URL;
+		var texture = c as dfTextureSprite;
+		if (texture != null && texture.Texture != null) return "texture " + texture.Texture.name;
 		var sprite = c as dfSprite;
 		if (sprite != null) return "sprite " + sprite.SpriteName + (sprite.Color.r + sprite.Color.g + sprite.Color.b == 0 ? " (dark)" : "");
 		var bar = c as dfProgressBar;

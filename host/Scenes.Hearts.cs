@@ -1,6 +1,6 @@
 // The hearts part of the scene list: the map's send-hearts and inbox buttons, the heart shop opened
 // from the stage's item popup, the friends list that sends hearts or asks for help, the friend's
-// profile, and the inbox with its send-back panel.
+// profile, and the inbox with its send-back popup.
 using UnityEngine;
 
 public static partial class Scenes
@@ -59,20 +59,19 @@ public static partial class Scenes
 			Button(dialog, "CloseUserDialog", "Close", typeof(CloseUserDialog));
 		});
 
-		// The inbox: the message list with its template row, accept all, close, and the send-back
-		// panel, inactive until a heart is redeemed.
+		// The inbox: the message list with its template row, accept all and close.
 		Prefab("Popup_MessageHeart_Prefab", root => {
 			root.AddComponent<dfPanel>();
+			var list = Child(root, "MessageList", typeof(dfScrollPanel));
+			Child(list, "MessageItemEvents", typeof(dfPanel), typeof(MessageItemEvents));
+			Button(root, "AcceptAll", "Accept all", typeof(MessageItemEvents)).GetComponent<MessageItemEvents>().redeemAll = true;
+			Button(root, "CloseSendHeartBackButton", "Close", typeof(CloseSendHeartBackButton));
+		});
+		// The send-back popup over the inbox, opened when a friend's heart is redeemed.
+		Prefab("Popup_SendHeartBack_Prefab", root => {
 			var back = Child(root, "SendHeartBackPanel", typeof(dfPanel), typeof(SendHeartBackPanel)).GetComponent<SendHeartBackPanel>();
 			back.okButton = Button(back.gameObject, "SendHeartBackButton", "Send back", typeof(SendHeartBackButton)).GetComponent<dfButton>();
 			Button(back.gameObject, "CloseSendHeartBackButton", "No thanks", typeof(CloseSendHeartBackButton));
-			back.gameObject.SetActive(false);
-			var list = Child(root, "MessageList", typeof(dfScrollPanel));
-			Child(list, "MessageItemEvents", typeof(dfPanel), typeof(MessageItemEvents)).GetComponent<MessageItemEvents>().sendHeartBackPanel = back;
-			var all = Button(root, "AcceptAll", "Accept all", typeof(MessageItemEvents)).GetComponent<MessageItemEvents>();
-			all.redeemAll = true;
-			all.sendHeartBackPanel = back;
-			Button(root, "CloseSendHeartBackButton", "Close", typeof(CloseSendHeartBackButton));
 		});
 	}
 

@@ -78,8 +78,10 @@ public static partial class Scenes
 		// Turns a fruit into an obstacle now and then, as the stage's obstacle rules say.
 		Scene("Gameplay", () => Obj("ObstacleManager", null, typeof(ObstacleManager)));
 
-		// The saga HUD: the goal bar (one row per goal, from CommonBase/Criteria) and the move and time rows.
+		// The saga HUD: the island's background, the goal bar (one row per goal, from CommonBase/Criteria)
+		// and the move and time rows.
 		Prefab("Saga_Prefab", root => {
+			Child(root, "BGSagaEvents", typeof(dfTextureSprite), typeof(BGSagaEvents));
 			Child(Child(root, "Bar", typeof(dfPanel)), "GoalPanelEvents", typeof(dfScrollPanel), typeof(GoalPanelEvents));
 			CriteriaRow(Child(root, "CheckMoveCount"), typeof(CheckMoveCount));
 			CriteriaRow(Child(root, "CheckTimeCount"), typeof(CheckTimeCount));
@@ -122,6 +124,11 @@ public static partial class Scenes
 			Child(root, "title", typeof(dfSlider), typeof(titleEvents));
 		});
 
+		// The map's "coming soon" cloud.
+		Prefab("Cloud", root => {
+			var cloud = Child(root, "CloudBackgroundHandle", typeof(Image), typeof(CloudBackgroundHandle), typeof(Cloud));
+			cloud.GetComponent<CloudBackgroundHandle>().image = cloud.GetComponent<Image>();
+		});
 		Prefab("UIInnerZone", root => {
 			Child(root, "BoxGate", typeof(Image), typeof(Button), typeof(BoxGate)).GetComponent<Image>().sprite = new Sprite { name = "gate_locked" };
 		});

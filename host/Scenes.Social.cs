@@ -1,6 +1,7 @@
 // The social part of the scene list: the ranking and invite buttons of the main screen, the ranking
 // popup (tabs friend / country / world / me, endless and survival, the weekly clock), its rows, the
-// friend ranking after a game, the invite popup and the share popup of the end screen.
+// friend ranking after a game, the invite popup, the share popup of the end screen, and the saga
+// end's offers to connect Facebook or invite more friends.
 using System.Reflection;
 using UnityEngine;
 
@@ -56,6 +57,10 @@ public static partial class Scenes
 			SocialButton(root, "btnSendRequest", "Send Request", typeof(btnSendRequest));
 			Closer(root);
 		});
+
+		// After a saga stage: a guest's offer to connect Facebook, a Facebook player's to invite more friends.
+		Prefab("Popup_ConnectFB_Prefab", root => { SocialButton(root, "btnFacebookLogin", "Facebook", typeof(btnFacebookLogin)); Closer(root); });
+		Prefab("Popup_MoreFB_Prefab", root => { SocialButton(root, "InviteButtonEvents", "Invite friends", typeof(InviteButtonEvents)).GetComponent<InviteButtonEvents>().go = root; Closer(root); });
 
 		Prefab("Popup_GameOver_Prefab", root => SocialButton(root, "ShareButton", "Share", typeof(ShareButton)));
 		Prefab("Popup_Share_Prefab", root => {

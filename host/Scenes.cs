@@ -31,6 +31,7 @@ public static partial class Scenes
 			Camera();
 			Obj("InitBase", null, typeof(InitBase));
 			Obj("injectionScreen", null, typeof(injectionScreen));
+			Obj("UnityAnalyticsIntegration", null, typeof(UnityAnalyticsIntegration));
 		});
 		Launch(); Play(); Boosters(); Saga(); Hearts(); Wheel(); Fruits(); Social(); Store(); Settings();
 	}

@@ -4,14 +4,13 @@ using System.Collections.Generic;
 /// <summary>
 /// A message tile of the inbox popup's list: a tap reads a plain message or redeems the item it
 /// brings. With redeemAll set it is the popup's accept button, which redeems every item message at
-/// once. A redeemed heart from a friend opens the send-back panel for that friend.
+/// once. A redeemed heart from a friend opens the send-back popup for that friend, over the inbox.
 /// </summary>
 public class MessageItemEvents : MonoBehaviour, IDFVirtualScrollingTile {
 
 	public dfLabel lbMessage;
 	public dfLabel lbDetail;
 	public bool redeemAll;
-	public SendHeartBackPanel sendHeartBackPanel;
 	private ItemMessageInfo message;
 	int index;
 
@@ -44,12 +43,10 @@ public class MessageItemEvents : MonoBehaviour, IDFVirtualScrollingTile {
 	}
 
 	private void RedeemDone(List<Reward> rewardList, string send_back) {
-		// The panel's Start hands send_back to its button when it first shows; a later redeem names
-		// the button's recipient itself.
+		// The popup's Start hands send_back to its button.
 		if (!string.IsNullOrEmpty(send_back)) {
-			sendHeartBackPanel.send_back = send_back;
-			sendHeartBackPanel.okButton.GetComponent<SendHeartBackButton>().send_back = send_back;
-			sendHeartBackPanel.gameObject.SetActive(true);
+			GameObject popup = Instantiate(BundleManager.LoadPrefab("Popup_SendHeartBack_Prefab", "CommonPopup")) as GameObject;
+			popup.GetComponentInChildren<SendHeartBackPanel>().send_back = send_back;
 		}
 		ReadDone();
 	}

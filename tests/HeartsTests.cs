@@ -100,30 +100,36 @@ public class HeartsTests
 	[Fact]
 	public void InboxMessage_IsRedeemedOnce()
 	{
-		var host = Map();
+		var host = Harness.Start();
 		try
 		{
+			foreach (var line in new[] { "tap English", "tap Facebook", "wait 10" }) host.Run(line);
 			Assert.Contains("MailBoxHit/MessageBadgeEvents sprite badge", host.Run("show"));
 			Assert.Contains("lbMessage \"Alice sent you a heart\"", host.Run("tap Inbox"));
 			int alice = Me(host).Inbox.First(m => m.Text == "Alice sent you a heart").Id;
 			string redeemed = host.Run("tap Alice sent you a heart");
 			Assert.Equal(6, Me(host).Item("heart"));
-			Assert.Contains("SendHeartBackPanel/sendbackLabel \"Send a heart back to your friend?\"", redeemed);
+			Assert.Contains("Popup_SendHeartBack_Prefab(Clone)/SendHeartBackPanel/sendbackLabel \"Send a heart back to your friend?\"", redeemed);
 			Assert.DoesNotContain("\"Alice sent you a heart\"", host.Run("show"));
 
 			// The same message again gives nothing.
 			Singleton<MessageEngine>.instance.redeemReward(alice, null);
 			host.Run("wait 1");
 			Assert.Equal(6, Me(host).Item("heart"));
-			Assert.Contains("- Popup_MessageHeart_Prefab(Clone)", host.Run("tap No thanks"));
+			// No thanks closes the send-back popup only; the inbox lists the rest.
+			string declined = host.Run("tap No thanks");
+			Assert.Contains("- Popup_SendHeartBack_Prefab(Clone)/SendHeartBackPanel", declined);
+			Assert.DoesNotContain("- Popup_MessageHeart_Prefab", declined);
+			Assert.Contains("lbMessage \"Chie sent you a heart\"", host.Run("show"));
 			Assert.Empty(Me(host).Sent);
 
 			// Read the plain message, accept the rest: Chie's heart only; the badge goes; a heart goes back.
-			host.Run("tap Inbox");
 			host.Run("tap Bob says hello");
 			Assert.Contains("- MailBoxHit/MessageBadgeEvents", host.Run("tap Accept all"));
 			Assert.Equal(7, Me(host).Item("heart"));
-			Assert.Contains("- Popup_MessageHeart_Prefab(Clone)", host.Run("tap Send back"));
+			string sent = host.Run("tap Send back");
+			Assert.Contains("- Popup_SendHeartBack_Prefab(Clone)/SendHeartBackPanel", sent);
+			Assert.DoesNotContain("- Popup_MessageHeart_Prefab", sent);
 			Assert.Equal(new[] { "100000000000103:heart" }, Me(host).Sent.Keys);
 		}
 		finally { host.Stop(); }

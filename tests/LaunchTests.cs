@@ -16,6 +16,7 @@ public class LaunchTests
 		{
 			Assert.Equal("DownloadAsset", Application.loadedLevelName);
 			Assert.True(TrackController.IS_FUSEBOX_START_SESSION);
+			Assert.Contains("StartSDK YOUR_UNITY_ANALYTICS_APP_ID", UnityEngine.Cloud.Analytics.UnityAnalytics.Events);
 			Assert.Contains("scene MainScreen", host.Run("tap 日本語"));
 			Assert.Equal("jp", PlayerPrefs.GetString("DEFAULT_LANGUAGE"));
 			Assert.Contains("LoginGroup/btnGuestLogin [Guest]", host.Run("show"));

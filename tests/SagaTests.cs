@@ -24,9 +24,13 @@ public class SagaTests
 		var host = Login();
 		try
 		{
-			Assert.Contains("Stage1" + Button + " image stage_active", host.Run("tap Saga"));
+			string saga = host.Run("tap Saga");
+			Assert.Contains("Stage1" + Button + " image stage_active", saga);
+			Assert.Contains("MapSagaPanel/Cloud(Clone)/CloudBackgroundHandle image coming_soon", saga);
 			host.Run("tap Stage1" + Button);
-			Assert.Contains("CheckScoreInMove_Prefab(Clone)/lbCriteria \"0/100\"", host.Run("tap Start"));
+			string start = host.Run("tap Start");
+			Assert.Contains("CheckScoreInMove_Prefab(Clone)/lbCriteria \"0/100\"", start);
+			Assert.Contains("Saga_Prefab(Clone)/BGSagaEvents texture BG-sea", start);
 			Assert.Contains("Swipe right", host.Run("show"));
 			host.Run("tap Skip");
 			// Down and left by turns into a corner, right or up only when neither moves.
@@ -105,6 +109,23 @@ public class SagaTests
 				Step(host, steps[i]);
 			}
 			Assert.True(Score().IsWin);
+		}
+		finally { host.Stop(); }
+	}
+
+	// A guest who wins stage 5 is offered Facebook; its button logs in and links the guest's account.
+	[Fact]
+	public void AGuestWinningStageFiveConnectsFacebookFromThePopup()
+	{
+		var host = Stage(5);
+		try
+		{
+			Step(host, "1,0,8 1,1,8|left");
+			Step(host, "1,0,8 1,1,8 2,2,4 3,2,4|left");
+			Assert.Contains("+ Popup_ConnectFB_Prefab(Clone)/btnFacebookLogin [Facebook]", host.Run("wait 5"));
+			host.Run("tap Facebook");
+			Assert.True(FB.IsLoggedIn);
+			Assert.Equal(FB.TestUserId, Me(host).FbId);
 		}
 		finally { host.Stop(); }
 	}
