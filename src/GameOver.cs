@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using SmartLocalization;
 
 /// <summary>
@@ -20,7 +21,7 @@ public class GameOver : MonoBehaviour
 
     private float delayLv;
     private float delayReview;
-    private GameObject popupLevelUp;
+    private List<GameObject> popups = new List<GameObject>();
 
 	public GameOver () {}
 
@@ -118,7 +119,7 @@ public class GameOver : MonoBehaviour
             // ANIMATION_LEVEL is 3 or more.
             if (gamePlay.scoreManager.NewRank != 0 && CommonConfig.ANIMATION_LEVEL >= 3)
             {
-                Instantiate(BundleManager.LoadPrefab("Popup_FriendRanking_Prefab", "CommonPopup"));
+                popups.Add(Instantiate(BundleManager.LoadPrefab("Popup_FriendRanking_Prefab", "CommonPopup")) as GameObject);
             }
         }
 
@@ -221,21 +222,24 @@ public class GameOver : MonoBehaviour
     private IEnumerator LevelUp(LevelReward levelUp)
     {
         yield return new WaitForSeconds(delayLv);
-        popupLevelUp = gamePlay.actuator.instantiatePopupLevelUp(levelUp);
+        popups.Add(gamePlay.actuator.instantiatePopupLevelUp(levelUp));
     }
     private IEnumerator PopupReviewShow()
     {
         yield return new WaitForSeconds(delayLv + delayReview);
-        Instantiate(BundleManager.LoadPrefab("Popup_Review_Prefab", "CommonPopup"));
+        popups.Add(Instantiate(BundleManager.LoadPrefab("Popup_Review_Prefab", "CommonPopup")) as GameObject);
     }
     private void OnDestroy()
     {
         // Pending bonus and popup coroutines must not fire after this screen is gone, and the
-        // level-up popup it opened goes with it (a continue leaves only the board).
+        // popups it opened go with it (a continue leaves only the board).
         StopAllCoroutines();
-        if (popupLevelUp != null)
+        foreach (GameObject popup in popups)
         {
-            Destroy(popupLevelUp);
+            if (popup != null)
+            {
+                Destroy(popup);
+            }
         }
     }
 }
