@@ -18,21 +18,7 @@ public class btnFacebookLogin : MonoBehaviour {
 				//Send event Track login with facebook
 
 				//First time login with facebook
-				if(TrackController.IS_FUSEBOX_START_SESSION)
-				{
-					// Stored keys keep each of these events to once per install.
-					if(!PlayerPrefs.HasKey("First login")){
-						Singleton<TrackController>.instance.sendEvent("First login", "Login", "Facebook", null, 0f);
-						PlayerPrefs.SetInt("First login", 1);
-						PlayerPrefs.Save();
-					}	
-
-					if(!PlayerPrefs.HasKey("First session06. Login (facebook or guest)") && Singleton<TrackController>.instance.getSessionCount() == 1){			
-						Singleton<TrackController>.instance.sendEvent("First session", "Steps", "06. Login (facebook)", "Time spent",  (float)(Singleton<TrackController>.instance.getTimeStampNow() - Singleton<TrackController>.instance.timeStampAtFirstTime));
-						PlayerPrefs.SetInt("First session06. Login (facebook or guest)", 1);
-						PlayerPrefs.Save();
-					}
-				}
+				SendLoginSteps("Facebook", "06. Login (facebook)");
 
 				// Mode is set to GUEST after a social login; the first story zone is only set, and
 				// its cut scene played, if none is stored.
@@ -44,6 +30,27 @@ public class btnFacebookLogin : MonoBehaviour {
 					StartCoroutine(LoadCutScene());
 				}
 			});
+		}
+	}
+
+	/// <summary>
+	/// The first login's events; the guest button sends them too.
+	/// </summary>
+	public static void SendLoginSteps(string login, string step){
+		if(TrackController.IS_FUSEBOX_START_SESSION)
+		{
+			// Stored keys keep each of these events to once per install.
+			if(!PlayerPrefs.HasKey("First login")){
+				Singleton<TrackController>.instance.sendEvent("First login", "Login", login, null, 0f);
+				PlayerPrefs.SetInt("First login", 1);
+				PlayerPrefs.Save();
+			}	
+
+			if(!PlayerPrefs.HasKey("First session06. Login (facebook or guest)") && Singleton<TrackController>.instance.getSessionCount() == 1){			
+				Singleton<TrackController>.instance.sendEvent("First session", "Steps", step, "Time spent",  (float)(Singleton<TrackController>.instance.getTimeStampNow() - Singleton<TrackController>.instance.timeStampAtFirstTime));
+				PlayerPrefs.SetInt("First session06. Login (facebook or guest)", 1);
+				PlayerPrefs.Save();
+			}
 		}
 	}
 
