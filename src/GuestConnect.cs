@@ -4,7 +4,7 @@ using SimpleJSON;
 
 /// <summary>
 /// Guest session state is static, so every instance shares one token and customer id, restored from
-/// PlayerPrefs when constructed.
+/// PlayerPrefs in Awake.
 /// </summary>
 public class GuestConnect : Singleton<GuestConnect> {
 
@@ -19,7 +19,7 @@ public class GuestConnect : Singleton<GuestConnect> {
 	static bool isLoggedIn = false;
 	static bool clearGuest = false;
 
-	public GuestConnect()
+	void Awake()
 	{		
 		// clearGuest starts false and nothing shown sets it, so the stored guest is normally kept.
 		if (clearGuest)
