@@ -69,6 +69,10 @@ public class SendHeartEvents : MonoBehaviour {
 	#region EventListener
 	
 	public void OnClick(dfControl control, dfMouseEventArgs mouseEvent) {
+		// Outside a ranking list there is no action to take.
+		if(stageRankingListContainer == null){
+			return;
+		}
 		// The loading overlay stays up until SetClock runs from the message callback.
 		LoadingManager.ShowLoading(false);
 		if(stageRankingListContainer.action.Equals(CommonConfig.SEND_ACTION)){

@@ -98,6 +98,19 @@ public class HeartsTests
 	}
 
 	[Fact]
+	public void SendButton_OutsideARankingList_LeavesTheScreenFree()
+	{
+		var host = Map();
+		try
+		{
+			new UnityEngine.GameObject("LoneSend").AddComponent<dfButton>().gameObject.AddComponent<SendHeartEvents>();
+			host.Run("frames 1");
+			Assert.DoesNotContain("Loading_Manager_Prefab", host.Run("tap LoneSend"));
+		}
+		finally { host.Stop(); }
+	}
+
+	[Fact]
 	public void InboxMessage_IsRedeemedOnce()
 	{
 		var host = Map(true);
