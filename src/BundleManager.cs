@@ -153,7 +153,7 @@ public class BundleManager : Singleton<BundleManager>
 
     void DoneCheckingBundle(SimpleJSON.JSONNode data)
     {
-        SimpleJSON.JSONArray json = data["results"].AsArray;
+        SimpleJSON.JSONArray json = data == null ? null : data["results"].AsArray;
         bundlesToDownload = new ArrayList();
         if (json != null)
         {
@@ -197,11 +197,17 @@ public class BundleManager : Singleton<BundleManager>
 
                 if (www.error != null)
                 {
-                    throw new Exception("WWW download had an error: " + www.error);
+                    // A failed bundle is left out and the loading goes on; its assets then load as null.
+                    LogManager.Log("WWW download had an error: " + www.error);
+                    www.Dispose();
+                    www = null;
+                    downloadBundles(++bundleIndex);
+                    yield break;
                 }
                 AssetBundle assetBundle = www.assetBundle;
                 bundleList.Add(bundle.bundleKey, assetBundle);
                 www.Dispose();
+                www = null;
 
                 downloadBundles(++bundleIndex);
             }

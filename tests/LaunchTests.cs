@@ -96,6 +96,32 @@ public class LaunchTests
 	}
 
 	[Fact]
+	public void ABundleThatFailsToDownload_IsLeftOut_TheMainScreenOpens()
+	{
+		var host = Harness.Start();
+		try
+		{
+			host.Server.Data["bundles"][1]["url"] = CommonConfig.API_URL.Replace("index.php?", "missing.unity3d");
+			Assert.Contains("scene MainScreen", host.Run("tap English"));
+			Assert.False(BundleManager.bundleList.ContainsKey("Prefabs_CommonEffect"));
+			Assert.True(BundleManager.bundleList.ContainsKey("Sound"));
+		}
+		finally { host.Stop(); }
+	}
+
+	[Fact]
+	public void BundleCheckFails_TheMainScreenStillOpens()
+	{
+		var host = Harness.Start();
+		try
+		{
+			host.Server.Stop();
+			Assert.Contains("scene MainScreen", host.Run("tap English"));
+		}
+		finally { host.Stop(); }
+	}
+
+	[Fact]
 	public void LoadingOverlay_ShowsAndHides_AcrossScenes()
 	{
 		var host = Harness.Start();

@@ -111,12 +111,12 @@ public partial class Server
 			return new JsonObject { ["image"] = ads.Count == 0 ? "" : Image(Str(ads[Now.DayOfYear % ads.Count])) };
 		}, needsPlayer: false);
 
-		// Bundles of this group version, for the asked language or for all languages.
+		// Bundles of this group version, for the asked language or for all languages; an entry's own "url" is given as it is.
 		On("game/asset/download_bundle", r => new JsonObject
 		{
 			["results"] = new JsonArray(List("bundles").Where(b => b["language"] == null || Str(b["language"]) == r["language"]).Select(b => (JsonNode)new JsonObject
 			{
-				["url"] = root + "bundles/" + Str(b["bundle_key"]) + ".unity3d?target=" + Uri.EscapeDataString(r["build_target"]) + "&resolution=" + Uri.EscapeDataString(r["resolution"])
+				["url"] = b["url"] != null ? Str(b["url"]) : root + "bundles/" + Str(b["bundle_key"]) + ".unity3d?target=" + Uri.EscapeDataString(r["build_target"]) + "&resolution=" + Uri.EscapeDataString(r["resolution"])
 					+ "&compression=" + Uri.EscapeDataString(r["compression"]) + "&group=" + Uri.EscapeDataString(r["group_version"]),
 				["version"] = (int)b["version"] + r.Int("group_version"), ["bundle_key"] = Str(b["bundle_key"]),
 			}).ToArray()),
