@@ -69,9 +69,9 @@ public class HeartEngine : Singleton<HeartEngine>
 
 	void RetrieveRemoveCallbackMethod (JSONNode data)
 	{
-		// Always reports true; the reply body is never inspected, so a server-side failure still
-		// reads as success.
+		// True only for a reply without an error; a failed request or a server-side error reads as
+		// false.
 		if (removeCallback != null)
-			removeCallback (true);
+			removeCallback (data != null && string.IsNullOrEmpty (data ["error"].Value));
 	}
 }
