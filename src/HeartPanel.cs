@@ -148,8 +148,8 @@ public class HeartPanel : MonoBehaviour {
         if (GamePlay.mode == 3) {
             initHeartArray();
             setHeart();
+        } else {
+            Singleton<HeartEngine>.instance.retrieveHeart(new HeartEngine.CallbackComplete(retrieveHeartCallBack));
         }
-
-        Singleton<HeartEngine>.instance.retrieveHeart(new HeartEngine.CallbackComplete(retrieveHeartCallBack));
     }
 }
