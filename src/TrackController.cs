@@ -922,9 +922,7 @@ public class TrackController : Singleton<TrackController> {
 	}
 	
 	public double getTimeSpanBetween(double fromPoint, double toPoint){
-		// The arguments are not used; the result is always the seconds elapsed since the start of
-		// today.
-		return getTimeStampNow () - getTimeStampToday () ;
+		return toPoint - fromPoint;
 	}
 	
 	public DateTime getDateTimeNow(){
