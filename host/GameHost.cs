@@ -59,7 +59,7 @@ public class GameHost
 			case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); EngineHost.Wait(0.5f); break;
 			case "dialog":
 				if (AndroidDialog.Current == null) { output.AppendLine("no dialog is open"); break; }
-				AndroidDialog.Answer(arg == "yes" ? AndroidDialogResult.YES : AndroidDialogResult.NO);
+				AndroidDialog.Answer(arg == "yes" ? AndroidDialogResult.YES : arg == "no" ? AndroidDialogResult.NO : AndroidDialogResult.CLOSED);
 				EngineHost.Wait(0.5f);
 				break;
 			case "show": Show(); break;

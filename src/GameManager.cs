@@ -71,7 +71,7 @@ public class GameManager : Singleton<GameManager>
         // Listener is removed first so a reused dialog cannot fire this twice.
         AndroidDialog dialog = e.dispatcher as AndroidDialog;
         dialog.removeEventListener("complete", OnQuitAppAlert);
-        // Results other than YES and NO leave the flag set, so no further quit dialog opens.
+        // Any result clears the flag, so a dialog closed without an answer lets back ask again.
         switch ((AndroidDialogResult)(int)e.data)
         {
             case AndroidDialogResult.YES:
@@ -82,6 +82,9 @@ public class GameManager : Singleton<GameManager>
             case AndroidDialogResult.NO:
                 isQuitAppAlertShowing = false;
                 LogManager.Log("NO button pressed");
+                break;
+            default:
+                isQuitAppAlertShowing = false;
                 break;
         }
     }
@@ -102,6 +105,9 @@ public class GameManager : Singleton<GameManager>
                 isBackToMainScreenAlertShowing = false;
                 LogManager.Log("NO button pressed");
                 break;
+            default:
+                isBackToMainScreenAlertShowing = false;
+                break;
         }
     }
     void OnBackToSagaMapAlert(CEvent e)
@@ -118,6 +124,9 @@ public class GameManager : Singleton<GameManager>
             case AndroidDialogResult.NO:
                 isBackToSagaMapAlertShowing = false;
                 LogManager.Log("NO button pressed");
+                break;
+            default:
+                isBackToSagaMapAlertShowing = false;
                 break;
         }
     }

@@ -95,6 +95,23 @@ public class LaunchTests
 		finally { host.Stop(); }
 	}
 
+	/// <summary>A dialog closed without YES or NO (the back key on a device) lets the back key ask again.</summary>
+	[Fact]
+	public void BackKey_AsksAgain_AfterADialogIsClosedUnanswered()
+	{
+		var host = Harness.Start();
+		try
+		{
+			foreach (var line in new[] { "tap English", "tap Guest", "key escape", "dialog close" }) host.Run(line);
+			Assert.Contains("Do you want to quit this application?", host.Run("key escape"));
+			foreach (var line in new[] { "dialog no", "tap Saga", "key escape", "dialog close" }) host.Run(line);
+			Assert.Contains("Do you want to go Main Menu?", host.Run("key escape"));
+			foreach (var line in new[] { "dialog no", "tap Stage1/UIInnerStage(Clone)/StageButton", "tap Start", "key escape", "dialog close" }) host.Run(line);
+			Assert.Contains("Do you want to go Saga Map?", host.Run("key escape"));
+		}
+		finally { host.Stop(); }
+	}
+
 	[Fact]
 	public void LoadingOverlay_ShowsAndHides_AcrossScenes()
 	{

@@ -1,5 +1,5 @@
 // Stand-in for the native plug-in's Android and iOS pop-ups: AndroidDialog waits for the player's answer
-// (the host's "dialog yes|no" calls AndroidDialog.Answer), message boxes are printed, as the device would show them.
+// (the host's "dialog yes|no|close" calls AndroidDialog.Answer), message boxes are printed, as the device would show them.
 using UnityEngine;
 
 public class AndroidDialog : EventDispatcher
