@@ -778,7 +778,7 @@ public class Actuator : MonoBehaviour
         // The tutorial pointer applies only while the stage tutorial is unfinished, the step is an
         // item step and the selection condition is not yet met; otherwise every free tile just
         // gets a highlight.
-        if (!gamePlay.IsSelectedTileConditionMet && StageEngine.stage != null && PlayerPrefs.GetInt("Tutorial_Stage_" + StageEngine.stage) == 0 && CommonConfig.TUTORIAL_STAGE_INFO.ContainsKey((int)StageEngine.stage) && CommonConfig.TUTORIAL_STAGE_INFO[(int)StageEngine.stage][CommonConfig.TUTORIAL_STEP].type.Equals("item"))
+        if (!gamePlay.IsSelectedTileConditionMet && StageEngine.stage != null && PlayerPrefs.GetInt("Tutorial_Stage_" + StageEngine.stage) == 0 && CommonConfig.TUTORIAL_STAGE_INFO.ContainsKey((int)StageEngine.stage) && CommonConfig.TUTORIAL_STAGE_INFO[(int)StageEngine.stage].ContainsKey(CommonConfig.TUTORIAL_STEP) && CommonConfig.TUTORIAL_STAGE_INFO[(int)StageEngine.stage][CommonConfig.TUTORIAL_STEP].type.Equals("item"))
         {
             // Without listed cells the pointer goes to one random free tile; rand is drawn before
             // the loop and matched by count.

@@ -224,6 +224,9 @@ public class SagaTests
 			Assert.Contains("Oops!", host.Run("tile 0 0"));
 			Assert.Contains("     2     .     .     .\n     .     .     .     .\n     .     .     .     .\n", host.Run("tile 2 2"));
 			Assert.Contains("- Game_Tutorial_Prefab(Clone)\n", host.Run("wait 3"));
+			// Past the tutorial's last step, on the stage not yet won, a booster lights the free tiles.
+			host.Run("tap Saga_Prefab(Clone)/ItemBar/UseItem2");
+			Assert.Single(GameObject.FindGameObjectsWithTag("ChooseAnimation"));
 		}
 		finally { host.Stop(); }
 	}
