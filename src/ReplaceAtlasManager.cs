@@ -87,8 +87,6 @@ public class ReplaceAtlasManager : Singleton<ReplaceAtlasManager>
 			{
 			if (atlas.Replacement == null || atlas.Replacement.name != nameReplace)
 			{
-				if (isHaveKey)
-				{
 				GameObject replaceAtlasObject = null;
 				string replaceAtlasPath = string.Empty;
 				
@@ -98,7 +96,7 @@ public class ReplaceAtlasManager : Singleton<ReplaceAtlasManager>
 
 				LogManager.Log("replaceAtlasObject : " + replaceAtlasObject);
 
-				if (BundleManager.bundleList.ContainsKey(bundleKey) && replaceAtlasObject == null)
+				if (isHaveKey && replaceAtlasObject == null)
 				{
 					replaceAtlasPath = nameReplace;
 					AssetBundle assetBundle = BundleManager.bundleList[bundleKey];
@@ -118,9 +116,8 @@ public class ReplaceAtlasManager : Singleton<ReplaceAtlasManager>
 				}
 				else if (customSuffixResolution == null)
 					{
-						this.Replace(atlas, string.Empty, null);
+						this.Replace(atlas, string.Empty, replaceCustomerAtlas);
 					}
-				}
 			}
 			}
 
@@ -201,9 +198,8 @@ public class ReplaceAtlasManager : Singleton<ReplaceAtlasManager>
 				LogManager.Log("replaceAtlasObject from bundle => " + replaceAtlasObject);
 			}
 		}
-		// Throws when neither Resources nor the bundle held the atlas, because replaceAtlasObject
-		// is still null.
-		dfAtlas newAtlas = replaceAtlasObject.GetComponent<dfAtlas>();
+		// Gives null when neither Resources nor the bundle held the atlas.
+		dfAtlas newAtlas = replaceAtlasObject != null ? replaceAtlasObject.GetComponent<dfAtlas>() : null;
 		return newAtlas;
 	}
 
