@@ -188,9 +188,7 @@ public class GameOver : MonoBehaviour
         if (PlayerPrefs.GetInt("REVIEW_DONE") == 0)
         {
             currentTime = new DateTime(DateTime.Now.Ticks);
-            // Ticks pass through a float, so the stored moment is rounded to steps of roughly two
-            // hours at current tick values.
-            timeDay = new DateTime((long)PlayerPrefs.GetFloat("REVIEW_TIME_DAY"));
+            timeDay = new DateTime(long.Parse(PlayerPrefs.GetString("REVIEW_TIME_DAY", "0")));
             // The review prompt needs REVIEW_DONE at 0, REVIEW_CHECK_FIRST_TIME nonzero and the
             // saved time reached.
             if (PlayerPrefs.GetInt("REVIEW_CHECK_FIRST_TIME") != 0)
@@ -211,7 +209,7 @@ public class GameOver : MonoBehaviour
     public void ReviewSaveDay(int day)
     {
         timeDay = currentTime.AddDays((double)day);
-        PlayerPrefs.SetFloat("REVIEW_TIME_DAY", (float)timeDay.Ticks);
+        PlayerPrefs.SetString("REVIEW_TIME_DAY", timeDay.Ticks.ToString());
         PlayerPrefs.Save();
     }
     private IEnumerator Bonus(float delay)

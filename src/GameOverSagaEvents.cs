@@ -192,9 +192,7 @@ public class GameOverSagaEvents : MonoBehaviour {
 			if (gamePlay.scoreManager.IsWin.Value)
             {
                 currentTime = new System.DateTime(System.DateTime.Now.Ticks);
-                // The review time is kept as a float of ticks, so the restored DateTime can be off
-                // from the saved one.
-                timeDay = new System.DateTime((long)PlayerPrefs.GetFloat("REVIEW_TIME_DAY"));
+                timeDay = new System.DateTime(long.Parse(PlayerPrefs.GetString("REVIEW_TIME_DAY", "0")));
                 //Popup guest fb connect when user finished one of the configured stages
                 if (GuestConnect.IsLoggedIn && PlayerPrefs.GetInt("GUEST_MODE_CHECK") < CommonConfig.GUEST_MODE_STAGE.Length && !FB.IsLoggedIn)
                 {

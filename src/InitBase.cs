@@ -425,7 +425,7 @@ public class InitBase : MonoBehaviour
 
         if (!PlayerPrefs.HasKey("REVIEW_TIME_DAY"))
         {
-            PlayerPrefs.SetFloat("REVIEW_TIME_DAY", 0f);
+            PlayerPrefs.SetString("REVIEW_TIME_DAY", "0");
         }
 
 
@@ -478,7 +478,7 @@ public class InitBase : MonoBehaviour
                 AddParam("afAttrAdgroupName", data["adgroup"]).
             AddParam("afAttrAdgroupID", data["adgroup_id"]).
                 AddParam("afAttrCampaignID", data["campaign_id"]).
-            AddParam("afAttrAdsetName", data["Adset"]).
+            AddParam("afAttrAdsetName", data["adset"]).
             AddParam("afAttrAdsetID", data["adset_id"]).
             AddParam("afAttrAdID", data["ad_id"]);
         Singleton<TrackController>.instance.deltaDANSendEventNameAndeParam("appsFlyerAttribution", optionalParams);

@@ -246,7 +246,7 @@ public class WinSagaEvent : MonoBehaviour {
 		}
 		
 		currentTime = new DateTime(System.DateTime.Now.Ticks);
-		timeDay = new DateTime((long) PlayerPrefs.GetFloat("REVIEW_TIME_DAY"));
+		timeDay = new DateTime(long.Parse(PlayerPrefs.GetString("REVIEW_TIME_DAY", "0")));
 		if (PlayerPrefs.GetInt("REVIEW_DONE") == 0) {			
 			// REVIEW_CHECK_FIRST_TIME holds the last milestone stage that showed the review. Until
 			// the final milestone is reached, only a later milestone in REVIEW_SHOW_STAGE can
@@ -296,7 +296,7 @@ public class WinSagaEvent : MonoBehaviour {
 	/// </summary>
 	public void ReviewSaveDay(int day) {
         timeDay = currentTime.AddDays(day);
-        PlayerPrefs.SetFloat("REVIEW_TIME_DAY",timeDay.Ticks);
+        PlayerPrefs.SetString("REVIEW_TIME_DAY",timeDay.Ticks.ToString());
         PlayerPrefs.Save();
 	}
 }
