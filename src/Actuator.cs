@@ -647,9 +647,7 @@ public class Actuator : MonoBehaviour
         GameObject clone = Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
         GameSound cloneGameSound = clone.GetComponent<GameSound>();
         cloneGameSound.SoundClip = itemsound;
-        // This assignment also sets the shared CommonConfig.SOUND_VOLUME to 1, so every later
-        // sound uses full volume.
-        cloneGameSound.SoundVolume = CommonConfig.SOUND_VOLUME = 1f;
+        cloneGameSound.SoundVolume = CommonConfig.SOUND_VOLUME;
         cloneGameSound.SoundDestroy = true;
         cloneGameSound.SoundType = CommonConfig.FX_MODE;
         cloneGameSound.Play = true;
@@ -1109,7 +1107,7 @@ public class Actuator : MonoBehaviour
     IEnumerator createFlyAnimation()
     {
         // Entries can be destroyed objects, so null ones are skipped and only take one frame.
-        foreach (GameObject flyObject in effectDictionary["fly"])
+        foreach (GameObject flyObject in effectDictionary["fly"].ToArray())
         {
             if (flyObject != null)
             {
@@ -1135,7 +1133,7 @@ public class Actuator : MonoBehaviour
 
         if (effectDictionary.ContainsKey("fly"))
         {
-            foreach (GameObject flyObject in effectDictionary["fly"])
+            foreach (GameObject flyObject in effectDictionary["fly"].ToArray())
             {
                 if (flyObject != null)
                 {
