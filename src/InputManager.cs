@@ -32,9 +32,8 @@ public class InputManager : MonoBehaviour
 	// Use this for initialization
 	void Start()
     {
-		// Screen.dpi can report zero, giving a zero threshold where any movement counts as a
-		// swipe.
-		distanceThreshold = Screen.dpi / 25.4f * mmDistanceThreshold;
+		// Screen.dpi can report zero; 160, the baseline screen density, stands in for it then.
+		distanceThreshold = (Screen.dpi > 0 ? Screen.dpi : 160f) / 25.4f * mmDistanceThreshold;
 		gamePlay = GameObject.Find("GamePlay").GetComponent<GamePlay>();
         Input.simulateMouseWithTouches = true;
         countdown = autoPlayInterval;
