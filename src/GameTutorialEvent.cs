@@ -357,4 +357,8 @@ public class GameTutorialEvent : MonoBehaviour {
 		CommonConfig.TUTORIAL_STEP = stepCount + 1;
 		DestroyImmediate(dialog);
 	}
+	// The item event is static, so the handler leaves it with the tutorial.
+	void OnDestroy(){
+		UseItemButton.ItemEventHandle -= ItemClick;
+	}
 }
