@@ -647,9 +647,7 @@ public class Actuator : MonoBehaviour
         GameObject clone = Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
         GameSound cloneGameSound = clone.GetComponent<GameSound>();
         cloneGameSound.SoundClip = itemsound;
-        // This assignment also sets the shared CommonConfig.SOUND_VOLUME to 1, so every later
-        // sound uses full volume.
-        cloneGameSound.SoundVolume = CommonConfig.SOUND_VOLUME = 1f;
+        cloneGameSound.SoundVolume = CommonConfig.SOUND_VOLUME;
         cloneGameSound.SoundDestroy = true;
         cloneGameSound.SoundType = CommonConfig.FX_MODE;
         cloneGameSound.Play = true;
@@ -778,7 +776,7 @@ public class Actuator : MonoBehaviour
         // The tutorial pointer applies only while the stage tutorial is unfinished, the step is an
         // item step and the selection condition is not yet met; otherwise every free tile just
         // gets a highlight.
-        if (!gamePlay.IsSelectedTileConditionMet && StageEngine.stage != null && PlayerPrefs.GetInt("Tutorial_Stage_" + StageEngine.stage) == 0 && CommonConfig.TUTORIAL_STAGE_INFO.ContainsKey((int)StageEngine.stage) && CommonConfig.TUTORIAL_STAGE_INFO[(int)StageEngine.stage][CommonConfig.TUTORIAL_STEP].type.Equals("item"))
+        if (!gamePlay.IsSelectedTileConditionMet && StageEngine.stage != null && PlayerPrefs.GetInt("Tutorial_Stage_" + StageEngine.stage) == 0 && CommonConfig.TUTORIAL_STAGE_INFO.ContainsKey((int)StageEngine.stage) && CommonConfig.TUTORIAL_STAGE_INFO[(int)StageEngine.stage].ContainsKey(CommonConfig.TUTORIAL_STEP) && CommonConfig.TUTORIAL_STAGE_INFO[(int)StageEngine.stage][CommonConfig.TUTORIAL_STEP].type.Equals("item"))
         {
             // Without listed cells the pointer goes to one random free tile; rand is drawn before
             // the loop and matched by count.
@@ -1109,7 +1107,7 @@ public class Actuator : MonoBehaviour
     IEnumerator createFlyAnimation()
     {
         // Entries can be destroyed objects, so null ones are skipped and only take one frame.
-        foreach (GameObject flyObject in effectDictionary["fly"])
+        foreach (GameObject flyObject in effectDictionary["fly"].ToArray())
         {
             if (flyObject != null)
             {
@@ -1135,7 +1133,7 @@ public class Actuator : MonoBehaviour
 
         if (effectDictionary.ContainsKey("fly"))
         {
-            foreach (GameObject flyObject in effectDictionary["fly"])
+            foreach (GameObject flyObject in effectDictionary["fly"].ToArray())
             {
                 if (flyObject != null)
                 {
