@@ -48,6 +48,7 @@ public class DummyItemPanelEvents : MonoBehaviour {
 	{
 		chooseGiftIndex = index;
 		chooseGiftId = giftId;
+		rndNumbers.Clear();
 		randomItemList();
 		foreach(DummyItemEvents d in dummyItemList)
 		{
