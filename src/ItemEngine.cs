@@ -250,10 +250,10 @@ public class ItemEngine : Singleton<ItemEngine>
 				Singleton<TrackController>.instance.deltaDANSendEventNameAndeParam ("transaction", eb);
 			}
 		}
-		StartCoroutine (ServerEngine.PostData (url, wwwf, ConvertItemCallbackMethod));
+		StartCoroutine (ServerEngine.PostData (url, wwwf, data => ConvertItemCallbackMethod (data, callback)));
 	}
 
-	void ConvertItemCallbackMethod (JSONNode data)
+	void ConvertItemCallbackMethod (JSONNode data, Callback convertItemCallback)
 	{
 		// The callback always gets an empty name and 0; only the error string tells success from
 		// failure.
@@ -429,10 +429,10 @@ public class ItemEngine : Singleton<ItemEngine>
 			}
 		}
 
-		StartCoroutine (ServerEngine.PostData (url, wwwf, AddItemCallbackMethod));
+		StartCoroutine (ServerEngine.PostData (url, wwwf, data => AddItemCallbackMethod (data, callback)));
 	}
 
-	void AddItemCallbackMethod (JSONNode data)
+	void AddItemCallbackMethod (JSONNode data, Callback addItemCallback)
 	{
 		if (data != null) {
 			// Every returned item's amount replaces the local count, and the callback runs once
@@ -447,6 +447,9 @@ public class ItemEngine : Singleton<ItemEngine>
 						addItemCallback (name, amount);
 					}
 				}
+			} else if (addItemCallback != null) {
+				// A refused grant has no result: the caller gets the error instead.
+				addItemCallback (string.Empty, 0, data ["error"].Value);
 			}
 		}
 	}
@@ -461,7 +464,7 @@ public class ItemEngine : Singleton<ItemEngine>
 		WWWForm wwwf = new WWWForm ();
 		wwwf.AddField ("item_name", itemName);
 		useItemCallback = callback;
-		StartCoroutine (ServerEngine.PostData (url, wwwf, UseItemCallbackMethod));
+		StartCoroutine (ServerEngine.PostData (url, wwwf, data => UseItemCallbackMethod (data, callback)));
 	}
 
 	public void useItem (Dictionary<string, int> useItemList, UseItemGamePlayCallbackComplete useItemGamePlayCallbackComplete = null)
@@ -488,10 +491,10 @@ public class ItemEngine : Singleton<ItemEngine>
 
 				wwwf.Add ("items", itemListText);
 				this.useItemGamePlayCallbackComplete = useItemGamePlayCallbackComplete;
-				StartCoroutine (ServerEngine.BytePostData (url, wwwf, UseItemListCallbackMethod));
+				StartCoroutine (ServerEngine.BytePostData (url, wwwf, data => UseItemListCallbackMethod (data, useItemGamePlayCallbackComplete)));
 	}
 
-	void UseItemCallbackMethod (JSONNode data)
+	void UseItemCallbackMethod (JSONNode data, Callback useItemCallback)
 	{
 		string error = data ["error"].Value;
 		if (useItemCallback != null) {
@@ -513,7 +516,7 @@ public class ItemEngine : Singleton<ItemEngine>
 		}
 	}
 
-	void UseItemListCallbackMethod (JSONNode data)
+	void UseItemListCallbackMethod (JSONNode data, UseItemGamePlayCallbackComplete useItemGamePlayCallbackComplete)
 	{
 		string error = data ["error"].Value;
 		if (useItemGamePlayCallbackComplete != null) {

@@ -255,4 +255,23 @@ public class BoostersTests
 		}
 		finally { host.Stop(); }
 	}
+
+	[Fact]
+	public void ItemRequestsSentTogetherEachAnswerTheirOwnCaller_ARefusedGrantTooWithItsError()
+	{
+		var host = Open("Endless");
+		try
+		{
+			string undo = null, smash = null, refused = null;
+			var engine = Singleton<ItemEngine>.instance;
+			engine.addItem("undo", 1, (name, amount, error) => undo = name + " " + amount);
+			engine.addItem("smash", 2, (name, amount, error) => smash = name + " " + amount);
+			engine.addItem("no_such_item", 1, (name, amount, error) => refused = error);
+			host.Run("wait 1");
+			Assert.Equal("undo 2", undo);
+			Assert.Equal("smash 3", smash);
+			Assert.Equal("cannot add", refused);
+		}
+		finally { host.Stop(); }
+	}
 }
