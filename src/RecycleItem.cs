@@ -218,7 +218,8 @@ public class RecycleItem : MonoBehaviour
     private void ClearControl()
     {
         // Runs before every rebuild, so no ItemElement survives a data change.
-        DestroyImmediate(dummyControl);
+        if (dummyControl != null)
+            DestroyImmediate(dummyControl.gameObject);
 		Items.Clear();
     }
 	

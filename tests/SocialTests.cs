@@ -135,4 +135,21 @@ public class SocialTests
 		}
 		finally { host.Stop(); }
 	}
+
+	[Fact]
+	public void ATabTappedTwiceBeforeItsListCameListsItOnce()
+	{
+		string popup;
+		var host = Ranking(out popup);
+		try
+		{
+			Assert.Equal(5, Object.FindObjectsOfType<RankingFrame>().Length);
+			var friends = GameHost.Find("FriendsTab").GetComponent<RankingButton>();
+			friends.OnClick(null, null);
+			friends.OnClick(null, null);
+			host.Run("wait 1");
+			Assert.Equal(5, Object.FindObjectsOfType<RankingFrame>().Length);
+		}
+		finally { host.Stop(); }
+	}
 }
