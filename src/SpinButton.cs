@@ -58,10 +58,11 @@ public class SpinButton : MonoBehaviour
             string zoneId = "defaultVideoAndPictureZone";
             ShowOptions options = new ShowOptions();
             options.pause = true;
-            // The item is granted on any show result, whether the video finished, was skipped or
-            // failed.
+            // The item is granted only when the video was watched to the end.
             options.resultCallback = result =>
             {
+                if (result != ShowResult.Finished)
+                    return;
                 LoadingManager.ShowLoading(false);
 
                 Singleton<ItemEngine>.instance.addItem(itemBonus, 1, new ItemEngine.Callback(addItemComplete),
@@ -209,11 +210,11 @@ public class SpinButton : MonoBehaviour
     }
 
     /// <summary>
-    /// This indexer throws if itemBonus is absent from the returned list.
+    /// A list without itemBonus counts as none held.
     /// </summary>
     private void showMyItem(Dictionary<string, int> itemList)
     {
-        if (itemList[itemBonus] > 0)
+        if (itemList.ContainsKey(itemBonus) && itemList[itemBonus] > 0)
         {
             useBonus();
         }

@@ -39,10 +39,13 @@ public class btnBuyItem : MonoBehaviour {
             ShowOptions options = new ShowOptions();
             options.pause = true;
 
-            // The reward is granted whatever the ShowResult, including skipped or failed views.
+            // The reward is granted only for a video watched to the end.
             options.resultCallback = delegate (ShowResult result)
             {
-                Singleton<ItemEngine>.instance.addItem(buyItemName, 1, addItemComplete, ItemEngine.ReceiveType.VIDEO.ToString(), ItemEngine.TransactionName.CONTINUE.ToString(), ItemEngine.ProductOrigin.INMISSION.ToString());
+                if (result == ShowResult.Finished)
+                    Singleton<ItemEngine>.instance.addItem(buyItemName, 1, addItemComplete, ItemEngine.ReceiveType.VIDEO.ToString(), ItemEngine.TransactionName.CONTINUE.ToString(), ItemEngine.ProductOrigin.INMISSION.ToString());
+                else
+                    LoadingManager.HideLoading();
             };
             Advertisement.Show(zoneId, options);
         } else if (Singleton<PlayerInfo>.instance.PlayerItem.ContainsKey(buyItemName) && Singleton<PlayerInfo>.instance.PlayerItem [buyItemName] == 0) {

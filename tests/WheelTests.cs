@@ -149,4 +149,37 @@ public class WheelTests
 		}
 		finally { host.Stop(); }
 	}
+
+	[Fact]
+	public void BonusVideo_SkippedGivesNoSpin_WatchedSpinsAtX2()
+	{
+		var host = Launch();
+		try
+		{
+			PlayerPrefs.SetInt("VIDEO_FOR_SPINWHEEL_COUNT_KEY", 1);
+			host.Run("tap Saga");
+			host.Run("tap LetSpinButton");
+			host.Run("tap Spin");
+			int sector;
+			StopAndTake(host, out sector);
+			Assert.Equal(2, Wheel().GetComponentInChildren<SpinButton>().spinType);
+
+			UnityEngine.Advertisements.Advertisement.Result = UnityEngine.Advertisements.ShowResult.Skipped;
+			host.Run("tap spinButtonBonus");
+			host.Run("wait 1");
+			Assert.False(Wheel().isPlaySpin);
+			Assert.Equal(1, Wheel().bonus);
+
+			UnityEngine.Advertisements.Advertisement.Result = UnityEngine.Advertisements.ShowResult.Finished;
+			host.Run("tap spinButtonBonus");
+			host.Run("wait 1");
+			Assert.True(Wheel().isPlaySpin);
+			Assert.Equal(2, Wheel().bonus);
+		}
+		finally
+		{
+			UnityEngine.Advertisements.Advertisement.Result = UnityEngine.Advertisements.ShowResult.Finished;
+			host.Stop();
+		}
+	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements): every zone is ready, a shown video is kept in Shown
-// and reports that it was watched to the end (ShowResult.Finished).
+// and reports that it was watched to the end (ShowResult.Finished), or the Result a test sets.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +16,7 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public static readonly List<string> Shown = new List<string>();
+		public static ShowResult Result = ShowResult.Finished;
 
 		public static void Initialize(string appId, bool testMode) { }
 		public static bool isReady(string zoneId) { return true; }
@@ -23,7 +24,7 @@ namespace UnityEngine.Advertisements
 		public static void Show(string zoneId, ShowOptions options)
 		{
 			Shown.Add(zoneId);
-			if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+			if (options != null && options.resultCallback != null) options.resultCallback(Result);
 		}
 	}
 }
