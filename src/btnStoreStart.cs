@@ -59,6 +59,7 @@ public class btnStoreStart : MonoBehaviour
 				Singleton<PlayerInfo>.instance.useItemList.Remove("heart");
 				Singleton<PlayerInfo>.instance.useItemList.Add("heart",1);
 				Singleton<ItemEngine>.instance.useItem(Singleton<PlayerInfo>.instance.useItemList, useItemComplete);	
+				isLoad = true;
 				//hieu ung vao game thi bot heart
                 if (PlayerPrefs.HasKey("USE_HEART_COUNT"))
                 {
@@ -70,8 +71,8 @@ public class btnStoreStart : MonoBehaviour
                     PlayerPrefs.SetInt("USE_HEART_COUNT", 1);
                 }
                 PlayerPrefs.Save();
-				// isLoad is not set here; startLoadLevel sets it after the animation, and isClicked
-				// keeps later clicks out meanwhile.
+				// The loading screen waits for the animation; startLoadLevel shows it only while the
+				// request is unanswered, and isClicked keeps later clicks out.
 				showHeartEffect();
 				return;
 			}
@@ -216,8 +217,8 @@ public class btnStoreStart : MonoBehaviour
     {
         //chờ 0.5s trước khi gửi yêu cầu
         yield return new WaitForSeconds(0.5f);
-        isLoad = true;
-        LoadingManager.ShowLoading(false);
+        if (isLoad)
+            LoadingManager.ShowLoading(false);
     }
 
     private void LoadLevel()
@@ -242,16 +243,16 @@ public class btnStoreStart : MonoBehaviour
                         PlayerPrefs.Save();
                         Singleton<TrackController>.instance.sendEvent(item_name + " bought","Stage ID", Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.Value.ToString()), "Total",PlayerPrefs.GetInt(item_name + " bought" + Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.Value.ToString())));
                     
-                    }
-                    // This key uses the raw stage number, while the bought counter uses the
-                    // converted id.
-                    if (PlayerPrefs.HasKey(item_name + " boughtFailed or not" + StageEngine.stage.Value.ToString()))
-                    {
-                        Singleton<TrackController>.instance.sendEvent(item_name + " bought", "Stage ID", Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.Value.ToString()), "Failed or not", 1);
-                    }
-                    else
-                    {
-                        Singleton<TrackController>.instance.sendEvent(item_name + " bought", "Stage ID", Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.Value.ToString()), "Failed or not", 0);
+                        // This key uses the raw stage number, while the bought counter uses the
+                        // converted id.
+                        if (PlayerPrefs.HasKey(item_name + " boughtFailed or not" + StageEngine.stage.Value.ToString()))
+                        {
+                            Singleton<TrackController>.instance.sendEvent(item_name + " bought", "Stage ID", Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.Value.ToString()), "Failed or not", 1);
+                        }
+                        else
+                        {
+                            Singleton<TrackController>.instance.sendEvent(item_name + " bought", "Stage ID", Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.Value.ToString()), "Failed or not", 0);
+                        }
                     }
                 }
                 

@@ -148,4 +148,21 @@ public class HeartsTests
 		}
 		finally { host.Stop(); }
 	}
+
+	[Fact]
+	public void AStartTheServerRefuses_LeavesNoLoadingScreenOverTheMap()
+	{
+		var host = Map();
+		try
+		{
+			OpenStage(host);
+			// The hearts went elsewhere: the panel still shows five.
+			Me(host).Items["heart"] = 0;
+			host.Run("tap Start");
+			host.Run("wait 3");
+			Assert.Equal("Map", UnityEngine.Application.loadedLevelName);
+			Assert.False(LoadingManager.loadingManager != null && LoadingManager.loadingManager.activeSelf);
+		}
+		finally { host.Stop(); }
+	}
 }
