@@ -67,6 +67,7 @@ public class Item
             {
                 GamePlay.itemList[i] = 0;
                 Item.GemsAmount = Item.GemsAmount - item.itemAmount;
+                result = true;
                 // Removing shifts later class A slots forward so empty slots stay at the end.
                 swapItem(i);
                 break;
@@ -80,8 +81,7 @@ public class Item
             }
             else
             {
-                // Stays null only if no later slot matches or accepts the item; a break exits with
-                // the earlier value.
+                // Stays null only if no later slot matches or accepts the item.
                 result = null;
             }
         }
