@@ -110,12 +110,12 @@ public class ContainerEvents : MonoBehaviour
 
     /// <summary>
     /// Runs when the item engine finishes granting the lucky-draw item. It records analytics only
-    /// while a tracking session is running.
+    /// for a granted item while a tracking session is running.
     /// </summary>
     private void addItemComplete(string itemName, int amount, string error = null)
     {
         // @fusion_track
-        if (TrackController.IS_FUSEBOX_START_SESSION)
+        if (TrackController.IS_FUSEBOX_START_SESSION && string.IsNullOrEmpty(error))
         {
             // Counts boosters of this name granted from the gift box. The counter is raised and
             // saved before the event is sent, so the first grant reports 1, the second 2.

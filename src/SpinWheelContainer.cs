@@ -739,6 +739,12 @@ public class SpinWheelContainer : MonoBehaviour
 
     private void addItemComplete(string itemName, int amount, string error = null)
     {
+        // A refused grant leaves the prize up, so OK can ask for it again.
+        if (!string.IsNullOrEmpty(error))
+        {
+            LoadingManager.HideLoading();
+            return;
+        }
         // The cycle ends after x3, and bonus 0 then offers x2 for money again.
         if (bonus >= 3)
         {
