@@ -50,10 +50,6 @@ public class ItemEngine : Singleton<ItemEngine>
 	public CallbackComplete retrieveItemConversionCallbackAll;
 	public Callback retrieveItemCallback;
 	public Callback retrieveItemConversionCallback;
-	public Callback convertItemCallback;
-	public Callback useItemCallback;
-	public Callback addItemCallback;
-	public UseItemGamePlayCallbackComplete useItemGamePlayCallbackComplete;
 	public StorageCallback getItemStorageCallback;
 	public ItemPopularCallback itemPopularCallback;
 
@@ -197,7 +193,6 @@ public class ItemEngine : Singleton<ItemEngine>
 		LogManager.Log ("Convert Item : "+fromItem+" to Item : "+toItem);
 		wwwf.AddField ("from_item_name", fromItem);
 		wwwf.AddField ("to_item_name", toItem);
-		convertItemCallback = callback;
 		string url = CommonConfig.API_URL + "route=game/item/convertItem";
 		// Analytics are sent before the request, so the event is logged even when the conversion
 		// fails.
@@ -285,7 +280,6 @@ public class ItemEngine : Singleton<ItemEngine>
 		LogManager.Log ("add item : " + itemName);
 		wwwf.AddField ("item_name", itemName);
 		wwwf.AddField ("amount", amount);
-		addItemCallback = callback;
 		string url = CommonConfig.API_URL + "route=game/item/addItem";
 
 		int level = 0;
@@ -463,7 +457,6 @@ public class ItemEngine : Singleton<ItemEngine>
 		LogManager.Log ("Use Item : "+itemName);
 		WWWForm wwwf = new WWWForm ();
 		wwwf.AddField ("item_name", itemName);
-		useItemCallback = callback;
 		StartCoroutine (ServerEngine.PostData (url, wwwf, data => UseItemCallbackMethod (data, callback)));
 	}
 
@@ -490,7 +483,6 @@ public class ItemEngine : Singleton<ItemEngine>
 				Dictionary<string, string> wwwf = new Dictionary<string, string> ();
 
 				wwwf.Add ("items", itemListText);
-				this.useItemGamePlayCallbackComplete = useItemGamePlayCallbackComplete;
 				StartCoroutine (ServerEngine.BytePostData (url, wwwf, data => UseItemListCallbackMethod (data, useItemGamePlayCallbackComplete)));
 	}
 
