@@ -231,12 +231,12 @@ public class GamePlay : MonoBehaviour {
 		usedItemList = new List<string>();
 		isTileSelected = false;
 
-        if (Config.TEST_MODE && mode != 3)
+        if (Config.TEST_MODE && mode != (int) Mode.SAGA)
         {
 			initialCountdown = Config.INITIAL_COUNTDOWN;
 			size = Config.TILE_SIZE;
 		}
-        else if (mode == 3 && initialSize > 0) {
+        else if (mode == (int) Mode.SAGA && initialSize > 0) {
 			size = initialSize;
 		}
         else {
@@ -252,15 +252,15 @@ public class GamePlay : MonoBehaviour {
 		itemUsedCallback = postUseItem;
 		string tmpText = string.Empty;
 		switch (mode) {
-            case 1: //ENDLESS
+            case (int) Mode.ENDLESS:
 				tmpText = "Endless_Prefab";
 				music = "endless";
 				break;
-            case 2: //SURVIVAL
+            case (int) Mode.SURVIVAL:
 				tmpText = "Survival_Prefab";
 				music = "survival";
 				break;
-            case 3: //SAGA
+            case (int) Mode.SAGA:
 				tmpText = "Saga_Prefab";
 				music = CommonConfig.SOUND_GAMEPLAY_DICTIONARY[(int) StageEngine.zone];
 				break;
@@ -342,7 +342,7 @@ public class GamePlay : MonoBehaviour {
 		CommonConfig.FAIL_CRITERIA_CALLBACK["CheckMoveCount"] = CheckMoveCount;
 		CommonConfig.FAIL_CRITERIA_CALLBACK["CheckTimeCount"] = CheckTimeCount;
 
-        if (mode != 3) {
+        if (mode != (int) Mode.SAGA) {
             lbScore = BackgroundObject.GetComponentInChildren<ScoreLabel>();
         }
 	}
@@ -370,7 +370,7 @@ public class GamePlay : MonoBehaviour {
 	}
 	
 	private void LoadTutorial() {
-		if (mode == 3 && StageEngine.stage != null && CommonConfig.TUTORIAL_STAGE_INFO.ContainsKey((int) StageEngine.stage) && !PlayerPrefs.HasKey("Tutorial_Stage_" + StageEngine.stage)) {
+		if (mode == (int) Mode.SAGA && StageEngine.stage != null && CommonConfig.TUTORIAL_STAGE_INFO.ContainsKey((int) StageEngine.stage) && !PlayerPrefs.HasKey("Tutorial_Stage_" + StageEngine.stage)) {
 			Instantiate(BundleManager.LoadPrefab("Game_Tutorial_Prefab", "CommonBase/Tutorial"));
 		}
 	}
@@ -382,7 +382,7 @@ public class GamePlay : MonoBehaviour {
         }
 		// PREPARE spawns the starting tiles and saves them as the first undo entry. That keeps
 		// gridStack at one or more entries before any move or undo.
-		if (state == 0) {//PREPARE
+		if (state == (int) State.PREPARE) {
 			if (GamePrepared != null) {
 				GamePrepared();
 			}
@@ -392,19 +392,19 @@ public class GamePlay : MonoBehaviour {
 			}
 			saveGridState();
 			actuate(false);
-			state = 1;
+			state = (int) State.NORMAL;
 			LoadingManager.HideLoading();
 			
 			LoadTutorial();
 		}
-        else if (state == 1) {//NORMAL
+        else if (state == (int) State.NORMAL) {
 			if (!isGameTerminated() && !Pause.isPause) {
 				countup += Time.deltaTime;
 			}
 			
 			// Saga levels have a countdown only when initialCountdown is positive; endless has
 			// none.
-			if ( mode == 2 || (mode == 3 && initialCountdown > 0)) {
+			if ( mode == (int) Mode.SURVIVAL || (mode == (int) Mode.SAGA && initialCountdown > 0)) {
 				if (!isGameTerminated() && !Pause.isPause) {
 					countdown -= Time.deltaTime;
 					CheckOutMove(initialCountdown, countdown);
@@ -425,12 +425,12 @@ public class GamePlay : MonoBehaviour {
 				}
 			}
 		}
-        else if (state == 2) {//SELECT_ITEM
+        else if (state == (int) State.SELECT_ITEM) {
 			selectedTileList = new List<Tile>();
-			state = 3;
+			state = (int) State.SELECT_TILE;
 		}
-        else if (state == 3 && IsSelectedTileConditionMet){//SELECT_TILE 
-			state = 4;
+        else if (state == (int) State.SELECT_TILE && IsSelectedTileConditionMet){
+			state = (int) State.USE_ITEM;
 			useItem();
 		}
 	}
@@ -691,7 +691,7 @@ public class GamePlay : MonoBehaviour {
 	
 	public void toggleUseItemState() {
 		if (!isGameTerminated()) {
-			if (state == 1) {
+			if (state == (int) State.NORMAL) {
 				enterUseItemState();
 			}
 			else {
@@ -701,7 +701,7 @@ public class GamePlay : MonoBehaviour {
 	}
 	
 	private void enterUseItemState() {
-		state = 2;
+		state = (int) State.SELECT_ITEM;
 		actuator.setAllTilesAnimation(false, false);
 		actuator.setAllTilesChooseAnimation();
 		
@@ -711,8 +711,8 @@ public class GamePlay : MonoBehaviour {
 	}
 	
 	private void leaveUseItemState() {
-		if (state != 0) {
-			state = 1;
+		if (state != (int) State.PREPARE) {
+			state = (int) State.NORMAL;
 		}
 		
 		actuator.destroyAllTilesChooseAnimation();
@@ -759,7 +759,7 @@ public class GamePlay : MonoBehaviour {
 	
 	public bool InUseItemStates {
 		get {
-			return state == 2 || state == 3 || state == 4;
+			return state == (int) State.SELECT_ITEM || state == (int) State.SELECT_TILE || state == (int) State.USE_ITEM;
 		}
 	}
 	
@@ -788,7 +788,7 @@ public class GamePlay : MonoBehaviour {
 
 			targetPositionList.Add(position);
 			
-			tileOverlayDictionary.Add(position, actuator.instantiateTileOverlay (position, 1, 1));
+			tileOverlayDictionary.Add(position, actuator.instantiateTileOverlay (position, (int) TileOverlay.Type.STAR, 1));
 		}
 	}
 	
@@ -841,7 +841,7 @@ public class GamePlay : MonoBehaviour {
 			int mergeCount = int.Parse(parameterSplit[2]);
 			
 			positionMergeCountParameter.Add(position, mergeCount);
-			tileOverlayDictionary.Add(position, actuator.instantiateTileOverlay (position, 2, mergeCount));
+			tileOverlayDictionary.Add(position, actuator.instantiateTileOverlay (position, (int) TileOverlay.Type.MERGE, mergeCount));
 		}
 	}
 	
@@ -946,7 +946,7 @@ public class GamePlay : MonoBehaviour {
 	/// </summary>
 	private float ExtraTime {
 		get {
-			if (mode == 3) {
+			if (mode == (int) Mode.SAGA) {
 				return extraTimePercentage * initialCountdown;
 			}
 			return extraTime;
@@ -1113,7 +1113,7 @@ public class GamePlay : MonoBehaviour {
 			int tileValue = int.Parse(parameterSplit[2]);
 			
 			targetPositionParameter.Add(position, tileValue);
-			tileOverlayDictionary.Add(position, actuator.instantiateTileOverlay(position, 4, 1, tileValue)); // last parameter is targetTileValue
+			tileOverlayDictionary.Add(position, actuator.instantiateTileOverlay(position, (int) TileOverlay.Type.VALUEPOINT, 1, tileValue)); // last parameter is targetTileValue
 		}
 	}
 	
@@ -1207,7 +1207,7 @@ public class GamePlay : MonoBehaviour {
 			}
 			if (isGameTerminated() || scoreManager.IsWin != null) {
 				if (reverseTurn == 0) {
-					if (mode == 3) {
+					if (mode == (int) Mode.SAGA) {
 						if (scoreManager.IsWin == null) {
 							scoreManager.IsWin = false;
 						}
@@ -1251,7 +1251,7 @@ public class GamePlay : MonoBehaviour {
 				// Counts only when the LuckyDraw key already exists: saga adds 2 and other modes
 				// add 1. The first finish only creates the key with value 0.
 				if (PlayerPrefs.HasKey("LuckyDraw") && ScrollMapSagaPanelEvents.currentStage >= CommonConfig.DISPLAY_LUCKY_STAGE) {
-					if (mode != 3) {
+					if (mode != (int) Mode.SAGA) {
 						PlayerPrefs.SetInt("LuckyDraw", PlayerPrefs.GetInt("LuckyDraw") + 1);
 					}
 					else {
@@ -1380,7 +1380,7 @@ public class GamePlay : MonoBehaviour {
 		
 		weekly = false;
 		// Only saga keeps a stage; other modes clear it and are scored as weekly.
-		if (mode != 3) {
+		if (mode != (int) Mode.SAGA) {
 			StageEngine.stage = null;
 			weekly = true;
 		}
@@ -1401,7 +1401,7 @@ public class GamePlay : MonoBehaviour {
 		positionMergeCount = new Dictionary<Position, int>();
 		positionMergeCountParameter = new Dictionary<Position, int>();
 		
-		if ((mode == 2) || (mode == 3 && initialCountdown > 0)) {
+		if ((mode == (int) Mode.SURVIVAL) || (mode == (int) Mode.SAGA && initialCountdown > 0)) {
 			countdown = initialCountdown;
 		} else {
 			countdown = 0;
@@ -1549,7 +1549,7 @@ public class GamePlay : MonoBehaviour {
 	/// tiles.
 	/// </summary>
 	private void actuate(bool? reverse = null) {
-		if (mode != 3) {
+		if (mode != (int) Mode.SAGA) {
 			lbScore.Score = score;
 		}
 		scoreManager.updateScore(mode, score);
@@ -1681,7 +1681,7 @@ public class GamePlay : MonoBehaviour {
 						int resultValue = tile.value * 2;
 
                         #region Count Down Adjust
-                        if (mode == 2) { //SURVIVAL
+                        if (mode == (int) Mode.SURVIVAL) {
                           countdownBonus = resultValue * scoreCountdownFactor;
 						  if (resultValue > scoreManager.HighestTile) {
 						    scoreManager.HighestTile = resultValue;
@@ -1761,7 +1761,7 @@ public class GamePlay : MonoBehaviour {
 						
 						if (tileOverlayDictionary.ContainsKey(positions.next)) {
 							TileOverlay tileOverlay = tileOverlayDictionary[positions.next];
-							if (tileOverlay.type == 2) { // Check Merge Count In Position
+							if (tileOverlay.type == (int) TileOverlay.Type.MERGE) {
 								tileOverlay.decreaseAge();
 							}
 						}
