@@ -132,7 +132,7 @@ public class InputManager : MonoBehaviour
 
         switch (GamePlay.state)
         {
-            case 1:
+            case (int)GamePlay.State.NORMAL:
                 direction = CheckInput();
                 if (gamePlay.isGameTerminated())
                 {
@@ -156,7 +156,7 @@ public class InputManager : MonoBehaviour
 
                 
             // State 3 is tile picking: taps select tiles and swipes are ignored.
-            case 3:
+            case (int)GamePlay.State.SELECT_TILE:
                 if (Input.GetMouseButtonDown(0))
                 {
                     Tile tile = CheckSelectTile();
@@ -174,7 +174,7 @@ public class InputManager : MonoBehaviour
                 break;
 
             // State 100 passes directions to the tutorial rather than the game.
-            case 100:
+            case (int)GamePlay.State.TUTORIAL:
                 direction = CheckInput();
                 if (direction != null)
                 {

@@ -24,19 +24,19 @@ public class Tile : MonoBehaviour {
 		set {
 			type = value;
 			switch (value){
-			case 1:
+			case (int)TileType.NORMAL:
 				isMergable = true; isMovable = true; 
 				break;
 			// Obstacles can neither move nor merge, so IsLock is true for them.
-			case 3: 
+			case (int)TileType.OBSTACLE: 
 				isMergable = false; isMovable = false; 
 				break;
-			case 4: 
+			case (int)TileType.UNMERGEABLE: 
 				isMergable = false; 
 				break;
 			// SetCage runs inside the setter, so age must be set before Type for the cage
 			// animation to pick the right step.
-			case 5: 
+			case (int)TileType.UNMOVABLE: 
 				isMovable = false; 
 				SetCage(this.transform);
 				break;
@@ -437,19 +437,19 @@ public class Tile : MonoBehaviour {
 		// Caged tiles also lose the cage.
 		if (this.age != null && this.age == 0) {
 			switch(Type){
-			case 3:	
+			case (int)TileType.OBSTACLE:	
 				destroy();
 				break;
-			case 4:
+			case (int)TileType.UNMERGEABLE:
                 Type = (int)TileType.NORMAL;
 				break;
-			case 5:
+			case (int)TileType.UNMOVABLE:
                 Type = (int)TileType.NORMAL;
 				destroyCage();
 				break;
 			}
 
-		} else if (this.age != null && Type == 5) {
+		} else if (this.age != null && Type == (int)TileType.UNMOVABLE) {
 			Cage _cage = this.transform.GetComponentInChildren<Cage>();
 			if(_cage != null){
 				Animator anim = _cage.GetComponent<Animator>();
