@@ -250,18 +250,18 @@ public class GamePlay : MonoBehaviour {
 		startTiles = 2;
 
 		itemUsedCallback = postUseItem;
-		string tmpText = string.Empty;
+		string backgroundPrefabName = string.Empty;
 		switch (mode) {
             case (int) Mode.ENDLESS:
-				tmpText = "Endless_Prefab";
+				backgroundPrefabName = "Endless_Prefab";
 				music = "endless";
 				break;
             case (int) Mode.SURVIVAL:
-				tmpText = "Survival_Prefab";
+				backgroundPrefabName = "Survival_Prefab";
 				music = "survival";
 				break;
             case (int) Mode.SAGA:
-				tmpText = "Saga_Prefab";
+				backgroundPrefabName = "Saga_Prefab";
 				music = CommonConfig.SOUND_GAMEPLAY_DICTIONARY[(int) StageEngine.zone];
 				break;
 		}
@@ -274,8 +274,7 @@ public class GamePlay : MonoBehaviour {
         bgmSound.SoundLoop = true;
         bgmSound.Play = true;
 		
-		var go = Instantiate(BundleManager.LoadPrefab(tmpText, "CommonBase/Gameplay")) as GameObject;
-		BackgroundObject = go;
+		BackgroundObject = Instantiate(BundleManager.LoadPrefab(backgroundPrefabName, "CommonBase/Gameplay")) as GameObject;
 		
 		CommonConfig.ITEM_CALLBACK["revive"] = reverseRecent;
 		CommonConfig.ITEM_CALLBACK["extra_time"] = addExtraTime;
