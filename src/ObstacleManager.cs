@@ -23,7 +23,7 @@ public class ObstacleManager : MonoBehaviour
             {
                 if (prob < obs.probability)
                 {
-                    Tile highestTileValue = null;
+                    Tile highestTile = null;
 
                     // Only the "highest" target picks a tile; other targets do nothing.
                     if (obs.target == "highest")
@@ -36,17 +36,17 @@ public class ObstacleManager : MonoBehaviour
                             if (tile.IsValidTile)
                             {
                                 // Strict greater-than keeps the first tile found when values tie.
-                                if (highestTileValue == null || tile.value > highestTileValue.value)
+                                if (highestTile == null || tile.value > highestTile.value)
                                 {
-                                    highestTileValue = tile;
+                                    highestTile = tile;
                                 }
                             }
 
                         }
                     }
 
-                    if (highestTileValue != null)
-                        highestTileValue.Type = obs.type_id;
+                    if (highestTile != null)
+                        highestTile.Type = obs.type_id;
                 }
             }
         }
