@@ -3,7 +3,7 @@ using System;
 
 public class CheckTimeCount : Criteria
 {
-	string pattern;
+	string timeText;
 	public CheckTimeCount ()
 	{
 	}
@@ -21,19 +21,19 @@ public class CheckTimeCount : Criteria
 		// past an hour wrap, because only TimeSpan.Minutes is used.
 		if(timeSpan.Minutes >0)
 		{
-			pattern = timeSpan.Minutes.ToString("D2") + ":" + timeSpan.Seconds.ToString("D2");
+			timeText = timeSpan.Minutes.ToString("D2") + ":" + timeSpan.Seconds.ToString("D2");
 		}
 		
 		else if(timeSpan.Seconds>0)
 		{
-			pattern = timeSpan.Seconds.ToString();
+			timeText = timeSpan.Seconds.ToString();
 		}
 		
 		else
 		{
-			pattern = "-";
+			timeText = "-";
 		}
-		lbCriteria.Text = pattern;
+		lbCriteria.Text = timeText;
      }
 
 }
