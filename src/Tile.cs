@@ -545,17 +545,17 @@ public class Tile : MonoBehaviour {
         }
 	}
 
-	private void SetCage(Transform _transfrom){
+	private void SetCage(Transform parent){
 		Cage _cage = this.transform.GetComponentInChildren<Cage>();
 		
 		// Only one cage is ever added to a tile.
 		if(_cage == null){
-			GameObject _obj = Instantiate(BundleManager.LoadPrefab ("Cage", "CommonBase/Obstacle")) as GameObject;
-            _obj.transform.parent = _transfrom.transform;
-            _obj.transform.localScale = new Vector3(0.65f, 0.65f, 1f);
-            _obj.transform.position = _transfrom.position;
+			GameObject cageObject = Instantiate(BundleManager.LoadPrefab ("Cage", "CommonBase/Obstacle")) as GameObject;
+            cageObject.transform.parent = parent.transform;
+            cageObject.transform.localScale = new Vector3(0.65f, 0.65f, 1f);
+            cageObject.transform.position = parent.position;
 
-			Animator anim = _obj.GetComponent<Animator>();
+			Animator anim = cageObject.GetComponent<Animator>();
 			anim.Play("Cage_step0"+this.age+"_shake");
 		}
 	}
