@@ -904,8 +904,8 @@ public class GamePlay : MonoBehaviour {
 		int oldStarTileValue = starTileValue;
 		bool isStarTileExist = actuator.isStarTileValueExist(value);
 		
-		// starTileValue is not changed between the two reads here, so this effect never plays from
-		// this method.
+		// isStarTileValueExist records the star tile's value in starTileValue, so the effect plays
+		// when that value changed and the star tile merged on this move.
 		if (positionStarTile != null && lastMergeList.ContainsKey(positionStarTile) && oldStarTileValue != starTileValue) {
 			actuator.ShowLightBallEffect(positionStarTile);
 		}
@@ -1167,25 +1167,25 @@ public class GamePlay : MonoBehaviour {
 	public List<Position> GetVicinityPositions(Position position) {
 		List<Position> result = new List<Position>();
 
-        #region Up&Left
+        #region Left
 		if (position.x > 0) {
 			result.Add(new Position(position.x - 1, position.y));
 		}
         #endregion
 		
-        #region Down&Right
+        #region Right
 		if (position.x < size - 1) {
 			result.Add(new Position(position.x + 1, position.y));
 		}
         #endregion
 
-        #region Left&Down
+        #region Up
 		if (position.y > 0) {
 			result.Add(new Position(position.x, position.y - 1));
 		}
         #endregion
 
-        #region Right&Up
+        #region Down
 		if (position.y < size - 1) {
 			result.Add(new Position(position.x, position.y + 1));
 		}
