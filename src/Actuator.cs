@@ -62,7 +62,7 @@ public class Actuator : MonoBehaviour
         // Mode 2 uses the shorter move time; this is static and shared by every tween and sound
         // delay in this class.
         moveTime = endlessMoveTime;
-        if (GamePlay.mode == 2)
+        if (GamePlay.mode == CommonConfig.SURVIVAL_MODE)
         {
             moveTime = survivalMoveTime;
         }
@@ -312,11 +312,11 @@ public class Actuator : MonoBehaviour
 
             // In mode 2 a bubble appears only when a time bonus of at least 1 was earned or double
             // score is active; other modes always show the score bubble.
-            if (GamePlay.mode != 2 || (bonus >= 1f || (bonus < 1f && GamePlay.doubleScoreTurn > 0)))
+            if (GamePlay.mode != CommonConfig.SURVIVAL_MODE || (bonus >= 1f || (bonus < 1f && GamePlay.doubleScoreTurn > 0)))
             {
                 GameObject bubbleClone = Instantiate(bubblePrefab, getPosition(position), transform.rotation) as GameObject;
                 Bubble bubbleScript = bubbleClone.GetComponent<Bubble>();
-                if (GamePlay.mode == 2)
+                if (GamePlay.mode == CommonConfig.SURVIVAL_MODE)
                 {
                     if (bonus >= 1f)
                     {
@@ -619,7 +619,7 @@ public class Actuator : MonoBehaviour
     {
         // Mode 3 waits effectMoveTime so flying effects finish before the game over popup covers
         // the board.
-        if (GamePlay.mode == 3)
+        if (GamePlay.mode == CommonConfig.SAGA_MODE)
         {
             yield return new WaitForSeconds(effectMoveTime);
 
@@ -1168,7 +1168,7 @@ public class Actuator : MonoBehaviour
         // when the second appears.
         if (percent == outMoveFirst)
         {
-            if (GamePlay.mode == 2)
+            if (GamePlay.mode == CommonConfig.SURVIVAL_MODE)
             {
                 // Mode 2 places the character at a fixed world position; other modes use the
                 // prefab's own position.
@@ -1188,7 +1188,7 @@ public class Actuator : MonoBehaviour
                 Destroy(outMovefirstObj);
             }
 
-            if (GamePlay.mode == 2)
+            if (GamePlay.mode == CommonConfig.SURVIVAL_MODE)
             {
                 outMoveLastObj = Instantiate(BundleManager.LoadPrefab("Character_outmove5_new", "CommonBase/Characters"), new Vector3(-0.324f, 99.364f, -2.1f), transform.rotation) as GameObject;
             }

@@ -42,14 +42,14 @@ public class GameOver : MonoBehaviour
         foreach (HighScorePanel highScorePanel in highScorePanelList) {
 			highScorePanel.setVisible(false,true);
 		}
-        if (GamePlay.mode == 1)
+        if (GamePlay.mode == CommonConfig.ENDLESS_MODE)
         {
             // The count becomes 1 on the first finish and increments after that.
             PlayerPrefs.SetInt("Endless finishedcount", !PlayerPrefs.HasKey("Endless finishedcount") ? 1 : PlayerPrefs.GetInt("Endless finishedcount") + 1);
             PlayerPrefs.Save();
             Singleton<TrackController>.instance.sendEvent("Endless finished", "Number of times", PlayerPrefs.GetInt("Endless finishedcount").ToString(), "Score", gamePlay.scoreManager.Score);
         }
-        else if (GamePlay.mode == 2)
+        else if (GamePlay.mode == CommonConfig.SURVIVAL_MODE)
         {
             PlayerPrefs.SetInt("Survival finishedcount", !PlayerPrefs.HasKey("Survival finishedcount") ? 1 : PlayerPrefs.GetInt("Survival finishedcount") + 1);
             PlayerPrefs.Save();

@@ -12,7 +12,7 @@ public class HomeButtonPause : MonoBehaviour
     {
         // Sent before the scene load starts, while StageEngine.stage still holds the current
         // stage.
-        if(GamePlay.mode == 3 && Config.DELTA_DNA_EVENT) {
+        if(GamePlay.mode == CommonConfig.SAGA_MODE && Config.DELTA_DNA_EVENT) {
 			var eventParam = new EventBuilder()
 				.AddParam("userLevel", Singleton<PlayerInfo>.instance.LevelInfo["level"])
 				.AddParam("missionName",Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.ToString()))

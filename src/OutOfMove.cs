@@ -72,11 +72,11 @@ public class OutOfMove : MonoBehaviour {
         this.buyItemBtn.useItemAfterBought = true;
         if (PlayerInfo.IsLoggedIn)
         {
-            if (GamePlay.mode == 1)
+            if (GamePlay.mode == CommonConfig.ENDLESS_MODE)
             {
                 this.buyItemBtn.buyItemName = "revive";
             }
-            else if (GamePlay.mode == 2 || (GamePlay.mode == 3 && GamePlay.initialCountdown > 0))
+            else if (GamePlay.mode == CommonConfig.SURVIVAL_MODE || (GamePlay.mode == CommonConfig.SAGA_MODE && GamePlay.initialCountdown > 0))
             {
                 this.buyItemBtn.buyItemName = "extra_time";
             }
@@ -101,14 +101,14 @@ public class OutOfMove : MonoBehaviour {
                 if (value != 0 && PlayerInfo.IsLoggedIn)
                 {
                     this.isPlay = true;
-                    if (GamePlay.mode == 1)
+                    if (GamePlay.mode == CommonConfig.ENDLESS_MODE)
                     {
                         foreach (ReverseIcon item in reverseIconList)
                         {
                             item.setVisible(true);
                         }
                     }
-                    else if (GamePlay.mode == 2)
+                    else if (GamePlay.mode == CommonConfig.SURVIVAL_MODE)
                     {
                         foreach (ExtraTimeIcon item in extraTimeIconList)
                         {

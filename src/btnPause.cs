@@ -9,7 +9,7 @@ public class btnPause : MonoBehaviour {
     private bool checkOutTutorial;
     public void Start() {
         _slicedSprite = GetComponent<dfSlicedSprite>();
-        if (tutorialObj == null && GamePlay.mode == 3) {
+        if (tutorialObj == null && GamePlay.mode == CommonConfig.SAGA_MODE) {
             tutorialObj = GameObject.FindGameObjectWithTag("Tutorial");
         }        
     }
@@ -25,7 +25,7 @@ public class btnPause : MonoBehaviour {
     public void Update() {
         // Searches each frame until the tutorial object is gone, then re-enables the button and
         // stops checking.
-        if (!checkOutTutorial && GamePlay.mode == 3) {
+        if (!checkOutTutorial && GamePlay.mode == CommonConfig.SAGA_MODE) {
             if (tutorialObj != null || tutorialObj == null) {
                 _slicedSprite.IsEnabled = false;
                 tutorialObj = GameObject.FindGameObjectWithTag("Tutorial");

@@ -17,7 +17,7 @@ public class btnRestart : MonoBehaviour {
     }
     
     public void OnClick(dfControl control, dfMouseEventArgs mouseEvent) {
-        if (GamePlay.mode == 3) {
+        if (GamePlay.mode == CommonConfig.SAGA_MODE) {
             Instantiate(BundleManager.LoadPrefab("Popup_PopularItem_Prefab", "CommonPopup"));
             if (Config.DELTA_DNA_EVENT) {
                 DeltaDNA.EventBuilder eventBuilder = new DeltaDNA.EventBuilder();
