@@ -63,7 +63,7 @@ public class GameOver : MonoBehaviour
         LvBarEvents.updateLevel = true;
         currentScorePanel.Score = gamePlay.scoreManager.Score;
 
-        TrackController.checkAds = int.Parse("2");
+        TrackController.checkAds = int.Parse(TrackController.ENDLESS_SURVIVAL_END);
 
         foreach (HighScorePanel highScorePanel in highScorePanelList)
         {

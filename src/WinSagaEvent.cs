@@ -197,7 +197,7 @@ public class WinSagaEvent : MonoBehaviour {
 	public void run () {
 		setScoreText(gamePlay.scoreManager.Score+gamePlay.scoreManager.Bonus);
 		setBonusLabel(gamePlay.scoreManager.Bonus);
-        TrackController.checkAds = System.Int32.Parse("1");
+        TrackController.checkAds = int.Parse(TrackController.SAGA_FINISH);
 
 		if (gamePlay.scoreManager.Star != null)
 		{
