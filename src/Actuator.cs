@@ -138,23 +138,23 @@ public class Actuator : MonoBehaviour
         {
             // One sound plays per move, chosen from the largest value queued by instantiateTile;
             // spawned tiles queue 0, so a move that only spawns still plays entry 0.
-            int temp = 0;
-            if ((int)Mathf.Max(soundList.ToArray()) > 0)
+            int soundIndex = 0;
+            if (Mathf.Max(soundList.ToArray()) > 0)
             {
                 // Sound index is log2 of the largest value merged this move, so a 2048 merge picks
                 // entry 11 of SOUND_DICTIONARY; the dictionary must have an entry for every index
                 // up to log2 of the largest tile value.
-                temp = (int)Mathf.Log(Mathf.Max(soundList.ToArray()), 2);
+                soundIndex = (int)Mathf.Log(Mathf.Max(soundList.ToArray()), 2);
             }
             else
             {
-                temp = 0;
+                soundIndex = 0;
             }
 
             GameObject clone = Instantiate(gameSound) as GameObject;
             GameSound cloneGameSound = clone.GetComponent<GameSound>();
 
-            AudioClip mergesound = BundleManager.LoadAudioClip(CommonConfig.SOUND_DICTIONARY[temp],"Voice");
+            AudioClip mergesound = BundleManager.LoadAudioClip(CommonConfig.SOUND_DICTIONARY[soundIndex],"Voice");
             cloneGameSound.SoundClip = mergesound;
             cloneGameSound.SoundVolume = CommonConfig.SOUND_VOLUME;
             cloneGameSound.SoundDestroy = true;
@@ -171,7 +171,7 @@ public class Actuator : MonoBehaviour
 
             // Tiles shake only when the largest merge this move reaches INT_SHAKE on the log2
             // scale.
-            if (temp >= CommonConfig.INT_SHAKE)
+            if (soundIndex >= CommonConfig.INT_SHAKE)
 			{
 				Shake();
 			}
@@ -206,11 +206,11 @@ public class Actuator : MonoBehaviour
 
 	public void playErrorSound()
 	{
-        AudioClip itemsound = BundleManager.LoadAudioClip("Error","SFX");
+        AudioClip errorSound = BundleManager.LoadAudioClip("Error","SFX");
 
         GameObject clone = Instantiate(gameSound) as GameObject;
         GameSound cloneGameSound = clone.GetComponent<GameSound>();
-        cloneGameSound.SoundClip = itemsound;
+        cloneGameSound.SoundClip = errorSound;
         cloneGameSound.SoundVolume = CommonConfig.SOUND_VOLUME;
         cloneGameSound.SoundDestroy = true;
         
@@ -298,13 +298,13 @@ public class Actuator : MonoBehaviour
         Tile tileScript				= tileClone.GetComponent<Tile>();
         tileScript.InitializeTile (position, value, type, isStar, age, gamePlay.generation);
         
-		GameObject temp				= Instantiate(gameSound) as GameObject;
-        GameSound soundTemp			=temp.GetComponent<GameSound> ();
-        soundTemp.SoundClip         = swipe;
-        soundTemp.SoundVolume       = CommonConfig.SOUND_VOLUME;
-        soundTemp.SoundDestroy      = true;
-        soundTemp.SoundType         = CommonConfig.FX_MODE;
-        soundTemp.Play              = true;
+		GameObject swipeSoundObject	= Instantiate(gameSound) as GameObject;
+        GameSound swipeSound		=swipeSoundObject.GetComponent<GameSound> ();
+        swipeSound.SoundClip         = swipe;
+        swipeSound.SoundVolume       = CommonConfig.SOUND_VOLUME;
+        swipeSound.SoundDestroy      = true;
+        swipeSound.SoundType         = CommonConfig.FX_MODE;
+        swipeSound.Play              = true;
 
         if (merge)
 		{
@@ -642,11 +642,11 @@ public class Actuator : MonoBehaviour
 
     public GameObject instantiatePopupLevelUp(LevelReward levelReward)
     {
-        AudioClip itemsound = BundleManager.LoadAudioClip("levelup", "Voice");
+        AudioClip levelUpSound = BundleManager.LoadAudioClip("levelup", "Voice");
 
         GameObject clone = Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
         GameSound cloneGameSound = clone.GetComponent<GameSound>();
-        cloneGameSound.SoundClip = itemsound;
+        cloneGameSound.SoundClip = levelUpSound;
         cloneGameSound.SoundVolume = CommonConfig.SOUND_VOLUME;
         cloneGameSound.SoundDestroy = true;
         cloneGameSound.SoundType = CommonConfig.FX_MODE;
@@ -810,8 +810,7 @@ public class Actuator : MonoBehaviour
                 {
                     GameObject clone = Instantiate(BundleManager.LoadPrefab("Fx_noswap_prefab", "CommonEffect"), getPosition(new Position(toActionTileScript.x, toActionTileScript.y)), transform.rotation) as GameObject;
                     clone.tag = "ChooseAnimation";
-                    Vector3 temp = clone.transform.position;
-                    Vector3 pointPosition = new Vector3(temp.x + 0.5f, clone.transform.position.y + 0.5f);
+                    Vector3 pointPosition = new Vector3(clone.transform.position.x + 0.5f, clone.transform.position.y + 0.5f);
                     GameObject pointer = Instantiate(BundleManager.LoadPrefab("Hand_Pointer_Prefab", "CommonBase/Tutorial"), pointPosition, transform.rotation) as GameObject;
                     pointer.transform.parent = clone.transform;
                     pointer.transform.localScale = new Vector3(0.5f, 0.5f, 0f);
