@@ -874,7 +874,7 @@ public class Actuator : MonoBehaviour
             Tile toAction = toTargetObject.GetComponent<Tile>();
 
             // Type 100 marks empty tiles, as created by instantiateEmptyTile.
-            if (toAction.Type == 100)
+            if (toAction.Type == (int)Tile.TileType.EMPTY)
             {
                 freeTiles.Add(toTargetObject);
             }
@@ -922,7 +922,7 @@ public class Actuator : MonoBehaviour
         {
             Tile toActionTileScript = toAction.GetComponent<Tile>();
 
-            if (toActionTileScript.Type == 100)
+            if (toActionTileScript.Type == (int)Tile.TileType.EMPTY)
             {
                 toActionTileScript.destroy();
             }
