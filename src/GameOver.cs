@@ -127,35 +127,35 @@ public class GameOver : MonoBehaviour
         // sound.
         if (gamePlay.outOfMoveAction.Value == 0)
         {
-            AudioClip sound2 = BundleManager.LoadAudioClip("gameover", "SFX");
+            AudioClip gameOverClip = BundleManager.LoadAudioClip("gameover", "SFX");
 
-            GameObject tempSound2 = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
-            GameSound gs2 = tempSound2.GetComponent<GameSound>();
-            gs2.SoundClip = sound2;
-            gs2.SoundVolume = CommonConfig.SOUND_VOLUME;
-            gs2.SoundType = CommonConfig.FX_MODE;
-            gs2.SoundDestroy = true;
-            gs2.Play = true;
+            GameObject gameOverSoundObject = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
+            GameSound gameOverSound = gameOverSoundObject.GetComponent<GameSound>();
+            gameOverSound.SoundClip = gameOverClip;
+            gameOverSound.SoundVolume = CommonConfig.SOUND_VOLUME;
+            gameOverSound.SoundType = CommonConfig.FX_MODE;
+            gameOverSound.SoundDestroy = true;
+            gameOverSound.Play = true;
         }
         else
         {
-            AudioClip sound3 = BundleManager.LoadAudioClip("highscore", "SFX");
-            GameObject tempSound3 = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
-            GameSound gs3 = tempSound3.GetComponent<GameSound>();
-            gs3.SoundClip = sound3;
-            gs3.SoundVolume = CommonConfig.SOUND_VOLUME;
-            gs3.SoundType = CommonConfig.FX_MODE;
-            gs3.SoundDestroy = true;
-            gs3.Play = true;
+            AudioClip highScoreClip = BundleManager.LoadAudioClip("highscore", "SFX");
+            GameObject highScoreSoundObject = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
+            GameSound highScoreSound = highScoreSoundObject.GetComponent<GameSound>();
+            highScoreSound.SoundClip = highScoreClip;
+            highScoreSound.SoundVolume = CommonConfig.SOUND_VOLUME;
+            highScoreSound.SoundType = CommonConfig.FX_MODE;
+            highScoreSound.SoundDestroy = true;
+            highScoreSound.Play = true;
         }
-		AudioClip sound4 = BundleManager.LoadAudioClip ("score", "SFX");
-		GameObject tempSound4 = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
-		GameSound gs4 = tempSound4.GetComponent<GameSound>();
-        gs4.SoundClip = sound4;
+		AudioClip scoreClip = BundleManager.LoadAudioClip ("score", "SFX");
+		GameObject scoreSoundObject = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
+		GameSound scoreSound = scoreSoundObject.GetComponent<GameSound>();
+        scoreSound.SoundClip = scoreClip;
         // The score sound plays 0.2 below the configured volume.
-        gs4.SoundVolume = CommonConfig.SOUND_VOLUME-0.2f;
-        gs4.SoundType = CommonConfig.FX_MODE;
-        gs4.Play = true;
+        scoreSound.SoundVolume = CommonConfig.SOUND_VOLUME-0.2f;
+        scoreSound.SoundType = CommonConfig.FX_MODE;
+        scoreSound.Play = true;
         
         GamePlay.state = 6;
         // Update Level 
@@ -208,7 +208,7 @@ public class GameOver : MonoBehaviour
     /// </summary>
     public void ReviewSaveDay(int day)
     {
-        timeDay = currentTime.AddDays((double)day);
+        timeDay = currentTime.AddDays(day);
         PlayerPrefs.SetString("REVIEW_TIME_DAY", timeDay.Ticks.ToString());
         PlayerPrefs.Save();
     }
