@@ -21,18 +21,18 @@ public class OutOfMove : MonoBehaviour {
     private bool isPlay;
     private bool isInit;
 
-    private PopupEventHandler ms;
+    private PopupEventHandler continueHandlers;
     public event PopupEventHandler ContinueEvent
     {
-        add { ms += value; }
-        remove { ms -= value; }
+        add { continueHandlers += value; }
+        remove { continueHandlers -= value; }
     }
 
-    private PopupEventHandler mt;
+    private PopupEventHandler outOfMoveHandlers;
     public event PopupEventHandler OutOfMoveEvent
     {
-        add { mt += value; }
-        remove { mt -= value; }
+        add { outOfMoveHandlers += value; }
+        remove { outOfMoveHandlers -= value; }
     }
 
 	private void Awake () {
@@ -147,11 +147,11 @@ public class OutOfMove : MonoBehaviour {
                         this.equalScorePanel.setVisible(true);
                     }
 
-                    mt();
+                    outOfMoveHandlers();
                 }
                 else
                 {
-                    ms();
+                    continueHandlers();
                 }
 
                 LoadingManager.HideLoading();
@@ -163,8 +163,8 @@ public class OutOfMove : MonoBehaviour {
     public void SoundPlay()
     {
         AudioClip audio = BundleManager.LoadAudioClip("out_of_move", "SFX");
-        GameObject name = Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
-        GameSound sound = name.GetComponent<GameSound>();
+        GameObject soundObject = Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
+        GameSound sound = soundObject.GetComponent<GameSound>();
         sound.SoundClip = audio;
         sound.SoundVolume = CommonConfig.SOUND_VOLUME;
         sound.SoundType = CommonConfig.FX_MODE;
