@@ -169,10 +169,10 @@ public class ScoreManager : MonoBehaviour {
 							levelReward.object_name = jsonLevel["object_name"].Value;
 							levelReward.object_value = jsonLevel["object_value"].Value;
 							
-							SimpleJSON.JSONClass jsonAchievement = jsonLevel["attachment"].AsObject;
-							if (jsonAchievement!=null && jsonAchievement["item"]!=null)
+							SimpleJSON.JSONClass jsonLevelAttachment = jsonLevel["attachment"].AsObject;
+							if (jsonLevelAttachment!=null && jsonLevelAttachment["item"]!=null)
 							{
-								levelReward.attachment = ItemEngine.getItemRewardList (jsonAchievement["item"].AsArray);
+								levelReward.attachment = ItemEngine.getItemRewardList (jsonLevelAttachment["item"].AsArray);
 							}
 							Singleton<PlayerInfo>.instance.LevelUp = levelReward;
 						}
@@ -228,13 +228,13 @@ public class ScoreManager : MonoBehaviour {
 			
 			if(data != null)
 			{
-				SimpleJSON.JSONClass array = data["result"].AsObject;
-				if(array != null)
+				SimpleJSON.JSONClass jsonResult = data["result"].AsObject;
+				if(jsonResult != null)
 				{
 						
-					UnityEngine.PlayerPrefs.SetInt(ID,array["customer_id"].AsInt);
-					this.bestScore = array["best_score"].AsInt;
-					this.previousRank = array["rank"].AsInt;
+					UnityEngine.PlayerPrefs.SetInt(ID,jsonResult["customer_id"].AsInt);
+					this.bestScore = jsonResult["best_score"].AsInt;
+					this.previousRank = jsonResult["rank"].AsInt;
 					
 					// The server reports rank 0 for no rank, which is stored as null.
 					if (this.previousRank == 0)
@@ -242,7 +242,7 @@ public class ScoreManager : MonoBehaviour {
 						this.previousRank = null;
 					}
 					
-					this.mode = array["mode"].AsInt;
+					this.mode = jsonResult["mode"].AsInt;
 					
 					updateBestScore(this.mode);
 				}
@@ -260,14 +260,14 @@ public class ScoreManager : MonoBehaviour {
 		{			
 			if(data != null)
 			{
-				SimpleJSON.JSONClass array = data["result"].AsObject;
-				if(array != null)
+				SimpleJSON.JSONClass jsonResult = data["result"].AsObject;
+				if(jsonResult != null)
 				{
-					this.nextNearestFriendRanking = new Ranking(array["customer_id"].AsInt, 
-					                                            array["name"].Value, 
-					                                            array["image"].Value, 
-					                                            array["best_score"].AsInt, 
-					                                            array["rank"].AsInt);
+					this.nextNearestFriendRanking = new Ranking(jsonResult["customer_id"].AsInt, 
+					                                            jsonResult["name"].Value, 
+					                                            jsonResult["image"].Value, 
+					                                            jsonResult["best_score"].AsInt, 
+					                                            jsonResult["rank"].AsInt);
 				}
 			}
 		}
