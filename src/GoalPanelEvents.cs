@@ -29,15 +29,15 @@ public class GoalPanelEvents : MonoBehaviour
 								LogManager.Log ("Goal name: " + cf.name + ", params: " + cf.parameter);
 								// The prefab name is built from the goal name, for example
 								// "CheckTimeCount" loads "CheckTimeCount_Prefab".
-								var goalCheckList = (GameObject)Instantiate (
-				BundleManager.LoadPrefab("" + cf.name + "_Prefab","CommonBase/Criteria"));
+								var criteriaObject = (GameObject)Instantiate (
+				BundleManager.LoadPrefab(cf.name + "_Prefab","CommonBase/Criteria"));
 								// add prefab in to _scollview
-								Criteria carr = goalCheckList.GetComponent<Criteria> ();
+								Criteria criteria = criteriaObject.GetComponent<Criteria> ();
 								// Param is assigned before Start runs, so the row has its
 								// parameters by the first Update.
-								carr.Param = cf.parameter;
-								goalCheckList.transform.parent = transform;
-								goalCheckList.transform.position = Vector3.zero;
+								criteria.Param = cf.parameter;
+								criteriaObject.transform.parent = transform;
+								criteriaObject.transform.position = Vector3.zero;
 						}
 				}
 		}
