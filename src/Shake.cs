@@ -29,7 +29,7 @@ public class Shake : MonoBehaviour {
 			int xDirect = (int)Mathf.Pow(-1, Random.Range(0, 2));
 			int yDirect = (int)Mathf.Pow(-1, Random.Range(0, 2));
 			// Offset is at most 0.1 on each axis; z is forced to 0.
-			tileShake = new Vector3(tilePosition.x + r * (float)xDirect, tilePosition.y + r * (float)yDirect, 0);
+			tileShake = new Vector3(tilePosition.x + r * xDirect, tilePosition.y + r * yDirect, 0);
 			transform.localPosition = tileShake;
 		}
 		else if(!transform.localPosition.Equals(tilePosition)) {

@@ -127,7 +127,7 @@ public class WinSagaEvent : MonoBehaviour {
 		// Waiting one more frame lets the Animator enter its first state, so the length read below
 		// is that state's clip.
 		yield return new WaitForEndOfFrame();
-		stageClearAnimationLength = (float?)stageClearAnimator.GetCurrentAnimatorStateInfo(0).length;
+		stageClearAnimationLength = stageClearAnimator.GetCurrentAnimatorStateInfo(0).length;
 	}
 
 	IEnumerator LevelUp(LevelReward levelUp) {		
