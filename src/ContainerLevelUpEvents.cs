@@ -37,8 +37,8 @@ public class ContainerLevelUpEvents : MonoBehaviour {
         this.levelLabel.Text = level; 
     }
 
-    public void setLevelBonus(string level) {
-        this.levelBonusLabel.Text = level; 
+    public void setLevelBonus(string levelBonus) {
+        this.levelBonusLabel.Text = levelBonus; 
     }
 
     public void setGemBonus(string gem) {
