@@ -125,7 +125,7 @@ public class GameOver : MonoBehaviour
 
         // A zero out-of-move value plays the game-over sound, any other value the high-score
         // sound.
-        if (gamePlay.outOfMoveAction.Value == 0)
+        if (gamePlay.outOfMoveAction.Value == (int) GamePlay.OutOfMoveAction.NORMAL)
         {
             AudioClip gameOverClip = BundleManager.LoadAudioClip("gameover", "SFX");
 
@@ -157,7 +157,7 @@ public class GameOver : MonoBehaviour
         scoreSound.SoundType = CommonConfig.FX_MODE;
         scoreSound.Play = true;
         
-        GamePlay.state = 6;
+        GamePlay.state = (int) GamePlay.State.END_GAME;
         // Update Level 
 
         if (PlayerInfo.IsLoggedIn)

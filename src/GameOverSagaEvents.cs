@@ -114,9 +114,9 @@ public class GameOverSagaEvents : MonoBehaviour {
                 // exactly one carries 1 when loseReason is 0, 1 or 2.
                 if (Singleton<TrackController>.instance.loseReason != null)
                 {
-                    Singleton<TrackController>.instance.sendEvent("Stage failed", "Stage ID", Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.ToString()), "No more free space", Singleton<TrackController>.instance.loseReason == 0 ? 1 : 0);
-                    Singleton<TrackController>.instance.sendEvent("Stage failed", "Stage ID", Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.ToString()), "Out of moves", Singleton<TrackController>.instance.loseReason == 1 ? 1 : 0);
-                    Singleton<TrackController>.instance.sendEvent("Stage failed", "Stage ID", Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.ToString()), "Out of time", Singleton<TrackController>.instance.loseReason == 2 ? 1 : 0);
+                    Singleton<TrackController>.instance.sendEvent("Stage failed", "Stage ID", Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.ToString()), "No more free space", Singleton<TrackController>.instance.loseReason == (int) GamePlay.LoseReason.NO_MOVE ? 1 : 0);
+                    Singleton<TrackController>.instance.sendEvent("Stage failed", "Stage ID", Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.ToString()), "Out of moves", Singleton<TrackController>.instance.loseReason == (int) GamePlay.LoseReason.OUT_OF_MOVE ? 1 : 0);
+                    Singleton<TrackController>.instance.sendEvent("Stage failed", "Stage ID", Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.ToString()), "Out of time", Singleton<TrackController>.instance.loseReason == (int) GamePlay.LoseReason.OUT_OF_TIME ? 1 : 0);
                 }
 
 
@@ -126,15 +126,15 @@ public class GameOverSagaEvents : MonoBehaviour {
             {
                 // Any loseReason outside 0..2 sends an empty terminationReason.
                 string terminationReason = string.Empty;
-                if (gamePlay.loseReason.Value == 0)
+                if (gamePlay.loseReason.Value == (int) GamePlay.LoseReason.NO_MOVE)
                 {
                     terminationReason = "OUT_OF_SPACE";
                 }
-                else if (gamePlay.loseReason.Value == 1)
+                else if (gamePlay.loseReason.Value == (int) GamePlay.LoseReason.OUT_OF_MOVE)
                 {
                     terminationReason = "OUT_OF_MOVE";
                 }
-                else if (gamePlay.loseReason.Value == 2)
+                else if (gamePlay.loseReason.Value == (int) GamePlay.LoseReason.OUT_OF_TIME)
                 {
                     terminationReason = "OUT_OF_TIME";
                 }

@@ -98,7 +98,7 @@ public class OutOfMove : MonoBehaviour {
                 this.isInit = true;
                 // A value of 0, or a player who is not logged in, skips the popup content and
                 // raises ContinueEvent instead.
-                if (value != 0 && PlayerInfo.IsLoggedIn)
+                if (value != (int) GamePlay.OutOfMoveAction.NORMAL && PlayerInfo.IsLoggedIn)
                 {
                     this.isPlay = true;
                     if (GamePlay.mode == CommonConfig.ENDLESS_MODE)
@@ -117,7 +117,7 @@ public class OutOfMove : MonoBehaviour {
                     }
 
                     // 画面の表示
-                    if (value == 2 || value == 1)
+                    if (value == (int) GamePlay.OutOfMoveAction.NEAR_BEST_SCORE || value == (int) GamePlay.OutOfMoveAction.TIE_BEST_SCORE)
                     {
                         this.highScorePanel.Score = gamePlay.scoreManager.BestScore;
                         this.highScorePanel.setVisible(true);
@@ -126,7 +126,7 @@ public class OutOfMove : MonoBehaviour {
                         // 4200 and bonus 300 it shows 500.
                         this.differentScorePanel.Score = gamePlay.scoreManager.BestScore - (gamePlay.scoreManager.Score + gamePlay.scoreManager.Bonus);
                     }
-                    else if (value == 4 || value == 3)
+                    else if (value == (int) GamePlay.OutOfMoveAction.NEAR_FRIEND_SCORE || value == (int) GamePlay.OutOfMoveAction.TIE_FRIEND_SCORE)
                     {
                         this.friendHighScorePanel.FriendRanking = gamePlay.scoreManager.NextNearestFriendRanking;
                         this.friendHighScorePanel.setVisible(true);
@@ -135,7 +135,7 @@ public class OutOfMove : MonoBehaviour {
                     }
 
                     // Values 2 and 4 show the score gap; 1 and 3 show the equal-score panel.
-                    if (value == 2 || value == 4)
+                    if (value == (int) GamePlay.OutOfMoveAction.NEAR_BEST_SCORE || value == (int) GamePlay.OutOfMoveAction.NEAR_FRIEND_SCORE)
                     {
                         // ベストのときと順位更新したとき
                         this.differentScorePanel.setVisible(true);
