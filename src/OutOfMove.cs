@@ -21,18 +21,18 @@ public class OutOfMove : MonoBehaviour {
     private bool isPlay;
     private bool isInit;
 
-    private PopupEventHandler ms;
+    private PopupEventHandler continueHandlers;
     public event PopupEventHandler ContinueEvent
     {
-        add { ms += value; }
-        remove { ms -= value; }
+        add { continueHandlers += value; }
+        remove { continueHandlers -= value; }
     }
 
-    private PopupEventHandler mt;
+    private PopupEventHandler outOfMoveHandlers;
     public event PopupEventHandler OutOfMoveEvent
     {
-        add { mt += value; }
-        remove { mt -= value; }
+        add { outOfMoveHandlers += value; }
+        remove { outOfMoveHandlers -= value; }
     }
 
 	private void Awake () {
@@ -72,11 +72,11 @@ public class OutOfMove : MonoBehaviour {
         this.buyItemBtn.useItemAfterBought = true;
         if (PlayerInfo.IsLoggedIn)
         {
-            if (GamePlay.mode == 1)
+            if (GamePlay.mode == CommonConfig.ENDLESS_MODE)
             {
                 this.buyItemBtn.buyItemName = "revive";
             }
-            else if (GamePlay.mode == 2 || (GamePlay.mode == 3 && GamePlay.initialCountdown > 0))
+            else if (GamePlay.mode == CommonConfig.SURVIVAL_MODE || (GamePlay.mode == CommonConfig.SAGA_MODE && GamePlay.initialCountdown > 0))
             {
                 this.buyItemBtn.buyItemName = "extra_time";
             }
@@ -98,17 +98,17 @@ public class OutOfMove : MonoBehaviour {
                 this.isInit = true;
                 // A value of 0, or a player who is not logged in, skips the popup content and
                 // raises ContinueEvent instead.
-                if (value != 0 && PlayerInfo.IsLoggedIn)
+                if (value != (int) GamePlay.OutOfMoveAction.NORMAL && PlayerInfo.IsLoggedIn)
                 {
                     this.isPlay = true;
-                    if (GamePlay.mode == 1)
+                    if (GamePlay.mode == CommonConfig.ENDLESS_MODE)
                     {
                         foreach (ReverseIcon item in reverseIconList)
                         {
                             item.setVisible(true);
                         }
                     }
-                    else if (GamePlay.mode == 2)
+                    else if (GamePlay.mode == CommonConfig.SURVIVAL_MODE)
                     {
                         foreach (ExtraTimeIcon item in extraTimeIconList)
                         {
@@ -117,7 +117,7 @@ public class OutOfMove : MonoBehaviour {
                     }
 
                     // 画面の表示
-                    if (value == 2 || value == 1)
+                    if (value == (int) GamePlay.OutOfMoveAction.NEAR_BEST_SCORE || value == (int) GamePlay.OutOfMoveAction.TIE_BEST_SCORE)
                     {
                         this.highScorePanel.Score = gamePlay.scoreManager.BestScore;
                         this.highScorePanel.setVisible(true);
@@ -126,7 +126,7 @@ public class OutOfMove : MonoBehaviour {
                         // 4200 and bonus 300 it shows 500.
                         this.differentScorePanel.Score = gamePlay.scoreManager.BestScore - (gamePlay.scoreManager.Score + gamePlay.scoreManager.Bonus);
                     }
-                    else if (value == 4 || value == 3)
+                    else if (value == (int) GamePlay.OutOfMoveAction.NEAR_FRIEND_SCORE || value == (int) GamePlay.OutOfMoveAction.TIE_FRIEND_SCORE)
                     {
                         this.friendHighScorePanel.FriendRanking = gamePlay.scoreManager.NextNearestFriendRanking;
                         this.friendHighScorePanel.setVisible(true);
@@ -135,7 +135,7 @@ public class OutOfMove : MonoBehaviour {
                     }
 
                     // Values 2 and 4 show the score gap; 1 and 3 show the equal-score panel.
-                    if (value == 2 || value == 4)
+                    if (value == (int) GamePlay.OutOfMoveAction.NEAR_BEST_SCORE || value == (int) GamePlay.OutOfMoveAction.NEAR_FRIEND_SCORE)
                     {
                         // ベストのときと順位更新したとき
                         this.differentScorePanel.setVisible(true);
@@ -147,11 +147,11 @@ public class OutOfMove : MonoBehaviour {
                         this.equalScorePanel.setVisible(true);
                     }
 
-                    mt();
+                    outOfMoveHandlers();
                 }
                 else
                 {
-                    ms();
+                    continueHandlers();
                 }
 
                 LoadingManager.HideLoading();
@@ -163,8 +163,8 @@ public class OutOfMove : MonoBehaviour {
     public void SoundPlay()
     {
         AudioClip audio = BundleManager.LoadAudioClip("out_of_move", "SFX");
-        GameObject name = Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
-        GameSound sound = name.GetComponent<GameSound>();
+        GameObject soundObject = Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
+        GameSound sound = soundObject.GetComponent<GameSound>();
         sound.SoundClip = audio;
         sound.SoundVolume = CommonConfig.SOUND_VOLUME;
         sound.SoundType = CommonConfig.FX_MODE;

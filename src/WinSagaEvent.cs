@@ -127,7 +127,7 @@ public class WinSagaEvent : MonoBehaviour {
 		// Waiting one more frame lets the Animator enter its first state, so the length read below
 		// is that state's clip.
 		yield return new WaitForEndOfFrame();
-		stageClearAnimationLength = (float?)stageClearAnimator.GetCurrentAnimatorStateInfo(0).length;
+		stageClearAnimationLength = stageClearAnimator.GetCurrentAnimatorStateInfo(0).length;
 	}
 
 	IEnumerator LevelUp(LevelReward levelUp) {		
@@ -197,7 +197,7 @@ public class WinSagaEvent : MonoBehaviour {
 	public void run () {
 		setScoreText(gamePlay.scoreManager.Score+gamePlay.scoreManager.Bonus);
 		setBonusLabel(gamePlay.scoreManager.Bonus);
-        TrackController.checkAds = System.Int32.Parse("1");
+        TrackController.checkAds = int.Parse(TrackController.SAGA_FINISH);
 
 		if (gamePlay.scoreManager.Star != null)
 		{
