@@ -61,7 +61,7 @@ public class ItemDialog : MonoBehaviour {
 			// ROUND_TO_DISPLAY; the counter is then reset to 1.
 			if(PlayerPrefs.HasKey("Stage finished uniqueGame over" + StageEngine.stage.Value) 
 			   && PlayerPrefs.GetInt("Stage finished uniqueGame over" + StageEngine.stage.Value)%CommonConfig.ROUND_TO_DISPLAY == 0
-			   && GamePlay.mode == 3) {
+			   && GamePlay.mode == CommonConfig.SAGA_MODE) {
 				
 				PlayerPrefs.SetInt("Stage finished uniqueGame over" + StageEngine.stage.Value, 1);
 				Instantiate(BundleManager.LoadPrefab("Popup_DiscountBundle_Prefab", "CommonPopup"));
@@ -94,7 +94,7 @@ public class ItemDialog : MonoBehaviour {
 
 		int i = 1;
 		int itemPopIndex = 0;
-	if(GamePlay.mode == 3){
+	if(GamePlay.mode == CommonConfig.SAGA_MODE){
 		SortingOrder();
 		foreach (SelectItem selectItem in slotsItem) {
 			// Slots beyond the number of popular items are locked.
@@ -134,7 +134,7 @@ public class ItemDialog : MonoBehaviour {
 
 		GameTutorialMode tutorialMode = container.GetComponent<GameTutorialMode>();
 		int runningStage = ScrollMapSagaPanelEvents.currentStage;
-		if (GamePlay.mode == 3) {
+		if (GamePlay.mode == CommonConfig.SAGA_MODE) {
 			foreach (SelectItem item in slotsItem) {
 				// Locks every slot, then unlocks items taught by tutorials up to the current
 				// stage.

@@ -62,7 +62,7 @@ public class SelectItem : MonoBehaviour {
         int itemId = CommonConfig.ITEM_LIST.SingleOrDefault(x => x.Value == item_name).Key;
         Item item = new Item(itemId, item_name, item_class, 0);
 
-        if(TrackController.IS_FUSEBOX_START_SESSION && GamePlay.mode == 3){
+        if(TrackController.IS_FUSEBOX_START_SESSION && GamePlay.mode == CommonConfig.SAGA_MODE){
             if (Singleton<TrackController>.instance.getSessionCount() == 1){
                 // Each first-session step is recorded once per install: the PlayerPrefs key is the
                 // guard, and Save flushes it so a crash cannot resend it.
@@ -96,7 +96,7 @@ public class SelectItem : MonoBehaviour {
         }
 
         // Handle click logic
-        if (StageEngine.stage.HasValue && !PlayerPrefs.HasKey("Tutorial_Stage_" + StageEngine.stage.Value) && GamePlay.mode == 3 && CommonConfig.TUTORIAL_STAGE_ITEM.ContainsKey(StageEngine.stage.Value)) {
+        if (StageEngine.stage.HasValue && !PlayerPrefs.HasKey("Tutorial_Stage_" + StageEngine.stage.Value) && GamePlay.mode == CommonConfig.SAGA_MODE && CommonConfig.TUTORIAL_STAGE_ITEM.ContainsKey(StageEngine.stage.Value)) {
             Item.checkAvailable(item);
             Singleton<PlayerInfo>.instance.PlayerItem[item_name] = Singleton<PlayerInfo>.instance.PlayerItem.ContainsKey(item_name) ? Singleton<PlayerInfo>.instance.PlayerItem[item_name] + 1 : 1;
             setUIButtonPressed(true);
@@ -155,7 +155,7 @@ public class SelectItem : MonoBehaviour {
     /// PlayerItem and ItemPrice directly, so the item name must be a key in both.
     /// </summary>
     public void setInitUI() {
-        if (StageEngine.stage.HasValue && !PlayerPrefs.HasKey("Tutorial_Stage_" + StageEngine.stage.Value) && GamePlay.mode == 3 && CommonConfig.TUTORIAL_STAGE_ITEM.ContainsKey(StageEngine.stage.Value)) {
+        if (StageEngine.stage.HasValue && !PlayerPrefs.HasKey("Tutorial_Stage_" + StageEngine.stage.Value) && GamePlay.mode == CommonConfig.SAGA_MODE && CommonConfig.TUTORIAL_STAGE_ITEM.ContainsKey(StageEngine.stage.Value)) {
             itemTutorials = CommonConfig.TUTORIAL_STAGE_ITEM[StageEngine.stage.Value];
             for (int i = 0; i < itemTutorials.Length; i++) {
                 // A tutorial item shows "Free"; the break leaves the price label untouched once

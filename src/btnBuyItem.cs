@@ -152,7 +152,7 @@ public class btnBuyItem : MonoBehaviour {
                 this.amount.setVisible(amount > 0);
             }
 
-            if (GamePlay.mode == 3)
+            if (GamePlay.mode == CommonConfig.SAGA_MODE)
             {
                 //Condition for showing video reward
                 if (Singleton<TrackController>.instance.loseReason == 0 && Singleton<TrackController>.instance.loseReason != null)

@@ -13,7 +13,7 @@ public class btnItemCloseEvents : MonoBehaviour
 	public void OnTweenCompleted()
 	{
 		Destroy(go);
-		if(GamePlay.mode == 3 && StageEngine.stage.GetValueOrDefault() != 0 && CommonConfig.TUTORIAL_STAGE_ITEM.ContainsKey(StageEngine.stage.Value) && !PlayerPrefs.HasKey("Tutorial_Stage_"+StageEngine.stage.Value)){
+		if(GamePlay.mode == CommonConfig.SAGA_MODE && StageEngine.stage.GetValueOrDefault() != 0 && CommonConfig.TUTORIAL_STAGE_ITEM.ContainsKey(StageEngine.stage.Value) && !PlayerPrefs.HasKey("Tutorial_Stage_"+StageEngine.stage.Value)){
 			GameObject tutorialDialog = GameObject.FindGameObjectWithTag("Tutorial");
 			if(tutorialDialog != null){
 				GameItemTutorialEvent giev = tutorialDialog.GetComponentInChildren<GameItemTutorialEvent>();
