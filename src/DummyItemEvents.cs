@@ -20,8 +20,8 @@ public class DummyItemEvents : MonoBehaviour {
 	/// <summary>
 	/// true hides the sprite.
 	/// </summary>
-	public void setHidden(Boolean isShow)
+	public void setHidden(Boolean isHidden)
 	{
-		_slicedSprite.IsVisible = !isShow;
+		_slicedSprite.IsVisible = !isHidden;
 	}
 }
