@@ -99,7 +99,7 @@ public class SelectItem : MonoBehaviour {
         if (StageEngine.stage.HasValue && !PlayerPrefs.HasKey("Tutorial_Stage_" + StageEngine.stage.Value) && GamePlay.mode == CommonConfig.SAGA_MODE && CommonConfig.TUTORIAL_STAGE_ITEM.ContainsKey(StageEngine.stage.Value)) {
             Item.checkAvailable(item);
             Singleton<PlayerInfo>.instance.PlayerItem[item_name] = Singleton<PlayerInfo>.instance.PlayerItem.ContainsKey(item_name) ? Singleton<PlayerInfo>.instance.PlayerItem[item_name] + 1 : 1;
-            setUIButtonPressed(true);
+            setUIButtonReleased(true);
 
             // invoke event. when this event is triggered, CircusTutorial popup can capture it and show next tutorial.
             eventItemSelection();
@@ -108,7 +108,7 @@ public class SelectItem : MonoBehaviour {
                 if (Item.checkItemIsAlready(item)) {
                     Item.checkAvailable(item);
                     Singleton<PlayerInfo>.instance.PlayerItem[item_name] = Singleton<PlayerInfo>.instance.PlayerItem[item_name] + 1;
-                    setUIButtonPressed(true);
+                    setUIButtonReleased(true);
                     Singleton<PlayerInfo>.instance.useItemList.Remove(item_name);
                 }
             }else {
@@ -121,7 +121,7 @@ public class SelectItem : MonoBehaviour {
                 if (val == null && Item.hasEnoughGem(item) == false && Item.hasFullSlot(item) == false) {
                     Instantiate(BundleManager.LoadPrefab("Popup_GemError_Prefab", "CommonPopup"));
                 }
-                setUIButtonPressed(!Item.checkItemIsAlready(item));
+                setUIButtonReleased(!Item.checkItemIsAlready(item));
             }
         }else {
             // Reaching this branch means the count is above zero or has no entry, so the player is
@@ -130,7 +130,7 @@ public class SelectItem : MonoBehaviour {
             if (Item.checkItemIsAlready(item)) {
                 Item.checkAvailable(item);
                 Singleton<PlayerInfo>.instance.PlayerItem[item_name] = Singleton<PlayerInfo>.instance.PlayerItem.ContainsKey(item_name) ? Singleton<PlayerInfo>.instance.PlayerItem[item_name] + 1 : 1;
-                setUIButtonPressed(true);
+                setUIButtonReleased(true);
                 Singleton<PlayerInfo>.instance.useItemList.Remove(item_name);
             }else {
                 bool? val = Item.checkAvailable(item);
@@ -141,7 +141,7 @@ public class SelectItem : MonoBehaviour {
                 // Selecting takes one from the count and marks it in useItemList; deselecting
                 // above reverses both.
                 Singleton<PlayerInfo>.instance.PlayerItem[item_name] = Singleton<PlayerInfo>.instance.PlayerItem.ContainsKey(item_name) ? Singleton<PlayerInfo>.instance.PlayerItem[item_name] - 1 : 0;
-                setUIButtonPressed(false);
+                setUIButtonReleased(false);
                 Singleton<PlayerInfo>.instance.useItemList [item_name] = 1;
             }
         }
@@ -235,12 +235,12 @@ public class SelectItem : MonoBehaviour {
     }
 
     /// <summary>
-    /// Named the opposite way to the sprites: true selects the plain sprite, false the "-push" one.
-    /// A class other than A, B or C leaves the sprite unchanged.
+    /// true selects the plain sprite, false the "-push" one. A class other than A, B or C leaves the
+    /// sprite unchanged.
     /// </summary>
-    private void setUIButtonPressed (bool Pressed)
+    private void setUIButtonReleased (bool released)
     {
-        if (Pressed) {
+        if (released) {
             if (item_class.Equals("A")) {
                 _slicedSprite.SpriteName = "item-btn";
             }else if(item_class.Equals("B")) {
