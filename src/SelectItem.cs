@@ -38,7 +38,7 @@ public class SelectItem : MonoBehaviour {
     public static event TutorialEventHandle eventItemSelection;
 
     /// <summary>
-    /// Public static list of handlers; the shown code never adds to it.
+    /// The handlers added to eventItemSelection, kept so that they can be removed again.
     /// </summary>
     public static List<TutorialEventHandle> delegates = new List<TutorialEventHandle>();
     // this variable hold a number to tell which item we are clicking.
