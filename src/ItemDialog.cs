@@ -80,9 +80,9 @@ public class ItemDialog : MonoBehaviour {
 			// Orders slots by slotNumber from 1 to the slot count; slots with numbers outside that
 			// range are dropped.
 			for (int i = 1; i <= selectItems.Length; i++) {
-				foreach (SelectItem ss in selectItems) {
-					if (i == ss.slotNumber) {
-					slotsItem.Add (ss);
+				foreach (SelectItem selectItem in selectItems) {
+					if (i == selectItem.slotNumber) {
+					slotsItem.Add (selectItem);
 					}
 				}
 		}

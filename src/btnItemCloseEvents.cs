@@ -16,8 +16,8 @@ public class btnItemCloseEvents : MonoBehaviour
 		if(GamePlay.mode == CommonConfig.SAGA_MODE && StageEngine.stage.GetValueOrDefault() != 0 && CommonConfig.TUTORIAL_STAGE_ITEM.ContainsKey(StageEngine.stage.Value) && !PlayerPrefs.HasKey("Tutorial_Stage_"+StageEngine.stage.Value)){
 			GameObject tutorialDialog = GameObject.FindGameObjectWithTag("Tutorial");
 			if(tutorialDialog != null){
-				GameItemTutorialEvent giev = tutorialDialog.GetComponentInChildren<GameItemTutorialEvent>();
-				giev.CloseTutorial();
+				GameItemTutorialEvent tutorialEvent = tutorialDialog.GetComponentInChildren<GameItemTutorialEvent>();
+				tutorialEvent.CloseTutorial();
 			}
 
 		}
