@@ -150,7 +150,7 @@ public class RecycleItem : MonoBehaviour
         for (i = startIndex; i <= endIndex; i++) {
             // Only indices without a bound control get one. A hidden control is rebound first, and
             // a new one is created only when none is left.
-            if (Items.Find(a => { return (a._dataIndex == i) ? true : false; }) == null) {
+            if (Items.Find(a => a._dataIndex == i) == null) {
 
                 // not found ItemControl
                 if (hiddenItems.Count > 0) {

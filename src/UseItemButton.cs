@@ -141,6 +141,6 @@ public class UseItemButton : MonoBehaviour {
         // Available means stock is owned, the item's enable check passes, no other item is in use
         // mode, and the game has not ended.
         isAvailable = (count > 0 && (!CommonConfig.ITEM_ENABLE.ContainsKey(itemName) || CommonConfig.ITEM_ENABLE[itemName]()) && (!gamePlay.InUseItemStates || gamePlay.itemToUse == itemName) && !gamePlay.isGameTerminated());
-        isAmountMoreThanOne = (count > 1)?true:false;
+        isAmountMoreThanOne = count > 1;
     }
 }
