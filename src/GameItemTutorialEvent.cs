@@ -34,7 +34,7 @@ public class GameItemTutorialEvent : MonoBehaviour {
 
         popup_item = GameObject.FindGameObjectWithTag("PopupItem");
         // Every selectable item in the popup takes part in the tutorial steps.
-        items = popup_item.transform.gameObject.transform.GetComponentsInChildren<SelectItem>();
+        items = popup_item.transform.GetComponentsInChildren<SelectItem>();
 
         handObject = popup_item.transform.GetComponentInChildren<GameTutorialMode>().pointer;
         handAnimator = handObject.GetComponent<dfTweenVector3>();

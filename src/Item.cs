@@ -167,7 +167,7 @@ public class Item
                 itemSprite.ZOrder = 1;
 
                 ItemSlot itemSkillSlot = item.GetComponentInChildren<ItemSlot>();
-                dfSlicedSprite spriteSlot = itemSkillSlot.transform.gameObject.GetComponent<dfSlicedSprite>();
+                dfSlicedSprite spriteSlot = itemSkillSlot.GetComponent<dfSlicedSprite>();
 
                 spriteSlot.SpriteName = "item-" + CommonConfig.ITEM_LIST[GamePlay.itemList[slotNumber.slotNumber - 1]];
 
