@@ -16,10 +16,10 @@ public class CloseReviewButton : MonoBehaviour {
         manyDaysWait = 3;
 
         // Mode 3 uses the WinSagaEvent review; modes 1 and 2 use GameOver.
-        if (review == null && GamePlay.mode == 3) {
+        if (review == null && GamePlay.mode == CommonConfig.SAGA_MODE) {
             review = GameObject.FindGameObjectWithTag("PopupReview");
             WinSagaEvent winSagaEvent = review.GetComponent<WinSagaEvent>();
-        } else if (review == null && (GamePlay.mode == 1 || GamePlay.mode == 2)) {
+        } else if (review == null && (GamePlay.mode == CommonConfig.ENDLESS_MODE || GamePlay.mode == CommonConfig.SURVIVAL_MODE)) {
             review = GameObject.FindGameObjectWithTag("PopupReview");
             GameOver gameover = review.GetComponent<GameOver>();
         }
@@ -31,16 +31,16 @@ public class CloseReviewButton : MonoBehaviour {
     }
     
     public void OnClick(dfControl control, dfMouseEventArgs mouseEvent) {
-        if (check && GamePlay.mode == 3) {
+        if (check && GamePlay.mode == CommonConfig.SAGA_MODE) {
             // 1 * 3 = 3 days.
             review.GetComponent<WinSagaEvent>().ReviewSaveDay((onedayWait * manyDaysWait));
-        } else if (!check && GamePlay.mode == 3) {
+        } else if (!check && GamePlay.mode == CommonConfig.SAGA_MODE) {
             review.GetComponent<WinSagaEvent>().ReviewSaveDay(onedayWait);
         }
 
-        if (check && ((GamePlay.mode == 2) || (GamePlay.mode == 1))) {
+        if (check && ((GamePlay.mode == CommonConfig.SURVIVAL_MODE) || (GamePlay.mode == CommonConfig.ENDLESS_MODE))) {
             review.GetComponent<GameOver>().ReviewSaveDay((onedayWait * manyDaysWait));
-        } else if (!check && ((GamePlay.mode == 2) || (GamePlay.mode == 1))) {
+        } else if (!check && ((GamePlay.mode == CommonConfig.SURVIVAL_MODE) || (GamePlay.mode == CommonConfig.ENDLESS_MODE))) {
             review.GetComponent<GameOver>().ReviewSaveDay(onedayWait);
         }
 

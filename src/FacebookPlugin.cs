@@ -21,7 +21,7 @@ public class FacebookPlugin : MonoBehaviour
     private void Awake()
     {
         // Forces the game mode to 3 whenever this object wakes.
-        GamePlay.mode = 3;
+        GamePlay.mode = CommonConfig.SAGA_MODE;
         button = GetComponent<Button>();
         originScale = button.transform.localScale;
         // Scaled to zero rather than deactivated, so Update keeps running and can poll

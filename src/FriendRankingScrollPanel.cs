@@ -24,7 +24,7 @@ public class FriendRankingScrollPanel : MonoBehaviour
 		RankingEngine.rankingType = 1;
 
 		// Mode 3 asks for the all-time ranking instead of the weekly one.
-		if(GamePlay.mode == 3)
+		if(GamePlay.mode == CommonConfig.SAGA_MODE)
 			weekly = false;
 
 		init();

@@ -145,7 +145,7 @@ public class HeartPanel : MonoBehaviour {
         // check.
         PlayerPrefs.SetInt(itemName + "_storage", maxStorage);
         PlayerPrefs.Save();
-        if (GamePlay.mode == 3) {
+        if (GamePlay.mode == CommonConfig.SAGA_MODE) {
             initHeartArray();
             setHeart();
         } else {

@@ -51,7 +51,7 @@ public class RankingEngine : MonoBehaviour
 		// Resets mode and rankingType to 1 and fills ITEM_RANK_DICTIONARY keys 1 to 4. Keys 1 and
 		// 4 map to an empty string.
 		RankingEngine.noResult = false;
-		RankingEngine.mode = 1;
+		RankingEngine.mode = CommonConfig.ENDLESS_MODE;
 		RankingEngine.rankingType = 1;
 		CommonConfig.ITEM_RANK_DICTIONARY[1] = string.Empty;
 		CommonConfig.ITEM_RANK_DICTIONARY[2] = "country_rank";
