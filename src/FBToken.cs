@@ -17,7 +17,7 @@ public class FBToken : MonoBehaviour
 	{
 		// The exchanged token replaces the SDK token for later Token reads; the object is removed
 		// after one use.
-		FBConnect.Token = (string)data["access_token"];
+		FBConnect.Token = data["access_token"];
 		Destroy(this.gameObject);
 	}
 }

@@ -172,7 +172,7 @@ public class MessageEngine : Singleton<MessageEngine>
 		if (data["result"] != null)
 		{
 			JSONArray items = data["result"]["item"].AsArray;
-			sendBack = (string)data["result"]["send_back"];
+			sendBack = data["result"]["send_back"];
 			if (items != null)
 			{
 				list = ItemEngine.getItemRewardList(items);

@@ -24,7 +24,7 @@ public class RankingButton : MonoBehaviour
     {
         _button = GetComponent<dfButton>();
         _rankingEngine = GameObject.FindGameObjectWithTag("Engine").GetComponent<RankingEngine>();
-        _rankingContainer = GameObject.FindGameObjectWithTag(("RankingContainer")).GetComponent<RankingContainer>();
+        _rankingContainer = GameObject.FindGameObjectWithTag("RankingContainer").GetComponent<RankingContainer>();
         // Takes the first dfPanel among this object and its children as the locked panel.
         _notOwnPanel = GetComponentInChildren<dfPanel>();
         _facebookButton = GetComponentInChildren<btnFacebookEvent>();

@@ -109,7 +109,7 @@ public class RankingEngine : MonoBehaviour
 		{
 			// The stage sent is one lower than the one passed in, so 5 is sent as "4". When stage
 			// is null, no stage field is sent.
-			stage = ((!stage.HasValue) ? default(int?) : new int?(stage.Value - 1));
+			stage = stage - 1;
 			form.AddField("stage", stage.ToString());
 		}
 		this.allStageItemsCallback = allStageItemsCallback;
@@ -162,12 +162,12 @@ public class RankingEngine : MonoBehaviour
 					}
 					string image = current["image"].Value;
 					int bestScore = current["best_score"].AsInt;
-					int? rank = new int?(current["rank"].AsInt);
+					int? rank = current["rank"].AsInt;
 					// PlayerPrefs.GetInt returns 0 when the key is unset, so only a row with
 					// customer_id 0 would match then.
 					if (PlayerPrefs.GetInt(ScoreManager.ID) == customerId)
 					{
-						RankingEngine.myRanking = new int?(current["rank"].AsInt);
+						RankingEngine.myRanking = current["rank"].AsInt;
 					}
 					if (this.eachItemCallback != null)
 					{

@@ -13,7 +13,7 @@ public class Write_Button : MonoBehaviour {
         Singleton<PushEngine>.instance.GetGemFromReviewNotify(ShowRewardGemPopup);
         Application.OpenURL(CommonConfig.GOOGLE_PLAY_STORE_URL);
         // The short delay lets the click finish before the popup is removed.
-        Destroy((transform.root).gameObject, 0.25f);
+        Destroy(transform.root.gameObject, 0.25f);
     }
 
     void ShowRewardGemPopup(System.Collections.Generic.List<Reward> itemRewardList) {

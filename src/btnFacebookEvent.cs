@@ -247,7 +247,7 @@ public class btnFacebookEvent : MonoBehaviour
         JSONNode jsonNode = JSONEngine.ParseToJSONNode(fusionPointData);
 
         Dictionary<string, string> parameters = new Dictionary<string, string>();
-        parameters["fusion_point"] = (string)jsonNode["id"];
+        parameters["fusion_point"] = jsonNode["id"];
         parameters["fb:explicitly_shared"] = "true";
 
         FBConnect.CreateStory("fusion_two:score", parameters, FBShareScoreCallback);
