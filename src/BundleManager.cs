@@ -51,18 +51,18 @@ public class BundleManager : Singleton<BundleManager>
         {
             if (!PlayerPrefs.HasKey("Day_GameCenter_Login"))
             {
-                DateTime currentDay = System.DateTime.Now;
-                DateTime days = new DateTime(currentDay.Ticks);
-                days = days.AddDays(CommonConfig.GAMECENTER_DAYS);
-                PlayerPrefs.SetFloat("Day_GameCenter_Login", days.Ticks);
+                DateTime now = System.DateTime.Now;
+                DateTime nextLoginDay = new DateTime(now.Ticks);
+                nextLoginDay = nextLoginDay.AddDays(CommonConfig.GAMECENTER_DAYS);
+                PlayerPrefs.SetFloat("Day_GameCenter_Login", nextLoginDay.Ticks);
                 PlayerPrefs.Save();
             }
             else
             {
-                DateTime day1 = new DateTime(System.DateTime.Now.Ticks);
-                DateTime day2 = new DateTime((long)PlayerPrefs.GetFloat("Day_GameCenter_Login"));
+                DateTime now = new DateTime(System.DateTime.Now.Ticks);
+                DateTime nextLoginDay = new DateTime((long)PlayerPrefs.GetFloat("Day_GameCenter_Login"));
 
-                if (day1.Ticks >= day2.Ticks)
+                if (now.Ticks >= nextLoginDay.Ticks)
                 {
                     //Game_Center (Android: Google play connect)
                     GooglePlayConnection.instance.connect();
@@ -253,9 +253,9 @@ public class BundleManager : Singleton<BundleManager>
         else
             editorPath = "Prefabs/" + editorPath + "/";
 
-        UnityEngine.Object gameObject = Resources.Load(editorPath + prefabName);
-        if (gameObject != null)
-            return gameObject;
+        UnityEngine.Object prefabObject = Resources.Load(editorPath + prefabName);
+        if (prefabObject != null)
+            return prefabObject;
 
         AssetBundle bundle;
         if (!bundleList.TryGetValue(bundleKey, out bundle) || bundle == null)
@@ -263,8 +263,8 @@ public class BundleManager : Singleton<BundleManager>
             LogManager.Log("asset bundle is null");
             return null;
         }
-        gameObject = bundle.Load(prefabName);
-        return gameObject;
+        prefabObject = bundle.Load(prefabName);
+        return prefabObject;
     }
 
     public static IEnumerator LoadPrefabAsync(string prefabName, string editorPath, AssetCallback assetCallback)

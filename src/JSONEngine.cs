@@ -32,8 +32,8 @@ public class JSONEngine {
 	public static JSONNode URLParamsToJSONNode (string t)
 	{
 		t = t.Replace ("&", "\" , \"");
-		string d_prime_prime = "{ \"" + t.Replace ("=", "\" : \"") + "\" }";
-		return ParseToJSONNode(d_prime_prime);
+		string json = "{ \"" + t.Replace ("=", "\" : \"") + "\" }";
+		return ParseToJSONNode(json);
 	}
 
 	/// <summary>
@@ -41,23 +41,23 @@ public class JSONEngine {
 	/// </summary>
 	public static string StringArrayToJSONString (string[] data)
 	{
-		Dictionary<string, string> xml = new Dictionary<string, string> ();
+		Dictionary<string, string> entries = new Dictionary<string, string> ();
 		for (int i = 0; i<data.Length; i++) {
-			xml.Add(i.ToString(), data[i]);
+			entries.Add(i.ToString(), data[i]);
 		}
-		return StringDictionaryToJSONString (xml);
+		return StringDictionaryToJSONString (entries);
 	}
 
 	public static string JSONArrayToJSONString (JSONArray data)
 	{
-		Dictionary<string, string> xml = new Dictionary<string, string> ();
+		Dictionary<string, string> entries = new Dictionary<string, string> ();
 		int i = 0;
 		foreach (JSONNode n in data) {
 			// Only each element's Value is kept, so nested objects do not survive intact.
-			xml.Add(i.ToString(), n.Value);
+			entries.Add(i.ToString(), n.Value);
 			i++;
 		}
-		return StringDictionaryToJSONString (xml);
+		return StringDictionaryToJSONString (entries);
 	}
 
 	public static string StringDictionaryToJSONString (Dictionary<string, string> data)

@@ -38,7 +38,7 @@ public class RankingEngine : MonoBehaviour
 
 	public static int? myRanking;
 
-	private GameObject rankingPrefab;
+	private GameObject friendRankingPopup;
 
 	private RankingEngine.EachItemCallback eachItemCallback;
 
@@ -59,7 +59,7 @@ public class RankingEngine : MonoBehaviour
 		CommonConfig.ITEM_RANK_DICTIONARY[4] = string.Empty;
 		// This is null when no object carries the tag. setRankingData checks for that before
 		// showing the panel.
-		this.rankingPrefab = GameObject.FindGameObjectWithTag("PopupFriendRank");
+		this.friendRankingPopup = GameObject.FindGameObjectWithTag("PopupFriendRank");
 	}
 
 	public void retrieveFriendRanking(int mode, int stage, bool weekly, RankingEngine.EachItemCallback eachItemCallback, RankingEngine.AllItemsCallback allItemsCallback)
@@ -180,9 +180,9 @@ public class RankingEngine : MonoBehaviour
 				{
 					this.allItemsCallback(list);
 				}
-				if (this.rankingPrefab != null)
+				if (this.friendRankingPopup != null)
 				{
-					GameObject panelObject = this.rankingPrefab.gameObject.GetComponentInChildren<FriendRankingPanel>().gameObject;
+					GameObject panelObject = this.friendRankingPopup.GetComponentInChildren<FriendRankingPanel>().gameObject;
 					panelObject.GetComponent<dfPanel>().IsVisible = true;
 				}
 			}

@@ -67,8 +67,8 @@ public class StageRankingListContainer : MonoBehaviour {
 		// With a single friend on the map for a given stage, a profile popup replaces the list and
 		// this object is destroyed.
 		if(stageRankingList.Count == 1 && Application.loadedLevelName.Equals("Map") && this.stage != null){
-			GameObject _g = Instantiate(BundleManager.LoadPrefab("Popup_UserProfile_Prefab", "CommonPopup")) as GameObject;
-			_g.GetComponentInChildren<UserProfileDialogEvents>().stageRanking = stageRankingList[0];
+			GameObject profilePopup = Instantiate(BundleManager.LoadPrefab("Popup_UserProfile_Prefab", "CommonPopup")) as GameObject;
+			profilePopup.GetComponentInChildren<UserProfileDialogEvents>().stageRanking = stageRankingList[0];
 			Destroy(this.go);
 		} else {
 			// An empty result shows the invite-friends panel instead of the list.
@@ -106,10 +106,10 @@ public class StageRankingListContainer : MonoBehaviour {
     public void removeStageRanking(int index) {
         this.stageRankingList.RemoveAt(index);
         // Re-virtualizing resets scrolling, so the position is saved and restored around it.
-        Vector2 tmp = this._scrollPanel.ScrollPosition;
+        Vector2 scrollPosition = this._scrollPanel.ScrollPosition;
         this._scrollPanel.ResetVirtualScrollingData();
         this._scrollPanel.Virtualize(this.stageRankingList);
-        this._scrollPanel.ScrollPosition = tmp;
+        this._scrollPanel.ScrollPosition = scrollPosition;
     }
     #endregion
 }

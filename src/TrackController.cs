@@ -670,7 +670,7 @@ public class TrackController : Singleton<TrackController> {
 						// item list; the other names are joined with a leading space, e.g. " undo
 						// swap".
 						if (item.Equals("heart")) {
-							EventBuilder eventParams1 = new EventBuilder()
+							EventBuilder heartParams = new EventBuilder()
 								.AddParam("clientVersion", BundleVersionBindings.BundleVersion)
 									.AddParam("userLevel", userLevel)
 									.AddParam("itemType", "HEART")
@@ -678,7 +678,7 @@ public class TrackController : Singleton<TrackController> {
 									.AddParam("action", "USED")
 									.AddParam("itemID", "heart")
 									.AddParam("missionID", Singleton<TrackController>.instance.convertIDFormat(StageEngine.stage.Value.ToString()));
-							Singleton<TrackController>.instance.deltaDANSendEventNameAndeParam("itemActioned", eventParams1);
+							Singleton<TrackController>.instance.deltaDANSendEventNameAndeParam("itemActioned", heartParams);
 							
 						}else{
 							itemName = itemName + " " +item;

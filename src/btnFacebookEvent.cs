@@ -47,8 +47,8 @@ public class btnFacebookEvent : MonoBehaviour
         GUI.Label(new Rect((windowRect.width - 22) / 2, 5, 22, 40), "Info");
         GUI.Label(new Rect(10, 25, windowRect.width, 40), message_show);
 
-        float buttonHeight = 70;
-        if (GUI.Button(new Rect((windowRect.width - 100) / 2, buttonHeight, 100, 20), "Done"))
+        float buttonTop = 70;
+        if (GUI.Button(new Rect((windowRect.width - 100) / 2, buttonTop, 100, 20), "Done"))
         {
             show = false;
         }
@@ -171,13 +171,13 @@ public class btnFacebookEvent : MonoBehaviour
     /// </summary>
     private IEnumerator shareScreenshot()
     {
-        yield return StartCoroutine(wailForRecentScreenShot());
+        yield return StartCoroutine(waitForRecentScreenShot());
         FBConnect.PostPhoto(createScreenShotWWWForm(), FBShareScoreCallback);
     }
 
     private IEnumerator shareOpenGraphStory()
     {
-        yield return StartCoroutine(wailForRecentScreenShot());
+        yield return StartCoroutine(waitForRecentScreenShot());
         FBConnect.StagingImage(createScreenShotWWWForm(), uploadScreenShotCallback);
     }
 
@@ -185,7 +185,7 @@ public class btnFacebookEvent : MonoBehaviour
     /// Starts a capture and yields each frame until it is ready, so the PNG encoding below always
     /// has a texture to read.
     /// </summary>
-    private IEnumerator wailForRecentScreenShot()
+    private IEnumerator waitForRecentScreenShot()
     {
         Singleton<ScreenShotManager>.instance.Init();
         while (ScreenShotManager.RecentScreenShot == null)

@@ -76,9 +76,9 @@ public class btnSendRequest : MonoBehaviour
     public void playGiftSound()
     {
         AudioClip _clip = BundleManager.LoadAudioClip("gift", "SFX");
-        GameObject dump = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
+        GameObject soundObject = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
 
-        GameSound gameSound = dump.GetComponent<GameSound>();
+        GameSound gameSound = soundObject.GetComponent<GameSound>();
         gameSound.SoundClip = _clip;
         gameSound.SoundVolume = CommonConfig.SOUND_VOLUME;
         gameSound.SoundDestroy = true;
