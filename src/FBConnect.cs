@@ -201,11 +201,9 @@ public class FBConnect
 
 		apiCompleteCallback = callback;
 
-		string Link = link;
-		
 		FB.Feed(
 		        "", 			//toId
-		        Link,			//link
+		        link,			//link
 		        linkName,	//linkName
 		        linkCaption,	//linkCaption
 		        linkDescription, //linkDescription

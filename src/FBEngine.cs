@@ -47,8 +47,7 @@ public class FBEngine : Singleton<FBEngine> {
 		JSONArray friends = json["data"].AsArray;
 		
 		foreach(JSONNode friend in friends){
-			Friend buff = new Friend(friend["id"].Value,friend["name"].Value,string.Format("http://graph.facebook.com/{0}/picture?width=140&height=140",friend["id"].Value));
-			friendList.Add(buff);
+			friendList.Add(new Friend(friend["id"].Value,friend["name"].Value,string.Format("http://graph.facebook.com/{0}/picture?width=140&height=140",friend["id"].Value)));
 		}
 		
 		if(retrieveFriendListCallback!=null){
@@ -103,10 +102,10 @@ public class FBEngine : Singleton<FBEngine> {
 		rewardCallback = callback;
 		
 		string url = CommonConfig.API_URL + "route=game/facebook/invite";
-		Dictionary<string,string> d = new Dictionary<string, string>();
+		Dictionary<string,string> fields = new Dictionary<string, string>();
 
-		d.Add("friend_list", friendsList);
-		StartCoroutine(ServerEngine.BytePostData(url,d,new ServerEngine.Callback(CreateRewardList),false));
+		fields.Add("friend_list", friendsList);
+		StartCoroutine(ServerEngine.BytePostData(url,fields,new ServerEngine.Callback(CreateRewardList),false));
 		
 	}
 	#endregion 
@@ -131,8 +130,7 @@ public class FBEngine : Singleton<FBEngine> {
 		JSONArray results = data["results"].AsArray;
 
 		foreach(JSONNode item in results){
-			Friend f = new Friend(item["fb_id"].Value,item["firstname"].Value,item["image"].Value);
-			friendList.Add(f);
+			friendList.Add(new Friend(item["fb_id"].Value,item["firstname"].Value,item["image"].Value));
 		}
 		if(retrieveFriendListCallback!=null){
 			retrieveFriendListCallback();	

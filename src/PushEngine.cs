@@ -61,12 +61,10 @@ public class PushEngine : Singleton<PushEngine>
 		if (PlayerInfo.IsLoggedIn)
 		{
 			string deviceToken = string.Empty;
-			string os = string.Empty;
 			WWWForm form = new WWWForm();
 			deviceToken = PushEngine.androidDeviceToken();
-			os = "Android";
 			form.AddField("device_token", deviceToken);
-			form.AddField("os", os);
+			form.AddField("os", "Android");
 			string url = CommonConfig.API_URL + "route=game/app/registerDeviceToken";
 			LogManager.Log("registerDeviceToken try to regist push with url = " + url);
 			LogManager.Log("registerDeviceToken try to regist push with device token = " + deviceToken);

@@ -173,8 +173,7 @@ public class RankingEngine : MonoBehaviour
 					{
 						this.eachItemCallback(customerId, name, image, bestScore, rank);
 					}
-					Ranking item = new Ranking(customerId, name, image, bestScore, rank.Value);
-					list.Add(item);
+					list.Add(new Ranking(customerId, name, image, bestScore, rank.Value));
 				}
 				if (this.allItemsCallback != null)
 				{
@@ -214,8 +213,7 @@ public class RankingEngine : MonoBehaviour
 					string image = current["image"].Value;
 					int secLeft = current["sec_left"].AsInt;
 					int level = current["level"].AsInt;
-					StageRanking item = new StageRanking(fbId, name, stageId, star, image, secLeft, level);
-					list.Add(item);
+					list.Add(new StageRanking(fbId, name, stageId, star, image, secLeft, level));
 				}
 			}
 		}
