@@ -16,9 +16,9 @@ public class AdvertiseEngine : MonoBehaviour {
 		{
 			if(_advertiseEngine == null)
 			{
-				GameObject prefabAsset = Instantiate(Resources.Load("Prefabs/AdvertiseEngine")) as GameObject;
-				DontDestroyOnLoad(prefabAsset);
-				_advertiseEngine = prefabAsset.GetComponent<AdvertiseEngine>();
+				GameObject engineObject = Instantiate(Resources.Load("Prefabs/AdvertiseEngine")) as GameObject;
+				DontDestroyOnLoad(engineObject);
+				_advertiseEngine = engineObject.GetComponent<AdvertiseEngine>();
 			}
 			return _advertiseEngine;
 		}
