@@ -38,7 +38,7 @@ public class RankingEngine : MonoBehaviour
 
 	public static int? myRanking;
 
-	private GameObject rankingPrefab;
+	private GameObject friendRankingPopup;
 
 	private RankingEngine.EachItemCallback eachItemCallback;
 
@@ -51,7 +51,7 @@ public class RankingEngine : MonoBehaviour
 		// Resets mode and rankingType to 1 and fills ITEM_RANK_DICTIONARY keys 1 to 4. Keys 1 and
 		// 4 map to an empty string.
 		RankingEngine.noResult = false;
-		RankingEngine.mode = 1;
+		RankingEngine.mode = CommonConfig.ENDLESS_MODE;
 		RankingEngine.rankingType = 1;
 		CommonConfig.ITEM_RANK_DICTIONARY[1] = string.Empty;
 		CommonConfig.ITEM_RANK_DICTIONARY[2] = "country_rank";
@@ -59,7 +59,7 @@ public class RankingEngine : MonoBehaviour
 		CommonConfig.ITEM_RANK_DICTIONARY[4] = string.Empty;
 		// This is null when no object carries the tag. setRankingData checks for that before
 		// showing the panel.
-		this.rankingPrefab = GameObject.FindGameObjectWithTag("PopupFriendRank");
+		this.friendRankingPopup = GameObject.FindGameObjectWithTag("PopupFriendRank");
 	}
 
 	public void retrieveFriendRanking(int mode, int stage, bool weekly, RankingEngine.EachItemCallback eachItemCallback, RankingEngine.AllItemsCallback allItemsCallback)
@@ -109,7 +109,7 @@ public class RankingEngine : MonoBehaviour
 		{
 			// The stage sent is one lower than the one passed in, so 5 is sent as "4". When stage
 			// is null, no stage field is sent.
-			stage = ((!stage.HasValue) ? default(int?) : new int?(stage.Value - 1));
+			stage = stage - 1;
 			form.AddField("stage", stage.ToString());
 		}
 		this.allStageItemsCallback = allStageItemsCallback;
@@ -162,27 +162,26 @@ public class RankingEngine : MonoBehaviour
 					}
 					string image = current["image"].Value;
 					int bestScore = current["best_score"].AsInt;
-					int? rank = new int?(current["rank"].AsInt);
+					int? rank = current["rank"].AsInt;
 					// PlayerPrefs.GetInt returns 0 when the key is unset, so only a row with
 					// customer_id 0 would match then.
 					if (PlayerPrefs.GetInt(ScoreManager.ID) == customerId)
 					{
-						RankingEngine.myRanking = new int?(current["rank"].AsInt);
+						RankingEngine.myRanking = current["rank"].AsInt;
 					}
 					if (this.eachItemCallback != null)
 					{
 						this.eachItemCallback(customerId, name, image, bestScore, rank);
 					}
-					Ranking item = new Ranking(customerId, name, image, bestScore, rank.Value);
-					list.Add(item);
+					list.Add(new Ranking(customerId, name, image, bestScore, rank.Value));
 				}
 				if (this.allItemsCallback != null)
 				{
 					this.allItemsCallback(list);
 				}
-				if (this.rankingPrefab != null)
+				if (this.friendRankingPopup != null)
 				{
-					GameObject panelObject = this.rankingPrefab.gameObject.GetComponentInChildren<FriendRankingPanel>().gameObject;
+					GameObject panelObject = this.friendRankingPopup.GetComponentInChildren<FriendRankingPanel>().gameObject;
 					panelObject.GetComponent<dfPanel>().IsVisible = true;
 				}
 			}
@@ -214,8 +213,7 @@ public class RankingEngine : MonoBehaviour
 					string image = current["image"].Value;
 					int secLeft = current["sec_left"].AsInt;
 					int level = current["level"].AsInt;
-					StageRanking item = new StageRanking(fbId, name, stageId, star, image, secLeft, level);
-					list.Add(item);
+					list.Add(new StageRanking(fbId, name, stageId, star, image, secLeft, level));
 				}
 			}
 		}
