@@ -177,12 +177,11 @@ public class StageEngine : Singleton<StageEngine> {
                 string[] para = new string[parameter.Count];
 
                 int i = 0;
-                foreach (JSONNode data2 in parameter) {
-                    para[i++] = data2.Value;
+                foreach (JSONNode node in parameter) {
+                    para[i++] = node.Value;
                 }
 
-                CriteriaFunction b = new CriteriaFunction(goalCriteria["name"].Value, para);
-                GamePlay.goalCriteriaList.Add(b);
+                GamePlay.goalCriteriaList.Add(new CriteriaFunction(goalCriteria["name"].Value, para));
                 descriptionList.Add(goalCriteria["description"].Value);
             }
             stageDescription = string.Join(", ", descriptionList.ToArray());
@@ -192,12 +191,11 @@ public class StageEngine : Singleton<StageEngine> {
                 JSONArray parameter = failCriteria["parameter"].AsArray;
                 string[] para = new string[parameter.Count];
                 int i = 0;
-                foreach (JSONNode data2 in parameter) {
-                    para[i++] = data2.Value;
+                foreach (JSONNode node in parameter) {
+                    para[i++] = node.Value;
                 }
 
-                CriteriaFunction b = new CriteriaFunction(failCriteria["name"].Value, para);
-                GamePlay.failCriteriaList.Add(b);
+                GamePlay.failCriteriaList.Add(new CriteriaFunction(failCriteria["name"].Value, para));
             }
 
             GamePlay.initialMoveCountdown = 0;
@@ -286,9 +284,7 @@ public class StageEngine : Singleton<StageEngine> {
                     string level = result["level"].Value;
                     string item_name = result["item_name"].Value;
 
-                    HelpFriendInfo helpFriendInfo = new HelpFriendInfo(customer_id, fb_id, customerName, stage_id, star, duration, image, level, item_name);
-                   
-                    helpFriendInfoList.Add(helpFriendInfo);
+                    helpFriendInfoList.Add(new HelpFriendInfo(customer_id, fb_id, customerName, stage_id, star, duration, image, level, item_name));
                 }
             }
         }
@@ -329,14 +325,12 @@ public class StageEngine : Singleton<StageEngine> {
                     // SimpleJSON returns a placeholder for a missing key that compares equal to
                     // null, so a stage without player data gets a null helpPlayer.
                     if (stage["player"]["customer_id"] != null) { // store player data for help
-                        Player player = new Player(stage["player"]["fb_id"], stage["player"]["customer_id"].AsInt, stage["player"]["firstname"], stage["player"]["lastname"], stage["player"]["image"], 0);
-                        helpPlayer = player;
+                        helpPlayer = new Player(stage["player"]["fb_id"], stage["player"]["customer_id"].AsInt, stage["player"]["firstname"], stage["player"]["lastname"], stage["player"]["image"], 0);
                     }
 
                     foreach (JSONNode friend in stage["friends"].AsArray) {
                         if (friend["customer_id"] != null) { // store friend data for help friend
-                            Player f = new Player(friend["fb_id"], friend["customer_id"].AsInt, friend["firstname"], friend["lastname"], friend["image"], 0);
-                            friends.Add(f);
+                            friends.Add(new Player(friend["fb_id"], friend["customer_id"].AsInt, friend["firstname"], friend["lastname"], friend["image"], 0));
                         }
                     }
 
@@ -363,23 +357,20 @@ public class StageEngine : Singleton<StageEngine> {
                     // conditions with their own unlock lists. Each group element must be a JSON
                     // array.
                     foreach (JSONArray conditionGroupObject in conditionGroupArray) {
-                        List<UnLockCondition> unLockConditionGroups = new List<UnLockCondition>();
-                        foreach (JSONNode group in conditionGroupObject) {
-                            if (group != null) {
+                        List<UnLockCondition> unLockConditions = new List<UnLockCondition>();
+                        foreach (JSONNode condition in conditionGroupObject) {
+                            if (condition != null) {
                                 List<Unlock> unlockList = new List<Unlock>();
-                                foreach (JSONNode unlockObject in group["unlock"].AsArray) {
+                                foreach (JSONNode unlockObject in condition["unlock"].AsArray) {
                                     if (unlockObject != null) {
-                                        Unlock unlock = new Unlock(unlockObject["image"], unlockObject["type"], unlockObject["ofStar"].AsInt, unlockObject["star"].AsInt, unlockObject["name"]);
-                                        unlockList.Add(unlock);
+                                        unlockList.Add(new Unlock(unlockObject["image"], unlockObject["type"], unlockObject["ofStar"].AsInt, unlockObject["star"].AsInt, unlockObject["name"]));
                                     }
                                 }
-                                UnLockCondition unlockGroup = new UnLockCondition(group["isComplete"].AsBool, unlockList);
-                                unLockConditionGroups.Add(unlockGroup);
+                                unLockConditions.Add(new UnLockCondition(condition["isComplete"].AsBool, unlockList));
                             }
                         }
 
-                        UnLockConditionGroup conditionGroup = new UnLockConditionGroup(unLockConditionGroups);
-                        unLockConditionGroupList.Add(conditionGroup);
+                        unLockConditionGroupList.Add(new UnLockConditionGroup(unLockConditions));
                     }
 
                     zoneList.Add(new Zone(zone_id, description, hasZone, stages, unLockConditionGroupList));
