@@ -130,11 +130,10 @@ public class SpinWheelContainer : MonoBehaviour
         ticketLabel.Text = ticketCount.ToString();
 
         // Set badge spin
-        GameObject StageMapObject = GameObject.Find("SpinButton");
-        if (StageMapObject != null)
+        GameObject spinButtonObject = GameObject.Find("SpinButton");
+        if (spinButtonObject != null)
         {
-            SpinButtonOnMapSagaEvents SpinButtonOnMapSagaEvents = StageMapObject.GetComponent<SpinButtonOnMapSagaEvents>();
-            SpinButtonOnMapSagaEvents.setBadge(ticketCount);
+            spinButtonObject.GetComponent<SpinButtonOnMapSagaEvents>().setBadge(ticketCount);
         }
         
         
@@ -460,9 +459,9 @@ public class SpinWheelContainer : MonoBehaviour
     /// 360 so the last sector wraps to the first. Because of the strict z &gt; start test, angles
     /// below the start of sector 0 never match it.
     /// </summary>
-    bool InBlock(float z, int rewardID)
+    bool InBlock(float z, int sector)
     {
-        return z > CommonConfig.SPIN_DEGREE_LIST[rewardID] && mod(z - CommonConfig.SPIN_DEGREE_LIST[rewardID], 360) < mod(CommonConfig.SPIN_DEGREE_LIST[(int)mod(rewardID + 1, CommonConfig.SPIN_DEGREE_LIST.Length)] - CommonConfig.SPIN_DEGREE_LIST[rewardID], 360);
+        return z > CommonConfig.SPIN_DEGREE_LIST[sector] && mod(z - CommonConfig.SPIN_DEGREE_LIST[sector], 360) < mod(CommonConfig.SPIN_DEGREE_LIST[(int)mod(sector + 1, CommonConfig.SPIN_DEGREE_LIST.Length)] - CommonConfig.SPIN_DEGREE_LIST[sector], 360);
     }
 
 
@@ -514,11 +513,7 @@ public class SpinWheelContainer : MonoBehaviour
         else if (rewardID <= 6)
         {
           
-            string path = "atlas_item_dynamic";
-            dfAtlas atlas = ReplaceAtlasManager.LoadAtlasFromName(path);
-            
-            
-            itemDisplaySprite.Atlas = atlas;
+            itemDisplaySprite.Atlas = ReplaceAtlasManager.LoadAtlasFromName("atlas_item_dynamic");
             itemDisplaySprite.SpriteName = CommonConfig.SPIN_WHEEL_LIST[rewardID];
             itemDisplaySprite.Size = defaultItemSize;
             
@@ -531,33 +526,30 @@ public class SpinWheelContainer : MonoBehaviour
         {
             //for gem spin
             
-            string path1 = "atlas_gemshop_dynamic";
-            dfAtlas atlas1 = ReplaceAtlasManager.LoadAtlasFromName(path1);
-            
-            itemDisplaySprite.Atlas = atlas1;
+            itemDisplaySprite.Atlas = ReplaceAtlasManager.LoadAtlasFromName("atlas_gemshop_dynamic");
 
-            string atlasName = string.Empty;
+            string spriteName = string.Empty;
             if ( CommonConfig.SPIN_WHEEL_NAME[rewardID].Contains("gem 20"))
             {
-                atlasName = "20-gem";
+                spriteName = "20-gem";
                 itemDisplaySprite.Size = new Vector2(defaultItemSize.x, defaultItemSize.y * 2f/3f);
 
             }
             else if ( CommonConfig.SPIN_WHEEL_NAME[rewardID].Contains("gem 50"))
             {
-                atlasName = "55-gem";
+                spriteName = "55-gem";
                 itemDisplaySprite.Size = new Vector2(defaultItemSize.x, defaultItemSize.y * 0.62676054f);
 
             }
             else if ( CommonConfig.SPIN_WHEEL_NAME[rewardID].Contains("gem 100"))
             {
-                atlasName = "120-gem";
+                spriteName = "120-gem";
                 itemDisplaySprite.Size = new Vector2(defaultItemSize.x*1.2f, defaultItemSize.y * 1.0969325f);
 
             }
 
-            itemDisplaySprite.SpriteName = atlasName;
-            perchaseGemPanelEvents.gemItem.SpriteName = atlasName;
+            itemDisplaySprite.SpriteName = spriteName;
+            perchaseGemPanelEvents.gemItem.SpriteName = spriteName;
             perchaseGemPanelEvents.gemItem.Size = itemDisplaySprite.Size;
 
             itemDisplaySprite.Show();
