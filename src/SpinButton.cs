@@ -107,15 +107,15 @@ public class SpinButton : MonoBehaviour
         if (Config.DELTA_DNA_EVENT && product != null)
         {
 
-            int LEVEL = 0;
+            int level = 0;
             if (Singleton<PlayerInfo>.instance.LevelInfo.ContainsKey("level"))
             {
-                LEVEL = Singleton<PlayerInfo>.instance.LevelInfo["level"];
+                level = Singleton<PlayerInfo>.instance.LevelInfo["level"];
             }
 
             DeltaDNA.EventBuilder viewedProductEvent = new DeltaDNA.EventBuilder()
           .AddParam("clientVersion", BundleVersionBindings.BundleVersion)
-          .AddParam("userLevel", LEVEL)
+          .AddParam("userLevel", level)
           .AddParam("viewedProductName", product.name)
           .AddParam("viewedProductID", product.productId);
             Singleton<TrackController>.instance.deltaDANSendEventNameAndeParam("productViewed", viewedProductEvent);
@@ -156,10 +156,10 @@ public class SpinButton : MonoBehaviour
             }
             else if (spinType == 1)
             {
-                // A missing price counts as 0. Since PRICE > 0 is also required, an unpriced item
+                // A missing price counts as 0. Since price > 0 is also required, an unpriced item
                 // always shows the gem error popup.
-                int PRICE = (Singleton<PlayerInfo>.instance.ItemPrice.ContainsKey(itemBonus)) ? Singleton<PlayerInfo>.instance.ItemPrice[itemBonus] : 0;
-                if (Singleton<PlayerInfo>.instance.PlayerItem.ContainsKey("gem") && Singleton<PlayerInfo>.instance.PlayerItem["gem"] >= PRICE && PRICE > 0)
+                int price = (Singleton<PlayerInfo>.instance.ItemPrice.ContainsKey(itemBonus)) ? Singleton<PlayerInfo>.instance.ItemPrice[itemBonus] : 0;
+                if (Singleton<PlayerInfo>.instance.PlayerItem.ContainsKey("gem") && Singleton<PlayerInfo>.instance.PlayerItem["gem"] >= price && price > 0)
                 {
                     playBonusWithGem();
                 }
