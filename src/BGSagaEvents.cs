@@ -7,12 +7,11 @@ public class BGSagaEvents : MonoBehaviour {
 
 		public void Start(){
 			_textureSprite = this.GetComponent<dfTextureSprite> ();
-			String str = string.Empty;
 			// The zone index selects the background name, and the file loads from
 			// "Image/BG_Gameplay/BG-<name>".
-			str = CommonConfig.ZONE_BACKGROUND [(int)StageEngine.zone];
+			String background = CommonConfig.ZONE_BACKGROUND [(int)StageEngine.zone];
 			
-			_textureSprite.Texture = (Texture2D) Resources.Load("Image/BG_Gameplay/BG-" + str,typeof(Texture2D));
+			_textureSprite.Texture = (Texture2D) Resources.Load("Image/BG_Gameplay/BG-" + background,typeof(Texture2D));
 		}
 
 }
