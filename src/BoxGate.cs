@@ -75,8 +75,8 @@ public class BoxGate: MonoBehaviour {
 			
 			LoadingManager.HideLoading();
 			
-			GameObject _unlockIsland = Instantiate(BundleManager.LoadPrefab("Popup_UnlockIsland_Prefab","CommonPopup")) as GameObject;
-			PopupUnlockIsland popupUnlockIsland = _unlockIsland.GetComponentInChildren<PopupUnlockIsland>();
+			GameObject unlockIslandPopup = Instantiate(BundleManager.LoadPrefab("Popup_UnlockIsland_Prefab","CommonPopup")) as GameObject;
+			PopupUnlockIsland popupUnlockIsland = unlockIslandPopup.GetComponentInChildren<PopupUnlockIsland>();
 			popupUnlockIsland.setZoneId (this.zoneId);
 			popupUnlockIsland.setCondition(unLockConditions);				
 		}
@@ -117,9 +117,9 @@ public class BoxGate: MonoBehaviour {
 
 		IEnumerator LoadAvatar (string url) {
 		
-			WWW ImgRequestTexture = new WWW(url);
-			yield return ImgRequestTexture;
-			avatarRaw.texture = (Texture) ImgRequestTexture.texture;
+			WWW avatarRequest = new WWW(url);
+			yield return avatarRequest;
+			avatarRaw.texture = avatarRequest.texture;
 		}
 
 

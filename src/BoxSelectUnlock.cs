@@ -54,9 +54,7 @@ public class BoxSelectUnlock: MonoBehaviour {
 		}else if(unlock.type.Equals ("achievement")){
 			// Achievement icons come from the mission atlas, which LoadAtlasFromName resolves for
 			// SD or HD.
-			string atlasName = "atlas_mission_dynamic";
-			var _atlas = ReplaceAtlasManager.LoadAtlasFromName (atlasName,null);
-			monterSprite.Atlas=_atlas;
+			monterSprite.Atlas = ReplaceAtlasManager.LoadAtlasFromName ("atlas_mission_dynamic",null);
 			monterSprite.SpriteName = unlock.image;
 		}
 	}

@@ -27,8 +27,8 @@ public class OpenDoor : MonoBehaviour {
 	}
 	public void getItemListComplete(Dictionary<string, int> itemAll) { 
 		LoadingManager.HideLoading();
-		GameObject p = Instantiate(BundleManager.LoadPrefab ("Popup_UnlockIsland_Prefab", "CommonPopup")) as GameObject;
-		PopupUnlockIsland dialog = p.GetComponentInChildren<PopupUnlockIsland>();
+		GameObject popup = Instantiate(BundleManager.LoadPrefab ("Popup_UnlockIsland_Prefab", "CommonPopup")) as GameObject;
+		PopupUnlockIsland dialog = popup.GetComponentInChildren<PopupUnlockIsland>();
 		// setzoneId and setCondition must run before a click, or the popup gets zero and null.
 		dialog.setZoneId (zoneId, maxZone);
 		dialog.setCondition (unLockConditions);
