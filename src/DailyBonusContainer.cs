@@ -71,17 +71,17 @@ public class DailyBonusContainer : MonoBehaviour {
 	/// Items 8 and 9 are alternatives revealed after a pick: 9 when item 7 was picked, otherwise 8.
 	/// Clicking is then turned off for every item.
 	/// </summary>
-	public void setItemSelect (DailyBonusItem _dailyBonusItem) {
+	public void setItemSelect (DailyBonusItem selectedItem) {
 		DailyBonusItem[] dailyBonusItemList = _panel.GetComponentsInChildren<DailyBonusItem>();
 		foreach(DailyBonusItem dailyBonusItem in dailyBonusItemList) {
 			dailyBonusItem.setCanClick(false);
 			if(dailyBonusItem.itemNumber == 8) {
-				if(_dailyBonusItem.itemNumber != 7) {
+				if(selectedItem.itemNumber != 7) {
 					dailyBonusItem.setVisible(true);
 				}
 			}
 			if(dailyBonusItem.itemNumber == 9) {
-				if(_dailyBonusItem.itemNumber == 7) {
+				if(selectedItem.itemNumber == 7) {
 					dailyBonusItem.setVisible(true);
 				}
 			}
@@ -95,10 +95,10 @@ public class DailyBonusContainer : MonoBehaviour {
 	/// </summary>
 	public void RemoveDialog(){
 		tweenVector3[1].Play();
-		StartCoroutine(DestroyHeartShopDialog());
+		StartCoroutine(DestroyDialog());
 	}
 
-	private IEnumerator DestroyHeartShopDialog(){
+	private IEnumerator DestroyDialog(){
 		// The 0.6-second wait lets the closing tween play before the whole root object is removed.
 		yield return new WaitForSeconds(0.6f);
 		Destroy(transform.root.gameObject);
