@@ -11,7 +11,7 @@ public class ContainerMapSagaEvents : MonoBehaviour
 		public dfPanel rainbowPanel;
 
 
-		private LetSpinButton ticketAmount;
+		private LetSpinButton letSpinButton;
 		public static List<Reward> rewardlist;
 		public static List<Stage> stageList;
 		public static List<Zone> zoneList;
@@ -94,7 +94,7 @@ public class ContainerMapSagaEvents : MonoBehaviour
 				BundleManager.LoadPrefab("Popup_Ticket_Prefab", "CommonPopup"));
 								TicketDialog ticketdialog = 
 				panel.GetComponentInChildren<TicketDialog> ();
-								ticketAmount = panel.GetComponentInChildren
+								letSpinButton = panel.GetComponentInChildren
 				<LetSpinButton> ();
 								ticketdialog.SetTicketText (int.Parse (item.object_value));
 								panel.SetActive (false);
