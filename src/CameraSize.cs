@@ -26,10 +26,10 @@ public class CameraSize : MonoBehaviour
 
         // Both the viewport offset and the size grow linearly with the clamped ratio, so a taller
         // screen shows more of the board.
-        float YCoefficient = 0.135f * currentRatio + 0.82f;
+        float yCoefficient = 0.135f * currentRatio + 0.82f;
         float yPos = 0.135f * currentRatio - 0.24f;
 
-        float size = YCoefficient * (1.075f * GamePlay.size + 0.375f);
+        float size = yCoefficient * (1.075f * GamePlay.size + 0.375f);
         _camera = GetComponent<Camera>();
         _camera.rect = new Rect(0, yPos, 1, 1);
         _camera.orthographicSize = size;

@@ -54,9 +54,9 @@ public class CongratulationPanelEvents : MonoBehaviour
     public void PlaySound()
     {
         AudioClip _clip = BundleManager.LoadAudioClip("gift", "SFX");
-        GameObject dump = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
+        GameObject soundObject = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
 
-        GameSound gameSound = dump.GetComponent<GameSound>();
+        GameSound gameSound = soundObject.GetComponent<GameSound>();
         gameSound.SoundClip = _clip;
         // One louder than the standard effect volume.
         gameSound.SoundVolume = CommonConfig.SOUND_VOLUME + 1;

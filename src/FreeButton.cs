@@ -72,8 +72,8 @@ public class FreeButton : MonoBehaviour {
         // One popup per reward. Every entry must be an ItemReward, and object_value must parse as
         // an int.
         foreach (ItemReward reward in itemRewardList) {
-            GameObject _go = Instantiate(BundleManager.LoadPrefab("Popup_GemReward_Prefab", "CommonPopup")) as GameObject;
-            ContainerRewardEvents container = _go.GetComponentInChildren<ContainerRewardEvents>();
+            GameObject popup = Instantiate(BundleManager.LoadPrefab("Popup_GemReward_Prefab", "CommonPopup")) as GameObject;
+            ContainerRewardEvents container = popup.GetComponentInChildren<ContainerRewardEvents>();
             container.setReward(reward.object_name, int.Parse(reward.object_value), 2, fruit.title);
 
             // Sends one event per reward in the list, each reporting fruit.gem as the gem amount.
@@ -83,14 +83,14 @@ public class FreeButton : MonoBehaviour {
                 if (Singleton<PlayerInfo>.instance.LevelInfo.ContainsKey("level")) {
                     level = Singleton<PlayerInfo>.instance.LevelInfo["level"];
                 }
-                DeltaDNA.EventBuilder paymentEvent = new DeltaDNA.EventBuilder()
+                DeltaDNA.EventBuilder itemCollectedEvent = new DeltaDNA.EventBuilder()
                                                     .AddParam("userLevel", level)
                                                     .AddParam("clientVersion", BundleVersionBindings.BundleVersion)
                                                     .AddParam("reward", new DeltaDNA.EventBuilder()
                                                             .AddParam("rewardProducts", new DeltaDNA.ProductBuilder().AddVirtualCurrency("GEMS", "GEMS", int.Parse(fruit.gem)))
                                                             .AddParam("rewardName", "FRUIT_REWARD")
                                                     );
-                Singleton<TrackController>.instance.deltaDANSendEventNameAndeParam("itemCollected", paymentEvent);
+                Singleton<TrackController>.instance.deltaDANSendEventNameAndeParam("itemCollected", itemCollectedEvent);
             }
         }
 
