@@ -36,7 +36,7 @@ public class MapSagaPanelEvents : MonoBehaviour
 						// Each entry is "bundle/prefab": part 0 is the bundle, part 1 the prefab
 						// name.
 						string[] mapPaths = mapPath.Split ('/');
-						var mapObject = (GameObject)Instantiate (BundleManager.LoadPrefab ("" + mapPaths [1],mapPaths[0]));
+						var mapObject = (GameObject)Instantiate (BundleManager.LoadPrefab (mapPaths [1],mapPaths[0]));
 						mapObject.transform.SetParent (transform, false);
 			
 				}
