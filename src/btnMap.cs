@@ -7,7 +7,7 @@ public class btnMap : MonoBehaviour {
     private dfButton _button;
     public void Start() {
         _button = GetComponent<dfButton>();
-        if (GamePlay.mode == 3) {
+        if (GamePlay.mode == CommonConfig.SAGA_MODE) {
             _button.Show();
         } else {
             _button.Hide();
