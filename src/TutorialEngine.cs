@@ -28,9 +28,9 @@ public class TutorialEngine : Singleton<TutorialEngine> {
                 foreach (JSONNode stage in stages) {
                     int stage_id = stage["stage_id"].AsInt;
                     JSONArray tutorials = stage["tutorials"].AsArray;
-                    List<string> list = new List<string>();
-                    List<string> list2 = new List<string>();
-                    List<string> list3 = new List<string>();
+                    List<string> keystepList = new List<string>();
+                    List<string> descriptionList = new List<string>();
+                    List<string> unlockItems = new List<string>();
 
                     if (mode == 0) {
                         foreach (JSONNode tutorial in tutorials) {
@@ -58,7 +58,7 @@ public class TutorialEngine : Singleton<TutorialEngine> {
                                 }
                                 JSONArray optionalItemArray = tutorial["optional"].AsArray;
                                 if ("item".Equals((string)tutorial["type"])) {
-                                    list3.Add((string)tutorial["keystep"]);
+                                    unlockItems.Add((string)tutorial["keystep"]);
                                     if (optionalItemArray.Count > 0) {
                                         List<string> optionalItemList = new List<string>();
                                         foreach (JSONNode optional in optionalItemArray) {
@@ -73,32 +73,32 @@ public class TutorialEngine : Singleton<TutorialEngine> {
 
                                 // An empty or missing keystep leaves info.keystep unset.
                                 if (tutorial["keystep"] != string.Empty && tutorial["keystep"] != null) {
-                                    list.Add((string)tutorial["keystep"]);
+                                    keystepList.Add((string)tutorial["keystep"]);
                                     info.keystep = (string)tutorial["keystep"];
                                 }
-                                list2.Add((string)tutorial["description"]);
+                                descriptionList.Add((string)tutorial["description"]);
                                 info.description = (string)tutorial["description"];
                                 CommonConfig.TUTORIAL_STAGE_INFO[stage_id][i] = info;
                                 i++;
                             } else {
-                                list3.Add((string)tutorial["keystep"]);
+                                unlockItems.Add((string)tutorial["keystep"]);
                             }
                         }
                         // Each distinct keystep is added once per stage, in first-seen order.
                         // Later copies are removed, and j-- rechecks the index the removal shifted
                         // into. ["a","b","a"] gives ["a","b"].
-                        if (list3.Count > 0) {
-                            for (int i2 = 0; i2 < list3.Count; i2++) {
-                                string unlockItem = list3[i2];
+                        if (unlockItems.Count > 0) {
+                            for (int itemIndex = 0; itemIndex < unlockItems.Count; itemIndex++) {
+                                string unlockItem = unlockItems[itemIndex];
                                 CommonConfig.UNLOCK_ITEM_LIST.Add(unlockItem);
-                                for (int j = i2 + 1; j < list3.Count; j++) {
-                                    if (unlockItem.Equals(list3[j])) {
-                                        list3.RemoveAt(j);
+                                for (int j = itemIndex + 1; j < unlockItems.Count; j++) {
+                                    if (unlockItem.Equals(unlockItems[j])) {
+                                        unlockItems.RemoveAt(j);
                                         j--;
                                     }
                                 }
                             }
-                            CommonConfig.TUTORIAL_STAGE_ITEM[stage_id] = list3.ToArray();
+                            CommonConfig.TUTORIAL_STAGE_ITEM[stage_id] = unlockItems.ToArray();
                         }
                     }
                 }
