@@ -7,7 +7,7 @@ using UnityEngine;
 /// Fetches achievement characters from the server and claims their gem rewards.
 /// </summary>
 public class FruitListEngine : Singleton<FruitListEngine> {
-	public delegate void Callback (List<Reward> fruitList);
+	public delegate void Callback (List<Reward> rewardList);
 	public Callback unlockCallback;
 
 	public delegate void CallbackComplete (List<Fruit> fruitList);
@@ -52,19 +52,19 @@ public class FruitListEngine : Singleton<FruitListEngine> {
 	private void RetrieveFruitRewardCallback(JSONNode data) {
 		
 		JSONClass node = data ["results"].AsObject;
-		List<Reward> fruitlist = new List<Reward> ();
+		List<Reward> rewardList = new List<Reward> ();
 		// A response without results or item yields an empty reward list, and the callback still
 		// fires.
 		if (node != null && node ["item"] != null) {
 			JSONArray array = node ["item"].AsArray;
 
-			fruitlist = ItemEngine.getItemRewardList(array);
+			rewardList = ItemEngine.getItemRewardList(array);
 		}
 		
 		
 		
 		if (unlockCallback != null) {
-			unlockCallback (fruitlist);
+			unlockCallback (rewardList);
 		}
 		
 	}
