@@ -47,7 +47,7 @@ public class CompanyScript : MonoBehaviour {
 
     public void Sound1Play()
     {
-        GameObject gameSoundObj = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
+        GameObject gameSoundObj = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
         sound = gameSoundObj.GetComponent<GameSound>();
 
         clip_1 = BundleManager.LoadAudioClip("openning_1", "BGM");
@@ -62,7 +62,7 @@ public class CompanyScript : MonoBehaviour {
 
     public void Sound2Play()
     {
-        GameObject gameSoundObj = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
+        GameObject gameSoundObj = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
         GameSound gameSound = gameSoundObj.GetComponent<GameSound>();
 
         AudioClip clip_2 = BundleManager.LoadAudioClip("openning_2", "BGM");

@@ -36,7 +36,7 @@ public class CutScene : MonoBehaviour
     /// </summary>
     private void playCutSceneZone(int zoneId)
     {
-        zoneID = (int)zoneId;
+        zoneID = zoneId;
         if (zoneId == 1)
         {
             story = Instantiate(BundleManager.LoadPrefab(CommonConfig.STORY_PREFAB_ZONE_1[indexOfListPrefabs], "Saga1")) as GameObject;

@@ -27,8 +27,8 @@ public class FruitCell : MonoBehaviour {
 
 	public void OnClick(dfControl control, dfMouseEventArgs mouseEvent)
 	{
-		GameObject obj = (GameObject)Instantiate( BundleManager.LoadPrefab("Popup_FruitDetail_Prefab", "CommonPopup") ) as GameObject;
-		obj.GetComponentInChildren<FruitDetailDialog> ().fruit = fruit;
+		GameObject detailPopup = (GameObject)Instantiate( BundleManager.LoadPrefab("Popup_FruitDetail_Prefab", "CommonPopup") );
+		detailPopup.GetComponentInChildren<FruitDetailDialog> ().fruit = fruit;
 		if (fruit.hasUnlock) {
 			// Voice index is the title's position plus one, so SOUND_DICTIONARY entry zero is
 			// never used by a cell.
@@ -96,7 +96,7 @@ public class FruitCell : MonoBehaviour {
 	public void playSoundFruit(string fruitSound){
 
 		AudioClip sound = BundleManager.LoadAudioClip (fruitSound, "Voice");
-		GameObject gameSoundObj = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
+		GameObject gameSoundObj = (GameObject)Instantiate(Resources.Load("Prefabs/GameSound"));
 		GameSound gameSound = gameSoundObj.GetComponent<GameSound>();
 
 		gameSound.SoundClip = sound;

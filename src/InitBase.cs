@@ -324,14 +324,14 @@ public class InitBase : MonoBehaviour
         // EXP_COEFF scales experience by mode: for example 100 points come to 100 in endless, 120
         // in level mode and 500 in survival.
         CommonConfig.EXP_COEFF[CommonConfig.GAMEPLAY_MODE.ENDLESS] = 1;
-        CommonConfig.EXP_COEFF[CommonConfig.GAMEPLAY_MODE.LEVEL] = (float)1.2;
+        CommonConfig.EXP_COEFF[CommonConfig.GAMEPLAY_MODE.LEVEL] = 1.2f;
         CommonConfig.EXP_COEFF[CommonConfig.GAMEPLAY_MODE.SURVIVAL] = 5;
         // The two tables above are filled before GameManager.Init below runs.
         // Tiles spawned per move, by board size.
-        CommonConfig.SPAWN_COUNT[5] = (int)2;
-        CommonConfig.SPAWN_COUNT[6] = (int)2;
-        CommonConfig.SPAWN_COUNT[7] = (int)3;
-        CommonConfig.SPAWN_COUNT[8] = (int)3;
+        CommonConfig.SPAWN_COUNT[5] = 2;
+        CommonConfig.SPAWN_COUNT[6] = 2;
+        CommonConfig.SPAWN_COUNT[7] = 3;
+        CommonConfig.SPAWN_COUNT[8] = 3;
         Application.targetFrameRate = CommonConfig.DEFAULT_FRAME_RATE;
         if (Config.TEST_MODE)
         {

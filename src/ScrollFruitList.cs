@@ -64,7 +64,7 @@ public class ScrollFruitList : MonoBehaviour {
 		// Fields are staged per fruit because AddPrefab fires OnControlAdded, which reads them for
 		// the new cell.
 		foreach (Fruit fruit in FruitListEngine.fruitList) {
-			GameObject cell = (GameObject)BundleManager.LoadPrefab("FruitCell_Prefab", "CommonBase/Characters") as GameObject;
+			GameObject cell = (GameObject)BundleManager.LoadPrefab("FruitCell_Prefab", "CommonBase/Characters");
 			
 			_achievement_id = fruit.achievement_id;
 			_title = fruit.title;
