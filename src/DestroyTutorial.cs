@@ -7,7 +7,7 @@ public class DestroyTutorial : MonoBehaviour {
     {
         // This only applies in mode 3 with a stage chosen. For tutorial stages the tutorial closes
         // only if it has not yet been marked as done.
-        if(GamePlay.mode == 3 && StageEngine.stage != 0 && StageEngine.stage !=null){
+        if(GamePlay.mode == CommonConfig.SAGA_MODE && StageEngine.stage != 0 && StageEngine.stage !=null){
             if (CommonConfig.TUTORIAL_STAGE_ITEM.ContainsKey((int)StageEngine.stage))
             {
                 if (!(PlayerPrefs.HasKey("Tutorial_Stage_" + StageEngine.stage)))

@@ -43,7 +43,7 @@ public class GameManager : Singleton<GameManager>
             // Modes 1 and 2 share the main-screen flag with the Map scene.
             if (!isBackToMainScreenAlertShowing && Application.loadedLevelName.Equals("Gameplay"))
             {
-                if (GamePlay.mode == 2 || GamePlay.mode == 1)
+                if (GamePlay.mode == CommonConfig.SURVIVAL_MODE || GamePlay.mode == CommonConfig.ENDLESS_MODE)
                 {
                     AndroidDialog _androidALert = AndroidDialog.Create("Notice", "Do you want to go Main Menu?");
                     isBackToMainScreenAlertShowing = true;
@@ -54,7 +54,7 @@ public class GameManager : Singleton<GameManager>
             // Mode 3 in Gameplay goes back to the saga map instead.
             if (!isBackToSagaMapAlertShowing && Application.loadedLevelName.Equals("Gameplay"))
             {
-                if (GamePlay.mode == 3)
+                if (GamePlay.mode == CommonConfig.SAGA_MODE)
                 {
                     AndroidDialog _androidALert = AndroidDialog.Create("Notice", "Do you want to go Saga Map?");
                     isBackToSagaMapAlertShowing = true;

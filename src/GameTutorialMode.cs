@@ -13,7 +13,7 @@ public class GameTutorialMode : MonoBehaviour {
 	public bool haveGift;
 
 	void Start () {
-		if(GamePlay.mode == 3 && CommonConfig.TUTORIAL_STAGE_ITEM.ContainsKey(StageEngine.stage.Value)){
+		if(GamePlay.mode == CommonConfig.SAGA_MODE && CommonConfig.TUTORIAL_STAGE_ITEM.ContainsKey(StageEngine.stage.Value)){
 			if(! PlayerPrefs.HasKey("Tutorial_Stage_"+StageEngine.stage.Value)){
 				Instantiate(BundleManager.LoadPrefab("Item_Tutorial_Prefab", "CommonBase/Tutorial"));
 			} else if(! PlayerPrefs.HasKey(CommonConfig.GIFT_KEY) && ScrollMapSagaPanelEvents.currentStage >= CommonConfig.DISPLAY_LUCKY_STAGE){

@@ -14,7 +14,7 @@ public class nextButtonEvents : MonoBehaviour {
         {
             Tutorial_ETC_Sagamap.tutorialFruitListType = 2;
         }
-        TrackController.checkAds = int.Parse("1");
+        TrackController.checkAds = int.Parse(TrackController.SAGA_FINISH);
         // Moves to the next stage and lets the map start it by itself.
         StageEngine.stage++;
         StageEngine.isNeedAutoStart = true;

@@ -20,7 +20,7 @@ public class okButtonEvents : MonoBehaviour
     public void OnMouseUp(dfControl control, dfMouseEventArgs mouseEvent)
     {
         // Modes 1 and 2 reload the item list before the popup closes.
-        if (GamePlay.mode == 1 || GamePlay.mode == 2)
+        if (GamePlay.mode == CommonConfig.ENDLESS_MODE || GamePlay.mode == CommonConfig.SURVIVAL_MODE)
             GamePlay.initItemList();
 
         if (popupItem != null)
@@ -56,7 +56,7 @@ public class okButtonEvents : MonoBehaviour
     {
         yield return new WaitForSeconds(0.1f);
 
-        if (GamePlay.mode == 3)//saga
+        if (GamePlay.mode == CommonConfig.SAGA_MODE)
             Instantiate(BundleManager.LoadPrefab("Popup_PopularItem_Prefab", "CommonPopup"));
         else
             Instantiate(BundleManager.LoadPrefab("Popup_Item_Prefab", "CommonPopup"));
