@@ -29,7 +29,7 @@ public class ReplaceAtlasManager : Singleton<ReplaceAtlasManager>
 		}
 	}
 
-	public void Replace(dfAtlas atlas, string customSuffixResolution = null, ReplaceCustomAtlas replaceCustomerAtlas = null)
+	public void Replace(dfAtlas atlas, string customSuffixResolution = null, ReplaceCustomAtlas replaceCustomAtlas = null)
 	{
 		// The static fields stay null until Init runs, so callers may skip an explicit Init.
 		if (suffixLanguage == null) Singleton<ReplaceAtlasManager>.instance.Init();
@@ -46,7 +46,7 @@ public class ReplaceAtlasManager : Singleton<ReplaceAtlasManager>
 			
 			string atlasTypeName = string.Empty;
 			
-			if (replaceCustomerAtlas != null) atlasName = replaceCustomerAtlas.GetCustomAtlasName(atlasName);
+			if (replaceCustomAtlas != null) atlasName = replaceCustomAtlas.GetCustomAtlasName(atlasName);
 			
 			// The last underscore-separated part of the name is the atlas type, e.g.
 			// "atlas_mission_dynamic" gives "dynamic".
@@ -116,7 +116,7 @@ public class ReplaceAtlasManager : Singleton<ReplaceAtlasManager>
 				}
 				else if (customSuffixResolution == null)
 					{
-						this.Replace(atlas, string.Empty, replaceCustomerAtlas);
+						this.Replace(atlas, string.Empty, replaceCustomAtlas);
 					}
 			}
 			}
@@ -199,18 +199,17 @@ public class ReplaceAtlasManager : Singleton<ReplaceAtlasManager>
 			}
 		}
 		// Gives null when neither Resources nor the bundle held the atlas.
-		dfAtlas newAtlas = replaceAtlasObject != null ? replaceAtlasObject.GetComponent<dfAtlas>() : null;
-		return newAtlas;
+		return replaceAtlasObject != null ? replaceAtlasObject.GetComponent<dfAtlas>() : null;
 	}
 
 	public static string ResolutionToReplace()
 	{
-		int memoryRequiredKB = 512;
-		memoryRequiredKB = 1024;
+		int memoryRequiredMB = 512;
+		memoryRequiredMB = 1024;
 		// HD is forced only when both TEST_MODE and FORCE_HD_RESOLUTION are true; otherwise a
 		// screen width of 1080 or less, or system memory under 1024, selects SD.
 		if (Config.TEST_MODE==false||Config.FORCE_HD_RESOLUTION==false){
-			if (Screen.width <= 1080 || (SystemInfo.systemMemorySize < memoryRequiredKB)) return "SD";
+			if (Screen.width <= 1080 || (SystemInfo.systemMemorySize < memoryRequiredMB)) return "SD";
 		}
 		return "HD";
 	}
