@@ -43,22 +43,22 @@ public class MemoryManager
     {
         Material[] materialArray = Resources.FindObjectsOfTypeAll<Material>();
 
-        foreach (Material obj in materialArray)
+        foreach (Material material in materialArray)
         {
             // The material is used as a key, so this must run before ClearMemory empties the
             // cache.
-            if (dfMaterialCache.caches.ContainsKey(obj))
+            if (dfMaterialCache.caches.ContainsKey(material))
             {
-				if (!obj.mainTexture.name.Contains("font", true))
+				if (!material.mainTexture.name.Contains("font", true))
                 {
-                    if (commonTextureName != null && commonTextureName.Contains(obj.mainTexture.name))
+                    if (commonTextureName != null && commonTextureName.Contains(material.mainTexture.name))
                     {
-                        LogManager.Log("Prevent Unloading : " + obj.mainTexture);
+                        LogManager.Log("Prevent Unloading : " + material.mainTexture);
                     }
                     else
                     {
-                        LogManager.Log("Unload : " + obj.mainTexture);
-                        Resources.UnloadAsset(obj.mainTexture);
+                        LogManager.Log("Unload : " + material.mainTexture);
+                        Resources.UnloadAsset(material.mainTexture);
                     }                    
                 }
 
