@@ -37,11 +37,11 @@ public class ChangeImageEvent : MonoBehaviour
 		}
 	}
 	public void playGiftSound(){
-		AudioClip backgroundMusic = BundleManager.LoadAudioClip("gift", "SFX");
+		AudioClip giftSound = BundleManager.LoadAudioClip("gift", "SFX");
 
-		GameObject backSoundClone = Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
-		var gameSound = backSoundClone.GetComponent<GameSound>();
-		gameSound.SoundClip = backgroundMusic;
+		GameObject soundObject = Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
+		var gameSound = soundObject.GetComponent<GameSound>();
+		gameSound.SoundClip = giftSound;
 		gameSound.SoundVolume =  CommonConfig.SOUND_VOLUME;
 		gameSound.SoundDestroy = true;
 		gameSound.SoundType = CommonConfig.FX_MODE;
@@ -49,10 +49,10 @@ public class ChangeImageEvent : MonoBehaviour
 	}
 	public void playAnimalSound(string animalName){
 		// animalName must be a key of MONSTERS_SOUND_DICTIONARY.
-		AudioClip backgroundMusic = BundleManager.LoadAudioClip("fx-monster-"+CommonConfig.MONSTERS_SOUND_DICTIONARY[animalName], "Voice/Monsters");
-		GameObject backSoundClone = Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
-		var gameSound = backSoundClone.GetComponent<GameSound>();
-		gameSound.SoundClip = backgroundMusic;
+		AudioClip animalSound = BundleManager.LoadAudioClip("fx-monster-"+CommonConfig.MONSTERS_SOUND_DICTIONARY[animalName], "Voice/Monsters");
+		GameObject soundObject = Instantiate(Resources.Load("Prefabs/GameSound")) as GameObject;
+		var gameSound = soundObject.GetComponent<GameSound>();
+		gameSound.SoundClip = animalSound;
 		// The voice plays one volume step above the gift effect.
 		gameSound.SoundVolume =  CommonConfig.SOUND_VOLUME+1;
 		gameSound.SoundDestroy = true;
