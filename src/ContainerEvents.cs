@@ -5,9 +5,9 @@ using System.Collections.Generic;
 public class ContainerEvents : MonoBehaviour
 {
 
-    private float delay1 = 0.7f;
-    private float delay2 = 0.5f;
-    private float delay3 = 1.2f;
+    private float fadeBoxesDelay = 0.7f;
+    private float showOtherItemsDelay = 0.5f;
+    private float showPrizeDelay = 1.2f;
 
     private dfPanel _panel;
     private ChooseGiftPanelEvents chooseGiftPanel;
@@ -90,11 +90,11 @@ public class ContainerEvents : MonoBehaviour
     /// </summary>
     IEnumerator StartWait()
     {
-        yield return new WaitForSeconds(delay1);
+        yield return new WaitForSeconds(fadeBoxesDelay);
         chooseGiftPanel.setShowGift(false);
-        yield return new WaitForSeconds(delay2);
+        yield return new WaitForSeconds(showOtherItemsDelay);
         dummyItemPanelEvents.showAllOtherDummyItems();
-        yield return new WaitForSeconds(delay3);
+        yield return new WaitForSeconds(showPrizeDelay);
         // Calls showStateCongratulation first because that grants the item. The name and image are
         // then set on the panel it just made visible.
         showStateCongratulation();
