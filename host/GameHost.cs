@@ -211,7 +211,7 @@ public class GameHost
 			sb.AppendLine();
 		}
 		sb.AppendLine("score " + (int)gamePlay.score + "  best " + gamePlay.scoreManager.BestScore + "  moves " + GamePlay.moveCount
-			+ (GamePlay.mode == 3 ? "  moves left " + GamePlay.moveCountdown : "") + "  time " + GamePlay.countdown.ToString("0.0") + "  mode " + GamePlay.mode
+			+ (GamePlay.mode == CommonConfig.SAGA_MODE ? "  moves left " + GamePlay.moveCountdown : "") + "  time " + GamePlay.countdown.ToString("0.0") + "  mode " + GamePlay.mode
 			+ (gamePlay.isGameTerminated() ? "  (ended)" : ""));
 		return sb.ToString();
 	}

@@ -101,7 +101,7 @@ public class PlayTests
 			host.Run("wait 20");
 			Assert.Equal((int)GamePlay.LoseReason.OUT_OF_TIME, Game.loseReason);
 			Assert.Equal(((int)Game.score).ToString("n0"), Label("GameOver/CurrentScorePanel"));
-			Assert.Contains(host.Server.Players.SelectMany(p => p.Scores), s => s.Mode == 2);
+			Assert.Contains(host.Server.Players.SelectMany(p => p.Scores), s => s.Mode == CommonConfig.SURVIVAL_MODE);
 		}
 		finally { host.Stop(); }
 	}
