@@ -275,19 +275,19 @@ public class GameHost
 		};
 	}
 
-	void Changes(State a, State b)
+	void Changes(State before, State after)
 	{
-		if (a.Scene != b.Scene) output.AppendLine("scene " + b.Scene);
-		if (b.Board != null && a.Board != b.Board) output.Append(b.Board);
-		foreach (var kv in b.Controls)
+		if (before.Scene != after.Scene) output.AppendLine("scene " + after.Scene);
+		if (after.Board != null && before.Board != after.Board) output.Append(after.Board);
+		foreach (var kv in after.Controls)
 		{
 			string old;
-			if (!a.Controls.TryGetValue(kv.Key, out old)) output.AppendLine("+ " + kv.Key + " " + kv.Value);
+			if (!before.Controls.TryGetValue(kv.Key, out old)) output.AppendLine("+ " + kv.Key + " " + kv.Value);
 			else if (old != kv.Value) output.AppendLine("~ " + kv.Key + " " + kv.Value);
 		}
-		foreach (var key in a.Controls.Keys)
-			if (!b.Controls.ContainsKey(key)) output.AppendLine("- " + key);
-		if (a.Dialog != b.Dialog && b.Dialog != null) output.AppendLine("dialog " + b.Dialog);
+		foreach (var key in before.Controls.Keys)
+			if (!after.Controls.ContainsKey(key)) output.AppendLine("- " + key);
+		if (before.Dialog != after.Dialog && after.Dialog != null) output.AppendLine("dialog " + after.Dialog);
 		if (EngineHost.QuitRequested) output.AppendLine("quit");
 	}
 
