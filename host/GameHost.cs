@@ -45,17 +45,17 @@ public class GameHost
 		return text;
 	}
 
-	void Execute(string[] w)
+	void Execute(string[] words)
 	{
-		string arg = w.Length > 1 ? string.Join(" ", w.Skip(1)) : "";
-		switch (w[0])
+		string arg = words.Length > 1 ? string.Join(" ", words.Skip(1)) : "";
+		switch (words[0])
 		{
 			case "scene": Application.LoadLevel(arg); EngineHost.Wait(0.5f); break;
 			case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "frames": EngineHost.Frames(int.Parse(arg)); break;
 			case "tap": Tap(arg); EngineHost.Wait(0.5f); break;
 			case "swipe": Swipe(arg); EngineHost.Wait(0.5f); break;
-			case "tile": TapTile(int.Parse(w[1]), int.Parse(w[2])); EngineHost.Wait(0.5f); break;
+			case "tile": TapTile(int.Parse(words[1]), int.Parse(words[2])); EngineHost.Wait(0.5f); break;
 			case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); EngineHost.Wait(0.5f); break;
 			case "dialog":
 				if (AndroidDialog.Current == null) { output.AppendLine("no dialog is open"); break; }
@@ -64,7 +64,7 @@ public class GameHost
 				break;
 			case "show": Show(); break;
 			case "quit": EngineHost.QuitRequested = true; break;
-			default: output.AppendLine("unknown command: " + w[0]); break;
+			default: output.AppendLine("unknown command: " + words[0]); break;
 		}
 	}
 
