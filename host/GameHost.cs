@@ -45,17 +45,17 @@ public class GameHost
 		return text;
 	}
 
-	void Execute(string[] w)
+	void Execute(string[] words)
 	{
-		string arg = w.Length > 1 ? string.Join(" ", w.Skip(1)) : "";
-		switch (w[0])
+		string arg = words.Length > 1 ? string.Join(" ", words.Skip(1)) : "";
+		switch (words[0])
 		{
 			case "scene": Application.LoadLevel(arg); EngineHost.Wait(0.5f); break;
 			case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "frames": EngineHost.Frames(int.Parse(arg)); break;
 			case "tap": Tap(arg); EngineHost.Wait(0.5f); break;
 			case "swipe": Swipe(arg); EngineHost.Wait(0.5f); break;
-			case "tile": TapTile(int.Parse(w[1]), int.Parse(w[2])); EngineHost.Wait(0.5f); break;
+			case "tile": TapTile(int.Parse(words[1]), int.Parse(words[2])); EngineHost.Wait(0.5f); break;
 			case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); EngineHost.Wait(0.5f); break;
 			case "dialog":
 				if (AndroidDialog.Current == null) { output.AppendLine("no dialog is open"); break; }
@@ -64,7 +64,7 @@ public class GameHost
 				break;
 			case "show": Show(); break;
 			case "quit": EngineHost.QuitRequested = true; break;
-			default: output.AppendLine("unknown command: " + w[0]); break;
+			default: output.AppendLine("unknown command: " + words[0]); break;
 		}
 	}
 
@@ -211,7 +211,7 @@ public class GameHost
 			sb.AppendLine();
 		}
 		sb.AppendLine("score " + (int)gamePlay.score + "  best " + gamePlay.scoreManager.BestScore + "  moves " + GamePlay.moveCount
-			+ (GamePlay.mode == 3 ? "  moves left " + GamePlay.moveCountdown : "") + "  time " + GamePlay.countdown.ToString("0.0") + "  mode " + GamePlay.mode
+			+ (GamePlay.mode == CommonConfig.SAGA_MODE ? "  moves left " + GamePlay.moveCountdown : "") + "  time " + GamePlay.countdown.ToString("0.0") + "  mode " + GamePlay.mode
 			+ (gamePlay.isGameTerminated() ? "  (ended)" : ""));
 		return sb.ToString();
 	}
@@ -275,19 +275,19 @@ public class GameHost
 		};
 	}
 
-	void Changes(State a, State b)
+	void Changes(State before, State after)
 	{
-		if (a.Scene != b.Scene) output.AppendLine("scene " + b.Scene);
-		if (b.Board != null && a.Board != b.Board) output.Append(b.Board);
-		foreach (var kv in b.Controls)
+		if (before.Scene != after.Scene) output.AppendLine("scene " + after.Scene);
+		if (after.Board != null && before.Board != after.Board) output.Append(after.Board);
+		foreach (var kv in after.Controls)
 		{
 			string old;
-			if (!a.Controls.TryGetValue(kv.Key, out old)) output.AppendLine("+ " + kv.Key + " " + kv.Value);
+			if (!before.Controls.TryGetValue(kv.Key, out old)) output.AppendLine("+ " + kv.Key + " " + kv.Value);
 			else if (old != kv.Value) output.AppendLine("~ " + kv.Key + " " + kv.Value);
 		}
-		foreach (var key in a.Controls.Keys)
-			if (!b.Controls.ContainsKey(key)) output.AppendLine("- " + key);
-		if (a.Dialog != b.Dialog && b.Dialog != null) output.AppendLine("dialog " + b.Dialog);
+		foreach (var key in before.Controls.Keys)
+			if (!after.Controls.ContainsKey(key)) output.AppendLine("- " + key);
+		if (before.Dialog != after.Dialog && after.Dialog != null) output.AppendLine("dialog " + after.Dialog);
 		if (EngineHost.QuitRequested) output.AppendLine("quit");
 	}
 
