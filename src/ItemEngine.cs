@@ -467,6 +467,11 @@ public class ItemEngine : Singleton<ItemEngine>
 				string itemListText = "[";
 				int cnt = 0;
 
+				int level = 0;
+				if (Singleton<PlayerInfo>.instance.LevelInfo.ContainsKey ("level")) {
+					level = Singleton<PlayerInfo>.instance.LevelInfo ["level"];
+				}
+
 				foreach (string item_name in useItemList.Keys) {
 					// Built by hand, so names containing quotes or backslashes would yield
 					// malformed JSON. Example: {"bomb":2} gives [{"item_name" : "bomb","amount" :
