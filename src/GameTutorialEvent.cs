@@ -148,7 +148,7 @@ public class GameTutorialEvent : MonoBehaviour {
 	/// Anything that is not a direction or "Any" is treated as an item name.
 	/// </summary>
 	void checkTutorialStep(){
-		GamePlay.state = 100;
+		GamePlay.state = (int) GamePlay.State.TUTORIAL;
 		if(steps [step] == System.Enum.GetName(typeof(InputType), InputType.TOP)){
 			handActive = upArrow;
 			upArrow.SetActive(true);
@@ -279,7 +279,7 @@ public class GameTutorialEvent : MonoBehaviour {
 	private void ItemClick(string itemName){
 		if(step < stepCount){
 			if(itemName == steps[step]){
-				GamePlay.state = 1;
+				GamePlay.state = (int) GamePlay.State.NORMAL;
 				gamePlay.itemToUse = itemName;
 				gamePlay.toggleUseItemState();
 				if(CommonConfig.ITEM_SELECT_TILE_CONDITION[gamePlay.itemToUse].Count == 0){
@@ -352,7 +352,7 @@ public class GameTutorialEvent : MonoBehaviour {
 	}
 	private void TutorialDestroy(){
 		GamePlay.removeSelectTileEvent();
-		GamePlay.state = 1;
+		GamePlay.state = (int) GamePlay.State.NORMAL;
 		// Leaves TUTORIAL_STEP one past the last step index reached in play.
 		CommonConfig.TUTORIAL_STEP = stepCount + 1;
 		DestroyImmediate(dialog);

@@ -17,8 +17,8 @@ public class btnSkipEvents : MonoBehaviour
 	public void OnClick(dfControl control, dfMouseEventArgs mouseEvent)
 	{
 		PlayerPrefs.SetInt("Tutorial_Stage_"+StageEngine.stage.Value, 1);
-		if(GamePlay.state == 1 || GamePlay.state == 100){
-			GamePlay.state = 1;
+		if(GamePlay.state == (int) GamePlay.State.NORMAL || GamePlay.state == (int) GamePlay.State.TUTORIAL){
+			GamePlay.state = (int) GamePlay.State.NORMAL;
 		}
 		Destroy(dialog);
 		
